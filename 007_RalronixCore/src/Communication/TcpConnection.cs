@@ -163,9 +163,11 @@ namespace Ralronix.Core.Communication
                 {
                     // A zero-length send runs before the disconnect on a connected socket.
                     socket.Send(new byte[0]);
+                    // Shut down first, as TcpServer.Stop does: under Mono, Disconnect with a
+                    // receive pending throws on the Shutdown after it and leaves the peer connected.
+                    socket.Shutdown(SocketShutdown.Both);
                     // Forcefully kill the connection.
                     socket.Disconnect(false);
-                    socket.Shutdown(SocketShutdown.Both);
                     socket.Close();
 
                     socket = null;
@@ -296,7 +298,7 @@ namespace Ralronix.Core.Communication
                         // Append returns how many bytes it took for the current message, so one
                         // read can finish one message and begin the next.
                         int consumed =
-                            state.Message.Append(state.Buffer, bytesRead);
+                            state.Message.Append(state.Buffer, bytesRead - totalBytes);
 
                         totalBytes += consumed;
 

@@ -345,7 +345,7 @@ namespace Ralronix.Core.Communication
                     // A client matching an existing entry reuses that entry's ID.
                     if (SameClient(connectedClients[id], client))
                     {
-                        connectedClients[nextClientId].Close();
+                        connectedClients[id].Close();
                         return id;
                     }
                 }
@@ -494,7 +494,7 @@ namespace Ralronix.Core.Communication
                     {
                         // Append returns how many of the received bytes belonged to this message;
                         // the rest start the next message.
-                        Int32 processedBytes = state.Message.Append(state.Buffer, total);
+                        Int32 processedBytes = state.Message.Append(state.Buffer, total - processed);
                         processed += processedBytes;
                         // Handlers get the same StreamMessage object that this state keeps using.
                         if (state.Message.Completed && this.MessageReceivedEvent != null) { this.MessageReceivedEvent(this, state.ClientId, state.Message); }
