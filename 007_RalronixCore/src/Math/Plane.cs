@@ -174,7 +174,8 @@ namespace Ralronix.Core.Math
 		/// a transformation will be created so that this transformation occurs.</param>
 		public void Transform(Transformation3D inTrans)
 		{
-			inTrans.TransformPlane(this);
+			Plane outPlane = inTrans.TransformPlane(this);
+			if (outPlane != null) Copy(outPlane);
 		}
 		
 		/// <summary>
@@ -233,8 +234,8 @@ namespace Ralronix.Core.Math
 				return null;
 			}
 			sin = 1.0 / sin;
-			double D1 = (m_D - cos * D2) * sin;
-			double D2a = (D2 - cos * m_D) * sin;
+			double D1 = (cos * D2 - m_D) * sin;
+			double D2a = (cos * m_D - D2) * sin;
 
 			ParametricLine3D temp = new ParametricLine3D();
 			// The centre is built from both normals, so it lies in the span of the two normals.
@@ -296,9 +297,9 @@ namespace Ralronix.Core.Math
 			
 			// now multiply the inverted matrix by the D coefficients [inverseMat] * [vector]
 			Coord3D result = new Coord3D(
-				point[0,0] * vector[0] + point[0,1] * vector[1]	+ point[0,2] * vector[2],
-				point[1,0] * vector[0] + point[1,1] * vector[1] + point[1,2] * vector[2],
-				point[2,0] * vector[0] + point[2,1] * vector[1] + point[2,2] * vector[2]);
+				matrix.GetElement(0,0) * vector[0] + matrix.GetElement(0,1) * vector[1]	+ matrix.GetElement(0,2) * vector[2],
+				matrix.GetElement(1,0) * vector[0] + matrix.GetElement(1,1) * vector[1] + matrix.GetElement(1,2) * vector[2],
+				matrix.GetElement(2,0) * vector[0] + matrix.GetElement(2,1) * vector[1] + matrix.GetElement(2,2) * vector[2]);
 
 			return result;
 		}
@@ -664,7 +665,7 @@ namespace Ralronix.Core.Math
 					}
 					for (i = 2; i < count; i++)
 					{
-						j = (count - 1) % 3;
+						j = i % 3;
 						if (pointSet[i] is Coord3D)
 						{
 							Coord3D tmp2 = pointSet[i] as Coord3D;
