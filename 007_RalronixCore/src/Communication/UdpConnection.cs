@@ -5,8 +5,8 @@ using System.Net.Sockets;
 namespace Ralronix.Core.Communication
 {
     /// <summary>
-    /// A UDP socket that listens on a local endpoint, raises DataReceivedEvent for each datagram
-    /// and sends datagrams to any endpoint.
+    /// A UDP socket that raises DataReceivedEvent for each datagram it receives and sends
+    /// datagrams to any endpoint.
     /// </summary>
     public class UdpConnection : IDisposable
     {
@@ -21,16 +21,7 @@ namespace Ralronix.Core.Communication
         public event DataReceivedDelegate DataReceivedEvent;
 
         /// <summary>
-        /// Listens on the given local endpoint.
-        /// </summary>
-        public UdpConnection(IPEndPoint localEndPoint)
-        {
-            udpClient = new UdpClient(localEndPoint);
-            BeginReceive();
-        }
-
-        /// <summary>
-        /// For derived classes that bind the socket themselves and then call BeginReceive.
+        /// Derived classes bind udpClient themselves and then call BeginReceive.
         /// </summary>
         protected UdpConnection()
         {
