@@ -1,6 +1,5 @@
 using System;
 using Ralronix.CLR.MathLibCS;
-using Ralronix.DynTest;
 
 namespace Ralronix.CLR.Core {
     public partial class CalCalc {

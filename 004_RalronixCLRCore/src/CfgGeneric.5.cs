@@ -2,11 +2,7 @@ using System;
 using System.Text;
 using System.ComponentModel;
 
-using Ralronix.CLR.Core.Ranging;
 
-using MathLibCS;
-using MathLibCS.Algebra;
-using MathLibCS.FFT;
 
 namespace Ralronix.CLR.Core
 {

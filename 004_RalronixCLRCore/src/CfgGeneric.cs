@@ -260,7 +260,7 @@ namespace Ralronix.CLR.Core
         /// </summary>
         private void LoadEntity(string strSection, string strEntry, string strValue,
                                 string strComment, bool known, Type type,
-                                CfgEntry.doubleType dType, bool hidden, bool readonlytype, ConfigValueType valueType)
+                                CfgEntry.doubleType dType = CfgEntry.doubleType.Unknown, bool hidden = false, bool readonlytype = false, ConfigValueType valueType = ConfigValueType.Standard)
         {
             // Sections are numbered in the order they first appear, starting at 1. Zero means no
             // number has been given yet. For example, the sections "", "DSP Parameters" and
