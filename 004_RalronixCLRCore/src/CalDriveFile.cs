@@ -170,9 +170,9 @@ namespace Ralronix.CLR.Core
 			// Split keeps empty entries for runs of spaces or tabs, so keyword lines must use
 			// single spaces and measurement lines drop the empties later.
 			String[] strs = str.Split(new char[] { ' ', '\t' });
-			// Split never returns an empty array, so a blank line reaches the switch as "" and
-			// falls into ParseMeasurement.
-			if (strs.Length == 0)
+			// Split never returns an empty array, so a blank line (or one of only spaces and tabs)
+			// is found by its trimmed text and skipped.
+			if (str.Trim().Length == 0)
 			{
 				return;
 			}

@@ -692,7 +692,7 @@ namespace Ralronix.CLR.Core
         {
             for (int i = 0; i < s_strRawToProp.GetLength(0); i++)
             {
-                FillEntryFromRawDataDictionary( dict, s_strRawToProp[i, 0], s_strRawToProp[i, 1] );
+                FillEntryFromRawDataDictionary( dict, s_strRawToProp[i, 0].ToLower(), s_strRawToProp[i, 1] );
             }
         }
         /// <summary>

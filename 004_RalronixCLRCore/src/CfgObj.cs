@@ -135,7 +135,7 @@ namespace Ralronix.CLR.Core
 				if (line.Length == 0)
 					continue;
 				//embedded nulls - artifact of chaos format - skip
-				if ((line.Length == 1) && (line[0] == '\0'))
+				if (line.Trim('\0').Length == 0)
 					continue;
 				//actual section
 				if (line.StartsWith("[") && line.EndsWith("]"))
