@@ -117,6 +117,8 @@ public class TxnClrMeasureTrihedral : TxnClrMeasure {
   }
   public override void UnpackMainData(ByteUnpacker bu) {
     base.UnpackMainData(bu);
+    // A trihedral request is sent as a plain TxnClrMeasure; only the reply holds the vertex.
+    if (bu.IsFull) return;
     Az = bu.UnpackDouble();
     El = bu.UnpackDouble();
     Range = bu.UnpackDouble();

@@ -404,7 +404,6 @@ public class ClrDevice {
       AzElRange s = tape.AuxData.Start, e = tape.AuxData.End;
       double rLen = Math.Abs(e.Range - s.Range) + s.Range * Math.Sqrt((e.Az - s.Az) * (e.Az - s.Az) + (e.El - s.El) * (e.El - s.El));
       int n = (tape.InputParms.MaxSpacing > 0) ? (int)Math.Ceiling(rLen / tape.InputParms.MaxSpacing) + 1 : 20;
-      tape.Quality = Quality();
       Scan(c, req, m, Line(s, e, Math.Max(2, Math.Min(n, c_nMaxScanPoints))));
       return;
     }
@@ -533,7 +532,16 @@ public class ClrDevice {
         }
         tok.WaitHandle.WaitOne(c_nTickMs);
       }
-      lock (_lock) Send(c, req, req.ClrCode, final, true);
+      lock (_lock) {
+        // A measurement's result is the last point scanned.
+        TxnClrMeasure m = final as TxnClrMeasure;
+        if (m != null && path.Count > 0) {
+          AzElRange last = path[path.Count - 1];
+          m.Az1 = last.Az; m.El1 = last.El; m.Range1 = last.Range;
+          m.Quality = Quality();
+        }
+        Send(c, req, req.ClrCode, final, true);
+      }
     });
   }
 

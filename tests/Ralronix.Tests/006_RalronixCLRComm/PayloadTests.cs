@@ -94,6 +94,9 @@ namespace Ralronix.Tests.Comm
             ClrTransaction read = ClrTransaction.FromBytes(new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_GETCAMFOCUS).ToBytes());
             Assert.IsType<ClrTransaction<TxnClrCameraFocus>>(read);
             Assert.IsType<ClrTransaction<TxnClrEnvironment>>(ClrTransaction.FromBytes(new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_ENVIRONMENT).ToBytes()));
+            // A trihedral is requested as a plain measurement and read under the trihedral class.
+            ClrTransaction tri = ClrTransaction.FromBytes(new ClrTransaction<TxnClrMeasure>(ClrCode.CLR_TD_MEASCMD, new TxnClrMeasure { TargetType = TargetType.TGT_TRIHEDRAL }).ToBytes());
+            Assert.IsType<ClrTransaction<TxnClrMeasureTrihedral>>(tri);
             // PVI replies are plain measurements whatever input parameters the request carried.
             TxnClrMeasure<MeasureInputParmsUser> hole = new TxnClrMeasure<MeasureInputParmsUser> { TargetType = TargetType.TGT_HOLE, Range1 = 2.0 };
             ClrTransaction pvi = ClrTransaction.FromBytes(new ClrTransaction<TxnClrMeasure<MeasureInputParmsUser>>(ClrCode.CLR_TD_PVI, hole).ToBytes());
