@@ -6,7 +6,9 @@
 // commanded position: range noise shrinks and quality (dB) grows with the stacking; scans send
 // SCANDATANOTIFY chunks along the commanded path before their final reply; a stare sends
 // STARESCANDATA chunks and an "IR Power (P-U)" chart until it is stopped; STOP answers STOPNOTIFY
-// and then ends the stopped requests with their final reply.
+// and then ends the stopped requests with their final reply. The self-test constants it reports
+// (CLR_TD_SELFTEST) ask for 65 dB: the default stacking of 16 (72 dB) passes, a stacking of 1
+// (60 dB) fails.
 namespace Ralronix.Stubs {
 using System;
 using System.Collections.Generic;
