@@ -10,7 +10,7 @@ namespace Ralronix.CLR.MathLibCS
     public class AsiStat
     {
         private int _count;
-        private double _mean, _m2, _min, _max;
+        private double _mean, _m2, _min, _max, _sumSquares;
 
         public AsiStat()
         {
@@ -21,6 +21,14 @@ namespace Ralronix.CLR.MathLibCS
         public double Mean { get { return _count == 0 ? double.NaN : _mean; } }
         public double Min { get { return _min; } }
         public double Max { get { return _max; } }
+
+        /// <summary>
+        /// Root mean square of the values about zero; 0 while empty.
+        /// </summary>
+        public double RMS
+        {
+            get { return _count == 0 ? 0.0 : Math.Sqrt(_sumSquares / _count); }
+        }
 
         public double StandardDeviation
         {
@@ -34,6 +42,7 @@ namespace Ralronix.CLR.MathLibCS
             double delta = value - _mean;
             _mean += delta / _count;
             _m2 += delta * (value - _mean);
+            _sumSquares += value * value;
             if (_count == 1 || value < _min) _min = value;
             if (_count == 1 || value > _max) _max = value;
         }
@@ -41,7 +50,7 @@ namespace Ralronix.CLR.MathLibCS
         public virtual void Reset()
         {
             _count = 0;
-            _mean = _m2 = 0.0;
+            _mean = _m2 = _sumSquares = 0.0;
             _min = _max = double.NaN;
         }
     }

@@ -20,6 +20,29 @@ namespace Ralronix.CLR.MathLibCS
             set { _values[i] = value; }
         }
 
+        public int Dimension { get { return _values.Length; } }
+
+        public double LengthSquared()
+        {
+            double sum = 0.0;
+            foreach (double v in _values)
+                sum += v * v;
+            return sum;
+        }
+
+        /// <summary>
+        /// A new vector of length 1 in the same direction; a zero vector stays zero.
+        /// </summary>
+        public AsiVectorN Unitize()
+        {
+            double length = Math.Sqrt(LengthSquared());
+            AsiVectorN unit = new AsiVectorN(_values.Length);
+            if (length > 0.0)
+                for (int i = 0; i < _values.Length; i++)
+                    unit._values[i] = _values[i] / length;
+            return unit;
+        }
+
         public object Clone()
         {
             AsiVectorN copy = new AsiVectorN(_values.Length);
