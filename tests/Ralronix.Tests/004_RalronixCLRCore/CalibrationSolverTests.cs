@@ -1,18 +1,18 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Ralronix.CLR.Core;
 using Ralronix.CLR.MathLibCS;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Ralronix.Tests.ClrCore
 {
+    // Issue 7: the optimiser calibration (CalibrationSolver, CalibrationSolverRelativeMCM) on the
+    // Gauss-Newton solver, and CalCalc's compensation solves, on readings generated from a known map.
     public class CalibrationSolverTests
     {
-        readonly ITestOutputHelper _out;
-        public CalibrationSolverTests(ITestOutputHelper output) { _out = output; }
-
-        // A raw reading that the error model `truth` turns into `corrected` (scanner frame), front or back face.
+        // A raw reading that the error model `truth` turns into `corrected` (scanner frame), on the front
+        // face or the back face.
         static CalDriveFileMeasurement RawReading(AsiPoint3D nominal, AsiPoint3D corrected, bool frontSite, TMapper truth)
         {
             CalDriveFileMeasurement m = new CalDriveFileMeasurement { TargetName = "P", Confidence = 99, FrontSite = frontSite };
@@ -23,56 +23,82 @@ namespace Ralronix.Tests.ClrCore
             return m;
         }
 
-        // Targets over a part of the sphere around the scanner, 2 to 6 m away.
+        // Targets 2 to 6 m around the scanner, over 300 degrees of azimuth and -30 to +45 of elevation.
         static List<AsiPoint3D> Targets(int n)
         {
             List<AsiPoint3D> pts = new List<AsiPoint3D>();
             for (int i = 0; i < n; i++)
-            {
-                AzElRange aer = new AzElRange(-2.6 + 5.2 * i / (n - 1), -0.5 + 1.3 * ((i * 7) % n) / n, 2.0 + 4.0 * ((i * 3) % n) / n);
-                pts.Add(aer.ToAsiPoint3D());
-            }
+                pts.Add(new AzElRange(-2.6 + 5.2 * i / (n - 1), -0.5 + 1.3 * ((i * 7) % n) / n, 2.0 + 4.0 * ((i * 3) % n) / n).ToAsiPoint3D());
             return pts;
         }
 
+        // One view of control points: the scanner at `view` in the nominal frame, readings made with `truth`.
+        static List<CalDriveFile> ControlView(TMapper truth, AsiTransformationMatrix view, int n)
+        {
+            CalDriveFile df = new CalDriveFile();
+            foreach (AsiPoint3D p in Targets(n))
+                df.Measurements.Add(RawReading(p, view.Multiply(p), true, truth));
+            return new List<CalDriveFile> { df };
+        }
+
+        static void Offer(SolvingParameterCollection parameters, params string[] names)
+        {
+            foreach (string name in names)
+                parameters[name].ToBeSolved = true;
+        }
+
+        static string Names(List<SolvingParameter> order)
+        {
+            return string.Join(",", order.Select(p => p.ToString()).OrderBy(s => s));
+        }
+
+        // Job 1: forward selection picks the three terms the readings carry, drops the one they do not,
+        // and gives back the map and the view pose.
         [Fact]
         public void CalibrationSolver_Solves_Known_Parameters_Back()
         {
             TMapper truth = new TMapper { dD1 = 4e-4, dA1 = 0.005, dEl_ElS = 0.003 };
-            AsiTransformationMatrix start = new AsiTransformationMatrix();
             AsiTransformationMatrix view = new AsiTransformationMatrix();
             view.SetTransform(0.002, -0.001, 0.0015, 0.001, -0.0005, 0.002);
-            CalDriveFile df = new CalDriveFile();
-            foreach (AsiPoint3D p in Targets(30))
-                df.Measurements.Add(RawReading(p, view.Multiply(p), true, truth));
-
-            List<CalDriveFile> files = new List<CalDriveFile> { df };
-            CalibrationParameters parameters = new CalibrationParameters(new TMapper(), files, new List<AsiTransformationMatrix> { start });
-            foreach (string name in new[] { "Solve_X1", "Solve_Y1", "Solve_Z1", "Solve_Rx1", "Solve_Ry1", "Solve_Rz1", "Solve_D1", "Solve_A1", "Solve_El_ElS", "Solve_Az_2AzC" })
-                parameters.SolvingParameters[name].ToBeSolved = true;
+            List<CalDriveFile> files = ControlView(truth, view, 30);
+            CalibrationParameters parameters = new CalibrationParameters(new TMapper(), files, new List<AsiTransformationMatrix> { new AsiTransformationMatrix() });
+            Offer(parameters.SolvingParameters, "Solve_X1", "Solve_Y1", "Solve_Z1", "Solve_Rx1", "Solve_Ry1", "Solve_Rz1",
+                "Solve_D1", "Solve_A1", "Solve_El_ElS", "Solve_Az_2AzC");
             CalibrationSolver solver = new CalibrationSolver(files);
             int progress = 0;
             solver.CalibrationProgressEvent += (s, e) => progress++;
             List<SolvingParameter> order = new List<SolvingParameter>();
             List<double> rms = new List<double>();
             double originalRms;
+
             Assert.True(solver.Solve(parameters, order, rms, out originalRms));
             TMapper solved = new TMapper();
             solver.GetSolution(parameters, solved);
-            _out.WriteLine($"orig {originalRms} order {string.Join(",", order)} rms {string.Join(",", rms)} progress {progress} metric {solver.SolvingMetric} cond {solver.SolvingConditionNumber}");
-            _out.WriteLine($"D1 {solved.dD1} A1 {solved.dA1} ElS {solved.dEl_ElS} 2AzC {solved.dAz_2AzC}");
-            foreach (SolvingParameter p in parameters.SolvingParameters) if (p.ToBeSolved) _out.WriteLine($"{p} {p.ComputedValue} {p.Metric}");
+
+            Assert.Equal("Solve_A1,Solve_D1,Solve_El_ElS", Names(order));
+            Assert.True(originalRms > 1e-4 && rms[0] < originalRms && rms[1] < rms[0] && rms[2] < 1e-9, string.Join(" ", rms));
+            Assert.True(progress > 0);
+            Assert.Equal(4e-4, solved.dD1, 9);
+            Assert.Equal(0.005, solved.dA1, 8);
+            Assert.Equal(0.003, solved.dEl_ElS, 8);
+            Assert.Equal(0.0, solved.dAz_2AzC);
+            double[] pose = { 0.002, -0.001, 0.0015, 0.001, -0.0005, 0.002 };
+            string[] poseNames = { "Solve_X1", "Solve_Y1", "Solve_Z1", "Solve_Rx1", "Solve_Ry1", "Solve_Rz1" };
+            for (int i = 0; i < 6; i++)
+                Assert.Equal(pose[i], parameters.SolvingParameters[poseNames[i]].ComputedValue, 9);
+            Assert.True(solver.SolvingMetric < 1e-9);
         }
 
+        // Job 2: the relative solve (distances to the centroid, front/back pairs) on readings taken from an
+        // unknown scanner position.
         [Fact]
-        public void RelativeMCM_Solves_Known_Parameters_Back()
+        public void CalibrationSolverRelativeMCM_Solves_Known_Parameters_Back()
         {
             TMapper truth = new TMapper { dD1 = 4e-4, dA1 = 0.005, dA2 = 0.003 };
-            CalDriveFile df = new CalDriveFile();
-            List<AsiPoint3D> targets = Targets(16);
-            // The scanner stands somewhere in the nominal frame; only distances are compared.
             AsiTransformationMatrix view = new AsiTransformationMatrix();
             view.SetTransform(0.3, -0.2, 0.1, 0.01, -0.02, 0.5);
+            CalDriveFile df = new CalDriveFile();
+            List<AsiPoint3D> targets = Targets(16);
             for (int i = 0; i < targets.Count; i++)
             {
                 AsiPoint3D nominal = view.InverseMultiply(targets[i]);
@@ -82,20 +108,86 @@ namespace Ralronix.Tests.ClrCore
             }
             List<CalDriveFile> files = new List<CalDriveFile> { df };
             CalibrationRelativeMCMParameters parameters = new CalibrationRelativeMCMParameters(new TMapper(), files);
-            foreach (string name in new[] { "Solve_D1", "Solve_A1", "Solve_A2", "Solve_Az_2AzC" })
-                parameters.SolvingParameters[name].ToBeSolved = true;
+            Offer(parameters.SolvingParameters, "Solve_D1", "Solve_A1", "Solve_A2", "Solve_Az_2AzC");
             CalibrationSolverRelativeMCM solver = new CalibrationSolverRelativeMCM(files);
             int progress = 0;
             solver.CalibrationProgressEvent += (s, e) => progress++;
             List<SolvingParameter> order = new List<SolvingParameter>();
             List<double> rms = new List<double>();
             double originalRms;
+
             Assert.True(solver.Solve(parameters, order, rms, out originalRms));
             TMapper solved = new TMapper();
             solver.GetSolution(parameters, solved);
-            _out.WriteLine($"orig {originalRms} order {string.Join(",", order)} rms {string.Join(",", rms)} progress {progress} metric {solver.SolvingMetric} cond {solver.SolvingConditionNumber}");
-            _out.WriteLine($"D1 {solved.dD1} A1 {solved.dA1} A2 {solved.dA2} 2AzC {solved.dAz_2AzC}");
-            foreach (SolvingParameter p in parameters.SolvingParameters) if (p.ToBeSolved) _out.WriteLine($"{p} {p.ComputedValue} {p.Metric}");
+
+            Assert.Equal("Solve_A1,Solve_A2,Solve_D1", Names(order));
+            Assert.True(originalRms > 1e-4 && rms[2] < 1e-9, string.Join(" ", rms));
+            Assert.True(progress > 0);
+            Assert.Equal(4e-4, solved.dD1, 10);
+            Assert.Equal(0.005, solved.dA1, 10);
+            Assert.Equal(0.003, solved.dA2, 10);
+            Assert.Equal(0.0, solved.dAz_2AzC);
+            Assert.Equal(24, solver.ControlPts.Count);
+        }
+
+        // A term the data cannot show (a temperature slope, with every reading at the reference
+        // temperature) gives a singular normal matrix: its trial solves fail and it is never chosen,
+        // while the observable term beside it is still solved, in both solvers.
+        [Fact]
+        public void CalibrationSolvers_Never_Choose_A_Rank_Poor_Term()
+        {
+            TMapper truth = new TMapper { dD1 = 4e-4 };
+            List<CalDriveFile> files = ControlView(truth, new AsiTransformationMatrix(), 12);
+            CalibrationParameters parameters = new CalibrationParameters(new TMapper(), files, new List<AsiTransformationMatrix>());
+            Offer(parameters.SolvingParameters, "Solve_A1_s", "Solve_D1");
+            List<SolvingParameter> order = new List<SolvingParameter>();
+            double originalRms;
+            new CalibrationSolver(files).Solve(parameters, order, new List<double>(), out originalRms);
+            Assert.Equal("Solve_D1", Names(order));
+            Assert.Equal(4e-4, parameters.SolvingParameters["Solve_D1"].ComputedValue, 10);
+
+            CalibrationRelativeMCMParameters relative = new CalibrationRelativeMCMParameters(new TMapper(), files);
+            Offer(relative.SolvingParameters, "Solve_A1_s", "Solve_D1");
+            order.Clear();
+            new CalibrationSolverRelativeMCM(files).Solve(relative, order, new List<double>(), out originalRms);
+            Assert.Equal("Solve_D1", Names(order));
+            Assert.Equal(4e-4, relative.SolvingParameters["Solve_D1"].ComputedValue, 10);
+        }
+
+        // F(x) written in the test, through the library's solver.
+        class Residuals : AsiNewtonRaphsonSolver
+        {
+            readonly Func<AsiVectorN, double[]> _f;
+            public Residuals(int equations, int unknowns, int maxLoops, Func<AsiVectorN, double[]> f)
+                : base(equations, unknowns, 1e-7, maxLoops, true, new AsiJacobianAndFCol()) { _f = f; }
+            public override AsiVectorN FillFunc(AsiVectorN x)
+            {
+                double[] values = _f(x);
+                AsiVectorN f = new AsiVectorN(values.Length);
+                for (int i = 0; i < values.Length; i++)
+                    f[i] = values[i];
+                return f;
+            }
+        }
+
+        // The solver's failures: a rank-poor Jacobian (two unknowns that only act as their sum) and a
+        // system with no solution (x^2 + 1 = 0) both end in false, the second after maxLoops loops.
+        [Fact]
+        public void NewtonRaphson_Fails_On_Rank_Poor_And_Non_Converging_Systems()
+        {
+            Residuals rankPoor = new Residuals(3, 2, 50, x => new[] { x[0] + x[1] - 1, 2 * (x[0] + x[1]) - 2, x[0] + x[1] - 3 });
+            AsiVectorN start = new AsiVectorN(2);
+            Assert.False(rankPoor.Solve(ref start, 0, 1));
+            AsiMatrix j = rankPoor.CalcJacobian(start);
+            Assert.Throws<InvalidOperationException>(() => j.Transpose().Multiply(j).Inverse());
+
+            int loops = 0;
+            Residuals noRoot = new Residuals(2, 1, 40, x => new[] { x[0] * x[0] + 1, x[0] * x[0] + 1 });
+            noRoot.ProgressEvent += (s, e) => loops++;
+            AsiVectorN x0 = new AsiVectorN(1);
+            x0[0] = 0.7;
+            Assert.False(noRoot.Solve(ref x0, 0, 1));
+            Assert.Equal(40, loops);
         }
 
         // The quick-comp terms, in degrees (dD1 in metres).
@@ -114,7 +206,7 @@ namespace Ralronix.Tests.ClrCore
             return m;
         }
 
-        // Views of a rigid nest of balls, turned about the scanner by 360/views degrees each: per view a
+        // Views of a rigid nest of balls turned about the scanner by 360/views degrees each: per view a
         // trihedral in its azimuth sector, then the front sites, then the back sites.
         static CalDriveFileMeasurement[] Nest(int balls, int views, TMapper truth)
         {
@@ -146,18 +238,49 @@ namespace Ralronix.Tests.ClrCore
             return all.ToArray();
         }
 
+        static readonly string[] QuickTerms = { "dD1", "dA1", "dA3", "dA2", "dEl_ElS", "dEl_2AzS", "dEl_2AzC", "dAz_AzS", "dAz_AzC", "dAx", "dAy" };
+
+        static void SameTerms(TMapper truth, TMapper map)
+        {
+            foreach (string name in QuickTerms)
+            {
+                double t = (double)typeof(TMapper).GetField(name).GetValue(truth), v = (double)typeof(TMapper).GetField(name).GetValue(map);
+                Assert.True(Math.Abs(t - v) < (name == "dD1" ? 1e-8 : 1e-6), $"{name}: {v} vs {truth}");
+            }
+        }
+
+        // Job 3a: quick comp on four views of a 12-ball nest gives back the eleven terms, return code 0,
+        // and FinalValidate's full confidence.
         [Fact]
-        public void QuickCompInsertion_Recovers_Map()
+        public void QuickCompInsertion_Recovers_The_Map()
+        {
+            TMapper truth = QuickTruth();
+            TMapper map = new TMapper();
+            CompOut co = new CompOut();
+            Assert.Equal(0, new CalCalc().QuickCompInsertion(Nest(12, 4, truth), map, co));
+            SameTerms(truth, map);
+            Assert.Equal(100, co.m_nConf);
+            Assert.True(co.m_dStdR_fb < 1e-6 && co.m_dStdaxay < 1e-6 && co.m_dStdInside_f_out < 1e-6);
+        }
+
+        // Quick comp's data rules: an azimuth sector without an accepted trihedral stops it with 7 +
+        // sector; a back site off by 30 microradians is rejected (confidence 50) and the map is still found.
+        [Fact]
+        public void QuickCompInsertion_Rejects_A_Gap_And_A_Bad_Back_Site()
         {
             TMapper truth = QuickTruth();
             CalDriveFileMeasurement[] nest = Nest(12, 4, truth);
+            nest[25 * 2].Confidence = 50;
+            Assert.Equal(7 + 2, new CalCalc().QuickCompInsertion(nest, new TMapper(), new CompOut()));
+            nest[25 * 2].Confidence = 99;
+
+            CalDriveFileMeasurement bad = nest[25 + 13 + 4];
+            bad.Az += 3e-5;
             TMapper map = new TMapper();
             CompOut co = new CompOut();
-            int code = new CalCalc().QuickCompInsertion(nest, map, co);
-            _out.WriteLine($"code {code} conf {co.m_nConf} R {co.m_dStdR_fb} Az {co.m_dStdAz_fb} El {co.m_dStdEl_fb} axay {co.m_dStdaxay} in {co.m_dStdInside_f_out}");
-            foreach (var f in typeof(TMapper).GetFields())
-                if (f.FieldType == typeof(double) && ((double)f.GetValue(map) != 0 || (double)f.GetValue(truth) != 0))
-                    _out.WriteLine($"{f.Name} {f.GetValue(map)} {f.GetValue(truth)}");
+            Assert.Equal(0, new CalCalc().QuickCompInsertion(nest, map, co));
+            Assert.Equal(50.0, bad.Confidence);
+            SameTerms(truth, map);
         }
     }
 }
