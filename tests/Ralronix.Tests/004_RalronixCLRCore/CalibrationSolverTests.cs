@@ -240,12 +240,13 @@ namespace Ralronix.Tests.ClrCore
 
         static readonly string[] QuickTerms = { "dD1", "dA1", "dA3", "dA2", "dEl_ElS", "dEl_2AzS", "dEl_2AzC", "dAz_AzS", "dAz_AzC", "dAx", "dAy" };
 
-        static void SameTerms(TMapper truth, TMapper map)
+        // Terms in degrees (dD1, dD2 in metres, held to a tenth of the tolerance).
+        static void SameTerms(TMapper truth, TMapper map, double tolerance, params string[] names)
         {
-            foreach (string name in QuickTerms)
+            foreach (string name in names)
             {
                 double t = (double)typeof(TMapper).GetField(name).GetValue(truth), v = (double)typeof(TMapper).GetField(name).GetValue(map);
-                Assert.True(Math.Abs(t - v) < (name == "dD1" ? 1e-8 : 1e-6), $"{name}: {v} vs {truth}");
+                Assert.True(Math.Abs(t - v) < (name.StartsWith("dD") ? tolerance / 10 : tolerance), $"{name}: {v} vs {t}");
             }
         }
 
@@ -258,7 +259,7 @@ namespace Ralronix.Tests.ClrCore
             TMapper map = new TMapper();
             CompOut co = new CompOut();
             Assert.Equal(0, new CalCalc().QuickCompInsertion(Nest(12, 4, truth), map, co));
-            SameTerms(truth, map);
+            SameTerms(truth, map, 1e-6, QuickTerms);
             Assert.Equal(100, co.m_nConf);
             Assert.True(co.m_dStdR_fb < 1e-6 && co.m_dStdaxay < 1e-6 && co.m_dStdInside_f_out < 1e-6);
         }
@@ -280,7 +281,82 @@ namespace Ralronix.Tests.ClrCore
             CompOut co = new CompOut();
             Assert.Equal(0, new CalCalc().QuickCompInsertion(nest, map, co));
             Assert.Equal(50.0, bad.Confidence);
-            SameTerms(truth, map);
+            SameTerms(truth, map, 1e-6, QuickTerms);
+        }
+
+        // Full comp data: a rigid ring of `balls` balls around the scanner in `views` placements (each a
+        // trihedral, front sites, back sites), then the two outside measurements, each of one ball pair
+        // lined up with the beam (ranges 1 and 5 m).
+        static void FullData(TMapper truth, int balls, int views, int[] d2, int[] cm, out CalDriveFileMeasurement[] inside,
+            out CalDriveFileMeasurement[] outside, out CalDriveFileMeasurement[] extraOutside)
+        {
+            List<AsiPoint3D> ring = new List<AsiPoint3D>();
+            for (int j = 0; j < balls; j++)
+                ring.Add(new AzElRange(-Math.PI + (j + 0.5) * 2 * Math.PI / balls + 0.05 * Math.Sin(5 * j),
+                    0.5 * Math.Cos(j * 2 * Math.PI / balls - Math.PI / balls), 2.0 + 0.1 * Math.Sin(2 * j)).ToAsiPoint3D());
+            List<CalDriveFileMeasurement> all = new List<CalDriveFileMeasurement>();
+            for (int n = 0; n < views; n++)
+            {
+                AsiTransformationMatrix place = new AsiTransformationMatrix();
+                place.SetTransform(0.05 * Math.Cos(n), 0.02 * Math.Sin(2 * n), 0.05 * Math.Sin(n), 0.0, 2 * Math.PI * n / views + 0.05, 0.0);
+                AsiPoint3D tri = new AzElRange(-Math.PI + (n + 0.5) * 2 * Math.PI / views, 0.1, 3.0).ToAsiPoint3D();
+                CalDriveFileMeasurement t = RawReading(tri, tri, true, truth);
+                t.TargetType = TargetType.TGT_TRIHEDRAL_110;
+                all.Add(t);
+                foreach (bool front in new[] { true, false })
+                    foreach (AsiPoint3D b in ring)
+                    {
+                        AsiPoint3D p = place.Multiply(b);
+                        CalDriveFileMeasurement m = front ? RawReading(p, p, true, truth) : BackSite(p, truth);
+                        m.TargetType = TargetType.TGT_TOOLING_BALL_SHINY;
+                        all.Add(m);
+                    }
+            }
+            inside = all.ToArray();
+            outside = Outside(truth, ring[d2[0]], ring[d2[1]]);
+            extraOutside = Outside(truth, ring[cm[0]], ring[cm[1]]);
+        }
+
+        static CalDriveFileMeasurement[] Outside(TMapper truth, AsiPoint3D a, AsiPoint3D b)
+        {
+            double length = a.Distance(b);
+            AsiPoint3D scanner = a + (a + new AsiPoint3D(-b.X, -b.Y, -b.Z)) / length;
+            List<CalDriveFileMeasurement> all = new List<CalDriveFileMeasurement>();
+            for (int k = 0; k < 4; k++)
+                foreach (AsiPoint3D p in new[] { a, b })
+                {
+                    AsiPoint3D q = p + new AsiPoint3D(-scanner.X, -scanner.Y, -scanner.Z);
+                    CalDriveFileMeasurement m = RawReading(q, q, true, truth);
+                    m.TargetType = TargetType.TGT_TOOLING_BALL_SHINY;
+                    all.Add(m);
+                }
+            return all.ToArray();
+        }
+
+        // Job 3b: full comp (no FBB/FCK, the caller's pair indices in CompOut) on 12 placements of a
+        // 16-ball ring and two outside bars: return code 0, FinalValidate's full confidence, and the terms
+        // that front/back sites and bar lengths fix come back. The tilt-like terms (Ax, Ay, A1/A3 a1 b1,
+        // X0, Y0) are fixed by distances only up to a rigid rotation, so they are not compared.
+        [Fact]
+        public void FullFullComp_Recovers_The_Map()
+        {
+            TMapper truth = QuickTruth();
+            truth.dAx = truth.dAy = 0;
+            truth.dD2 = 1e-4;
+            truth.dEl_ElC = 0.001;
+            CalDriveFileMeasurement[] inside, outside, extra;
+            FullData(truth, 16, 12, new[] { 0, 8 }, new[] { 9, 1 }, out inside, out outside, out extra);
+            CompOut co = new CompOut { m_n1_d2 = 1, m_n2_d2 = 9, m_n1_cm = 10, m_n2_cm = 2, m_n1_x0y0 = 5, m_n2_x0y0 = 13 };
+            TMapper map = new TMapper();
+            Assert.Equal(0, new CalCalc().FullFullComp(inside, outside, extra, null, 0, map, co, 2, false));
+            Assert.Equal(100, co.m_nConf);
+            SameTerms(truth, map, 2e-6, "dD1", "dA1", "dA3", "dA2", "dEl_ElS", "dEl_2AzS", "dEl_2AzC", "dAz_AzS", "dAz_AzC", "dD2");
+            SameTerms(truth, map, 2e-5, "dEl_ElC");
+            Assert.True(co.m_dStdInside_f_out < 1e-6 && co.m_dStd2 < 1e-6 && co.m_dStd_cm < 1e-6 && co.m_dStdx0y0 < 1e-6);
+
+            // With 8 placements there are not more bar pairs than NEQMIN (8): code 19, map not taken.
+            FullData(truth, 16, 8, new[] { 0, 8 }, new[] { 9, 1 }, out inside, out outside, out extra);
+            Assert.Equal(19, new CalCalc().FullFullComp(inside, outside, extra, null, 0, new TMapper(), co, 2, false));
         }
     }
 }
