@@ -286,7 +286,7 @@ namespace Ralronix.Tests.ClrCore
 
         // Full comp data: a rigid ring of `balls` balls around the scanner in `views` placements (each a
         // trihedral, front sites, back sites), then the two outside measurements, each of one ball pair
-        // lined up with the beam (ranges 1 and 5 m).
+        // lined up with the beam (the near ball 1 m away).
         static void FullData(TMapper truth, int balls, int views, int[] d2, int[] cm, out CalDriveFileMeasurement[] inside,
             out CalDriveFileMeasurement[] outside, out CalDriveFileMeasurement[] extraOutside)
         {
