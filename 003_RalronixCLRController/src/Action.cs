@@ -1,7 +1,6 @@
 using System;
 using Ralronix.CLR.MathLibCS;
 using Ralronix.CLR.Controller;
-using Ralronix.Model;
 
 namespace Ralronix.CLR.Controller
 {
