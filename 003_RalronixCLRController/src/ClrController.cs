@@ -63,6 +63,19 @@ namespace Ralronix.CLR.Controller
         }
 
         /// <summary>
+        /// Connects the controller's <see cref="Session"/> to the CLR at the given host, on the
+        /// port of the session's preferences.
+        /// </summary>
+        /// <param name="host">Host name or address of the CLR</param>
+        /// <returns>CLR_S_OK, or CLR_E_NOCONNECTION when the CLR cannot be reached</returns>
+        public ClrError EstablishConnection(string host)
+        {
+            if (callLog.IsInfoEnabled)
+                callLog.InfoFormat("ClrController.EstablishConnection {0}", host);
+            return _sess.Connect(host);
+        }
+
+        /// <summary>
         /// Class constructor.  Provide with a pre-built Session for a pre-specified connection to the CLR.
         /// </summary>
         /// <param name="sess">The <see cref="Session"/> object to use for all transactions</param>

@@ -25,7 +25,8 @@ namespace Ralronix.CLR.Controller
         /// </summary>
         public int DataCount;
         /// <summary>
-        /// The range, in meters, that the chart's X label names; NaN when it names none.
+        /// The range of the peak, in meters: its index times the meters per entry that the X
+        /// label names; NaN when the label names none.
         /// </summary>
         public double MeasuredRange = double.NaN;
     }
@@ -37,8 +38,8 @@ namespace Ralronix.CLR.Controller
     {
         /// <summary>
         /// Finds the peak of the power values (in dB) and compares it with the mean of the values
-        /// that lie more than <paramref name="bins"/> entries away from it. The range is read
-        /// from the X label, which has the form "... kHz (12.5 m)".
+        /// that lie more than <paramref name="bins"/> entries away from it. The X label gives the
+        /// step of one entry, as "2 kHz (0.25 m)", and the peak's range follows from it.
         /// </summary>
         /// <param name="y">The chart's power values, in dB</param>
         /// <param name="xLabel">The chart's X axis label</param>
@@ -48,15 +49,6 @@ namespace Ralronix.CLR.Controller
         {
             SNREventArgs snr = new SNREventArgs();
             snr.DataCount = (y == null) ? 0 : y.Length;
-            if (xLabel != null)
-            {
-                int nStart = xLabel.IndexOf("kHz (");
-                int nEnd = xLabel.IndexOf(" m)");
-                double rRange;
-                if (nStart >= 0 && nEnd > nStart + 5
-                    && double.TryParse(xLabel.Substring(nStart + 5, nEnd - nStart - 5), NumberStyles.Float, CultureInfo.InvariantCulture, out rRange))
-                    snr.MeasuredRange = rRange;
-            }
             if (snr.DataCount == 0)
                 return snr;
 
@@ -68,6 +60,16 @@ namespace Ralronix.CLR.Controller
             }
             snr.PeakValueIndex = nPeak;
             snr.PeakValue = y[nPeak];
+
+            if (xLabel != null)
+            {
+                int nStart = xLabel.IndexOf("kHz (");
+                int nEnd = xLabel.IndexOf(" m)");
+                double rMetersPerEntry;
+                if (nStart >= 0 && nEnd > nStart + 5
+                    && double.TryParse(xLabel.Substring(nStart + 5, nEnd - nStart - 5), NumberStyles.Float, CultureInfo.InvariantCulture, out rMetersPerEntry))
+                    snr.MeasuredRange = nPeak * rMetersPerEntry;
+            }
 
             double rNoise = 0.0;
             int nNoise = 0;
