@@ -393,7 +393,12 @@ public class ClrDevice {
         ReplyError(c, req, ClrError.CLR_E_INVALID_MEAS_TARGET_TYPE, "Target type " + m.TargetType + " is not measured");
         return;
     }
-    Reply(c, req, req.ClrCode, m);
+    // Measuring takes the scanner a moment: the reply follows one tick later, as a device's
+    // does, and not before the client has taken the TransID the send returned.
+    Run(c, req, tok => {
+      tok.WaitHandle.WaitOne(c_nTickMs);
+      lock (_lock) Send(c, req, req.ClrCode, m, true);
+    });
   }
 
   /// <summary>
