@@ -88,11 +88,12 @@ namespace Ralronix.Tests.FileTransfer
         {
             File.WriteAllText(Local("f.txt"), "x");
 
-            Exception list = Assert.ThrowsAny<Exception>(() => _ftp.ListDirectory("/missing", false));
-            Exception create = Assert.ThrowsAny<Exception>(() => _ftp.CreateDirectory("f.txt/sub"));
+            MError list = Assert.Throws<MError>(() => _ftp.ListDirectory("/missing", false));
+            MError create = Assert.Throws<MError>(() => _ftp.CreateDirectory("f.txt/sub"));
 
-            Assert.Contains("550 No such file or directory", list.Message);
-            Assert.Contains("550", create.Message);
+            Assert.Equal("ListDirectory failed: errMsg=550 No such file or directory., path=/missing", list.Message);
+            Assert.StartsWith("CreateDirectory failed: errMsg=550 ", create.Message);
+            Assert.EndsWith(", path=/f.txt/sub", create.Message);
         }
     }
 }
