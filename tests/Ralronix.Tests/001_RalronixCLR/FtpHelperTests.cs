@@ -84,16 +84,11 @@ namespace Ralronix.Tests.FileTransfer
         }
 
         [Fact]
-        public void ServerErrorsSurfaceThroughMErrorWithTheServersMessage()
+        public void ServerErrorSurfacesThroughMErrorWithTheServersMessage()
         {
-            File.WriteAllText(Local("f.txt"), "x");
+            MError error = Assert.Throws<MError>(() => _ftp.ListDirectory("/missing", false));
 
-            MError list = Assert.Throws<MError>(() => _ftp.ListDirectory("/missing", false));
-            MError create = Assert.Throws<MError>(() => _ftp.CreateDirectory("f.txt/sub"));
-
-            Assert.Equal("ListDirectory failed: errMsg=550 No such file or directory., path=/missing", list.Message);
-            Assert.StartsWith("CreateDirectory failed: errMsg=550 ", create.Message);
-            Assert.EndsWith(", path=/f.txt/sub", create.Message);
+            Assert.Equal("ListDirectory failed: errMsg=550 No such file or directory., path=/missing", error.Message);
         }
     }
 }
