@@ -103,7 +103,8 @@ namespace Ralronix.CLR.FileTransfer
 		void SetLastFtpError(WebException ex)
 		{
 			FtpWebResponse response = ex.Response as FtpWebResponse;
-			m_lastFtpError = (response != null ? response.StatusDescription : ex.Message).Trim();
+			string reply = response != null ? response.StatusDescription : null;
+			m_lastFtpError = (reply ?? ex.Message).Trim();
 		}
 
 		string GetLastFtpError()

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using Ralronix.CLR.Common;
 using Ralronix.CLR.FileTransfer;
 using Xunit;
@@ -89,6 +91,21 @@ namespace Ralronix.Tests.FileTransfer
             MError error = Assert.Throws<MError>(() => _ftp.ListDirectory("/missing", false));
 
             Assert.Equal("ListDirectory failed: errMsg=550 No such file or directory., path=/missing", error.Message);
+        }
+
+        [Fact]
+        public void NoServerSurfacesThroughMErrorWithTheFailure()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _ftp.IPAddress = "127.0.0.1:" + port;
+
+            MError error = Assert.Throws<MError>(() => _ftp.ListDirectory("/", false));
+
+            Assert.StartsWith("ListDirectory failed: errMsg=", error.Message);
+            Assert.EndsWith(", path=/", error.Message);
         }
     }
 }
