@@ -15,8 +15,10 @@ public static class Program {
   private static readonly HashSet<int> finished = new HashSet<int>();
 
   public static int Main(string[] args) {
+    if (args.Length > 0 && args[0] == "--ftp")
+      return FtpListing.Run(args);
     if (args.Length < 1) {
-      Console.Error.WriteLine("usage: ClrExample.exe HOST [PORT]");
+      Console.Error.WriteLine("usage: ClrExample.exe HOST [PORT] | --ftp HOST[:PORT] USER PASSWORD [FOLDER [-r]]");
       return 2;
     }
     Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
