@@ -49,7 +49,7 @@ namespace Ralronix.MetrologyData
 		/// Copy Constructor
 		/// </summary>
 		/// <param name="data"> MonumentData to be copied</param>
-		public MonumentData(MonumentData data) : base(data) 
+		public MonumentData(MonumentData data) : base((DetectorData)data) 
 		{
             _measuredTemp = data.MeasuredTemp;
             _CET = data.CET;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Ralronix.Core.Communication;
-using Ralronix.Core.Status;
 using Ralronix.Core.Math;
 
 namespace Ralronix.MetrologyData.StatusData
@@ -28,8 +27,7 @@ namespace Ralronix.MetrologyData.StatusData
         // Properties provided after the transmitter has been calibrated.
         bool _calibrated;                       // Indicates if the transmitter has been fully calibrated.
         /// <summary>
-        /// Position and rotation stay null after construction, so Serialize and Deserialize throw
-        /// until both have been assigned.
+        /// Position and rotation are created by the constructor, as in the sibling bundling classes.
         /// </summary>
         Coord3D _position;                      // Calibrated position of the transmitter
         Coord3D _rotation;                      // Calibrated rotation of the transmitter
@@ -45,6 +43,8 @@ namespace Ralronix.MetrologyData.StatusData
         {
             _transmitterName = txName;
             _pairList = new List<BundledTransmitterPairData>();
+            _position = new Coord3D();
+            _rotation = new Coord3D();
         }
 
         #endregion Construction and destruction

@@ -4,8 +4,6 @@ using System;
 using System.Collections.Generic;
 using Ralronix.Core.Communication;
 using Ralronix.Core.Math;
-using Ralronix.Core.Status;
-using Ralronix.Core.Geometry;
 
 #endregion Namespaces
 

@@ -19,8 +19,7 @@ namespace Ralronix.MetrologyData.StatusData
         bool _stablized;
         double _scale;
         /// <summary>
-        /// Nothing here sets Position or Rotation; if Coord3D is a class they stay null until
-        /// assigned, and Serialize or Deserialize would then throw.
+        /// Position and rotation are created by the constructor, as in the sibling bundling classes.
         /// </summary>
         Coord3D _position;
         Coord3D _rotation;
@@ -34,6 +33,8 @@ namespace Ralronix.MetrologyData.StatusData
             // A scale of 1 means no scaling until calibration sets it.
             _scale = 1;
             _referenceList = new List<BundlingReferenceData>();            
+            _position = new Coord3D();
+            _rotation = new Coord3D();
         }
 
         /// <summary>

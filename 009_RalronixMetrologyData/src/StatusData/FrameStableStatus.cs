@@ -11,6 +11,8 @@ namespace Ralronix.MetrologyData.StatusData
     {
         Moving,
         Stable,
-        Unknown
+        Unknown,
+        NotSet,
+        UnBuildable
     };
 }

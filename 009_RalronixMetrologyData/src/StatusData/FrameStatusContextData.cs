@@ -4,9 +4,7 @@ using System;
 using System.Collections.Generic;
 
 using Ralronix.Core.Communication;
-using Ralronix.Core.Machine;
 using Ralronix.Core.Math;
-using Ralronix.Core.SolutionProviders;
 using Ralronix.MetrologyData.SetupData;
 using System.Linq;
 

@@ -17,7 +17,8 @@ namespace Ralronix.MetrologyData.StatusData
         Shifted,
         Adjusted,
         Stable,
-        Unknown
+        Unknown,
+        BadNoTransmitters
     };
 
     public interface IDetectorStatusData

@@ -45,11 +45,10 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 				throw newException;
 			}
 
-			// Takes the text after the last backslash, up to and including the dot of ".mnt". For
-			// "C:\\a\\Frame1.mnt" the length is 11 - 4 = 7, which gives "Frame1.".
-			string name = filename.Substring(filename.LastIndexOf("\\") + 1, filename.LastIndexOf(".mnt") - filename.LastIndexOf("\\"));
+			// The file's name without its folder, e.g. "Frame1.mnt" (Path also splits on "/" under Mono).
+			string name = Path.GetFileName(filename);
 			
-			// Cuts at the first dot, so for "Frame1." the frame name is "Frame1". A name such as
+			// Cuts at the first dot, so for "Frame1.mnt" the frame name is "Frame1". A name such as
 			// "A.B.mnt" gives only "A".
 			string baseName = name.Substring(0,name.IndexOf('.'));
 
