@@ -97,9 +97,10 @@ namespace Ralronix.Core.Configuration
                     // only at run time.
                     if (genericArguments.Length > 0)
                     {
-                        // GetMethod finds ParseArray by its name; renaming or overloading it
-                        // breaks this lookup.
-                        MethodInfo mi = GetType().GetMethod("ParseArray");
+                        // ParseArray is found by its name and its number of type parameters, so
+                        // a class's static ParseArray<TKey, TValue> (dictionaries) stands beside
+                        // this one (lists); renaming it breaks this lookup.
+                        MethodInfo mi = Array.Find(GetType().GetMethods(), m => m.Name == "ParseArray" && m.GetGenericArguments().Length == genericArguments.Length);
                         mi = mi.MakeGenericMethod(genericArguments);
                         // Invoke wraps failures in TargetInvocationException, which the catches
                         // below do not handle, so a bad element inside a generic list propagates

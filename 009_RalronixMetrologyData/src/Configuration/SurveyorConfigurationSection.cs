@@ -1,4 +1,6 @@
+using System;
 using System.Configuration;
+using System.Runtime.CompilerServices;
 using System.Diagnostics.CodeAnalysis;
 using Ralronix.Core.Configuration;
 
@@ -16,11 +18,19 @@ namespace Ralronix.MetrologyData.Configuration
 			SectionInformation.ForceSave= true;
 			// Inherit lets the override mode come from the parent configuration level instead of
 			// locking or allowing overrides here.
-			SectionInformation.OverrideModeDefault = OverrideMode.Inherit;
+			try { SetOverrideModeDefault(); } catch (TypeLoadException) { }
 			// Edits to the configuration file made outside the application do not restart it.
 			SectionInformation.RestartOnExternalChanges = false;
 			// Lets code read this section without the configuration permission check.
 			SectionInformation.RequirePermission = false;
+		}
+
+		// Mono's System.Configuration has no OverrideMode, so there this method cannot load and the
+		// default override mode stays.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		void SetOverrideModeDefault()
+		{
+			SectionInformation.OverrideModeDefault = OverrideMode.Inherit;
 		}
 
 		/// <summary>

@@ -1,0 +1,59 @@
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Ralronix.Core.Math;
+using Ralronix.MetrologyData;
+using Ralronix.MetrologyData.Configuration;
+using Ralronix.MetrologyData.SetupData;
+using Xunit;
+
+namespace Ralronix.Tests.MetrologyData
+{
+    public class SurveyorConfigurationTests
+    {
+        static string DataFile(string name, [CallerFilePath] string source = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(source), name);
+        }
+
+        [Fact]
+        public void ManagerLoadsEveryListOfTheSurveyorSection()
+        {
+            SurveyorConfigurationManager manager = SurveyorConfigurationManager.NewInstance;
+            manager.Open(DataFile("Surveyor.config"));
+
+            Assert.Equal(new[] { "D1", "D2" }, manager.Detectors.Select(d => d.Name));
+            Assert.Equal("PCE1", manager.Detectors[0].PCEName);
+
+            FrameConfigData frame = manager.Frames.Single();
+            Assert.Equal("Probe1", frame.Name);
+            Assert.Equal(40.5, frame.RapidUpdateRate);
+            Assert.Equal(new Coord3D(0, 0, -2), frame.TipPoint);
+            Assert.Equal(new[] { 1.0, 0.5 }, frame.PointFits);
+            Assert.Equal(new Position3D(1, 0, 0, 0, 0, 1), frame.DetectorPositions["D1"]);
+
+            MonumentConfigData monument = manager.Monuments.Single();
+            Assert.Equal(new Position3D(1, 2, 3, 0, 0, 1), monument.Position);
+            Assert.Equal(0.0000116, monument.CET);
+
+            PCEConfigData pce = manager.Pces.Single();
+            Assert.Equal(PCEType.MuxBlackSun, pce.PCEType);
+            Assert.Equal(5000, pce.TcpPort);
+            Assert.Equal(1, pce.Detectors["D2"].DetectorChannel);
+
+            TransmitterConfigData transmitter = manager.Transmitters.Single();
+            Assert.Equal(TransmitterType.Phoenix, transmitter.Type);
+            Assert.Equal(new[] { 3, 4 }, transmitter.AgentIDs);
+            Assert.Equal(new Coord3D(0, 0, 10), transmitter.Position);
+
+            WatcherConfigData watcher = manager.WatcherAgents.Single();
+            Assert.Equal(7, watcher.AgentID);
+            Assert.Equal(new[] { "T1", "T2" }, watcher.Transmitters);
+
+            UserConfigConfigData user = manager.UserConfig.Single();
+            Assert.True(user.UseBundling);
+            Assert.Equal(9000, user.FrameManagerPort);
+            Assert.Equal("Ref1", user.ReferenceFrameName);
+        }
+    }
+}
