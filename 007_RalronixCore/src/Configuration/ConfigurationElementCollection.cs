@@ -55,26 +55,5 @@ namespace Ralronix.Core.Configuration
                 items.Add(item);
             }
         }
-
-        protected override bool SerializeElement(XmlWriter writer, bool serializeCollectionKey)
-        {
-            if (writer != null)
-            {
-                foreach (T item in items)
-                {
-                    writer.WriteStartElement("add");
-                    foreach (PropertyInfo property in typeof(T).GetProperties())
-                    {
-                        object value = property.CanWrite ? property.GetValue(item, null) : null;
-                        if (value != null)
-                        {
-                            writer.WriteAttributeString(property.Name, item.SerializeAttribute(value));
-                        }
-                    }
-                    writer.WriteEndElement();
-                }
-            }
-            return items.Count > 0;
-        }
     }
 }

@@ -5,7 +5,7 @@ namespace Ralronix.Core.Configuration
 {
     /// <summary>
     /// Base for managers that read their settings from sections of a .config file: Open loads the
-    /// file and lets the derived class take its sections, Save lets it store them and writes the file.
+    /// file and lets the derived class take its sections.
     /// </summary>
     public abstract class ConfigurationManager
     {
@@ -31,21 +31,12 @@ namespace Ralronix.Core.Configuration
         }
 
         /// <summary>
-        /// Lets OnSaveConfiguration update the sections, then writes the file opened last.
-        /// </summary>
-        public void Save()
-        {
-            OnSaveConfiguration();
-            config.Save(ConfigurationSaveMode.Modified);
-        }
-
-        /// <summary>
         /// Called once the configuration file has been read.
         /// </summary>
         protected abstract void OnOpenConfiguration();
 
         /// <summary>
-        /// Called before the configuration file is written.
+        /// Lets a derived class put its settings back into the sections; nothing writes the file yet.
         /// </summary>
         protected abstract void OnSaveConfiguration();
 
