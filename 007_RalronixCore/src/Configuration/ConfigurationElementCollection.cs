@@ -29,10 +29,15 @@ namespace Ralronix.Core.Configuration
         protected override void DeserializeElement(XmlReader reader, bool serializeCollectionKey)
         {
             XElement element;
+            bool empty = reader.IsEmptyElement;
             // The subtree reader leaves the outer reader on this element's end, as the base expects.
             using (XmlReader subtree = reader.ReadSubtree())
             {
                 element = XElement.Load(subtree);
+            }
+            if (empty)
+            {
+                reader.Read();
             }
 
             items.Clear();
