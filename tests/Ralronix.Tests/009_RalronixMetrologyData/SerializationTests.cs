@@ -25,7 +25,7 @@ namespace Ralronix.Tests.MetrologyData
         {
             Assembly[] assemblies = { typeof(MetrologyStatusData).Assembly, typeof(SurveyorClient).Assembly };
             return assemblies.SelectMany(a => a.GetTypes())
-                .Where(t => t.IsClass && !t.IsAbstract && t.IsPublic
+                .Where(t => t.IsClass && !t.IsAbstract && t.IsVisible
                     && t.GetMethod("Serialize", Type.EmptyTypes) != null
                     && t.GetMethod("Deserialize", new[] { typeof(byte[]), typeof(int).MakeByRefType() }) != null)
                 .Select(t => new object[] { t.FullName });
