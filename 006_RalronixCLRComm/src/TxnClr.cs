@@ -179,11 +179,7 @@ public class TxnClrStareScanData : Txn {
 /// A chart the scanner sends unasked, such as the IR power spectrum.
 /// </summary>
 public class TxnClrChart : Txn {
-  public TxnClrChart() {
-    X = new float[0];
-    Y = new float[0];
-  }
-
+  // X and Y stay null until set: ChartCtrl draws no series for a new, empty chart.
   public string Title { get; set; }
   public string XLabel { get; set; }
   public string YLabel { get; set; }
