@@ -66,7 +66,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
         {
             // Initialize internal data
             
-	    String strZfactor = _zoomFactor.ToString();
+	    String strZfactor = _currentZoom.ToString();
 
             txtZoomFactor.Text = strZfactor;
 	    

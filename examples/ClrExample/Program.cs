@@ -16,7 +16,7 @@ public static class Program {
 
   public static int Main(string[] args) {
     if (args.Length < 1) {
-      Console.Error.WriteLine("usage: ClrExample.exe HOST [PORT]");
+      Console.Error.WriteLine("usage: ClrExample.exe HOST [PORT [--ui [stare|selftest|zoom|chart]]]");
       return 2;
     }
     Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -27,6 +27,8 @@ public static class Program {
     Console.WriteLine("EstablishConnection({0}:{1}): {2}", args[0], cc.Session.Prefs.Port, err);
     if (err != ClrError.CLR_S_OK)
       return 1;
+    if (args.Length > 2 && args[2] == "--ui")
+      return UiHost.Run(cc, args.Length > 3 ? args[3] : null);
     // Every final reply is noted here, after its typed event has printed it.
     cc.OnClrTransaction += (s, e) => {
       if (!Session.IsNotify(e.Txn.ClrCode))
