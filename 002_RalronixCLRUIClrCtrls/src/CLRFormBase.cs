@@ -8,7 +8,8 @@ namespace Ralronix.CLR.UI.ClrCtrls
     /// <summary>
     /// Base of the CLR dialogs. The host hands in the controller through Controller, which raises
     /// OnControllerConnect; once the window handle exists (on Load) the form is told whether the
-    /// session is connected through OnConnected or OnDisconnected.
+    /// session is connected through OnConnected or OnDisconnected, and again when the connection
+    /// is made or lost.
     /// </summary>
     internal class CLRFormBase : Form
     {
@@ -45,6 +46,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
                 if (_controller != null)
                 {
                     _session.Connection.OnConnect -= new EventHandler(Connection_OnConnect);
+                    _session.Connection.OnLost -= new EventHandler(Connection_OnLost);
                     OnControllerDisconnect();
                 }
                 _controller = value;
@@ -53,6 +55,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
                 {
                     OnControllerConnect();
                     _session.Connection.OnConnect += new EventHandler(Connection_OnConnect);
+                    _session.Connection.OnLost += new EventHandler(Connection_OnLost);
                 }
             }
         }
@@ -99,6 +102,12 @@ namespace Ralronix.CLR.UI.ClrCtrls
         {
             if (this.IsHandleCreated)
                 this.BeginInvoke(new MethodInvoker(this.OnConnected));
+        }
+
+        private void Connection_OnLost(object sender, EventArgs e)
+        {
+            if (this.IsHandleCreated)
+                this.BeginInvoke(new MethodInvoker(this.OnDisconnected));
         }
 
         protected override void OnFormClosed(FormClosedEventArgs e)
