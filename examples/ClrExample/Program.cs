@@ -18,7 +18,7 @@ public static class Program {
     if (args.Length > 0 && args[0] == "--ftp")
       return FtpListing.Run(args);
     if (args.Length < 1) {
-      Console.Error.WriteLine("usage: ClrExample.exe HOST [PORT] | --ftp HOST[:PORT] USER PASSWORD [FOLDER [-r]]");
+      Console.Error.WriteLine("usage: ClrExample.exe HOST [PORT [--ui [stare|selftest|zoom|chart]]] | --ftp HOST[:PORT] USER PASSWORD [FOLDER [-r]]");
       return 2;
     }
     Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -29,6 +29,8 @@ public static class Program {
     Console.WriteLine("EstablishConnection({0}:{1}): {2}", args[0], cc.Session.Prefs.Port, err);
     if (err != ClrError.CLR_S_OK)
       return 1;
+    if (args.Length > 2 && args[2] == "--ui")
+      return UiHost.Run(cc, args.Length > 3 ? args[3] : null);
     // Every final reply is noted here, after its typed event has printed it.
     cc.OnClrTransaction += (s, e) => {
       if (!Session.IsNotify(e.Txn.ClrCode))
