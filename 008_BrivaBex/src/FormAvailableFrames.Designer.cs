@@ -481,6 +481,7 @@ namespace BrivaBex
             this.buttonRefresh.TabIndex = 9;
             this.buttonRefresh.Text = "&Refresh";
             this.buttonRefresh.UseVisualStyleBackColor = true;
+            this.buttonRefresh.Click += new System.EventHandler(this.buttonRefresh_Click);
             // 
             // buttonConnect
             // 

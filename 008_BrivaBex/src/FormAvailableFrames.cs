@@ -101,6 +101,8 @@ namespace BrivaBex
             verisurf = new Verisurf();
             // Must run before RefreshServersList, which fills listViewFoundServers.
             InitializeComponent();
+            // FoundServerInformation uses Invoke, which throws before the handle exists.
+            CreateHandle();
             RefreshServersList();
 
             verisurf.initVerisurf();
@@ -118,14 +120,27 @@ namespace BrivaBex
 
             List<IPEndPoint> serverBindings = new List<IPEndPoint>();
 
+            // The group the discovery is sent to; the DiscoveryGroup setting may name a host instead.
+            string discoveryGroup = "224.0.0.200";
+            try
+            {
+                discoveryGroup = (string)reader.GetValue("DiscoveryGroup", typeof(string));
+            }
+            catch { }
+
             // Probes ports 8000 to 8049 on the multicast group; answers arrive through
             // FoundServerInformation.
             for (int i = 8000; i < 8050; i++)
             {
-                serverBindings.Add(new IPEndPoint(IPAddress.Parse("224.0.0.200"), i));
+                serverBindings.Add(new IPEndPoint(IPAddress.Parse(discoveryGroup), i));
             }
 
             TcpConnection.FindServers(serverBindings.ToArray(), FoundServerInformation, 3000, 50);
+        }
+
+        private void buttonRefresh_Click(object sender, EventArgs e)
+        {
+            RefreshServersList();
         }
 
         private void AddServerToList(string hostName, IPEndPoint serverEndPoint)
@@ -781,7 +796,7 @@ namespace BrivaBex
             if (ButtonChannel.GREEN_CH_4.ToString().CompareTo(data.ToString()) == 0)
             {
                 //request for one tracking point
-                Log(string.Format("send point", null));
+                Log("send point");
                 this.SendDataToPowerINSPECT(currentPoint);
             }
 

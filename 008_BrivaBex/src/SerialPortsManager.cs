@@ -275,7 +275,19 @@ namespace BrivaBex
                 // These are applied only when the port is actually opened, so changing them while
                 // it is open has no effect until it is reopened.
                 _serialPort.RtsEnable = _portProperties.RequestToSend;
-                _serialPort.DiscardNull = _portProperties.DiscardNull;
+                try
+                {
+                    _serialPort.DiscardNull = _portProperties.DiscardNull;
+                }
+                catch (NotImplementedException) { } // Mono has no DiscardNull setter.
+
+                // Mono never raises SerialPort.DataReceived, so the port is polled instead.
+                if (Type.GetType("Mono.Runtime") != null)
+                {
+                    Thread poll = new Thread(PollReceivedData);
+                    poll.IsBackground = true;
+                    poll.Start();
+                }
             }
 
             return _serialPort.IsOpen;
@@ -343,6 +355,26 @@ namespace BrivaBex
             }
         }
 
+
+        /// <summary>
+        /// Stands in for the DataReceived event while the port is open.
+        /// </summary>
+        private void PollReceivedData()
+        {
+            while (_serialPort.IsOpen)
+            {
+                try
+                {
+                    if (_serialPort.BytesToRead > 0)
+                    {
+                        port_DataReceived(_serialPort, null);
+                    }
+                }
+                catch (InvalidOperationException) { } // closed meanwhile
+                catch (System.IO.IOException) { }
+                Thread.Sleep(20);
+            }
+        }
 
         private PortData ReadDataFromPort()
         {
