@@ -6,10 +6,12 @@ namespace BrivaBex
 {
     /// <summary>
     /// Holds the reference frame that monitored poses are expressed in, and the poses collected
-    /// between Start and Stop measure. Poses are in the server's units, rotations in radians.
+    /// between Start and Stop measure. Poses are in the server's units, rotations in degrees.
     /// </summary>
     public class FrameReferenceManager
     {
+        internal const double DegToRad = System.Math.PI / 180;
+
         private Position3D _referencePosition = new Position3D();
         private readonly List<Position3D> _trackingPoints = new List<Position3D>();
 
@@ -51,18 +53,18 @@ namespace BrivaBex
             Position3D reference = _referencePosition;
 
             Transformation3D toReference = new Transformation3D();
-            toReference.RotationFromEuler(reference.Rx, reference.Ry, reference.Rz);
+            toReference.RotationFromEuler(reference.Rx * DegToRad, reference.Ry * DegToRad, reference.Rz * DegToRad);
             // A rotation's inverse is its transpose.
             toReference.Transpose();
 
             Coord3D location = toReference.Transform(new Coord3D(position.X - reference.X, position.Y - reference.Y, position.Z - reference.Z));
 
             Transformation3D rotation = new Transformation3D();
-            rotation.RotationFromEuler(position.Rx, position.Ry, position.Rz);
+            rotation.RotationFromEuler(position.Rx * DegToRad, position.Ry * DegToRad, position.Rz * DegToRad);
             rotation.PreMultiply(toReference);
             Vector3D angles = rotation.EulerFromRotation();
 
-            return new Position3D(location.X, location.Y, location.Z, angles.I, angles.J, angles.K);
+            return new Position3D(location.X, location.Y, location.Z, angles.I / DegToRad, angles.J / DegToRad, angles.K / DegToRad);
         }
 
         /// <summary>

@@ -90,12 +90,13 @@ namespace BrivaBex
 
         /// <summary>
         /// Position of a point given in the frame's coordinates, for the frame at the given pose
-        /// (rotations in radians).
+        /// (rotations in degrees).
         /// </summary>
         public static Coord3D GetFramePositions(Position3D framePose, Coord3D local)
         {
             Transformation3D rotation = new Transformation3D();
-            rotation.RotationFromEuler(framePose.Rx, framePose.Ry, framePose.Rz);
+            double d = FrameReferenceManager.DegToRad;
+            rotation.RotationFromEuler(framePose.Rx * d, framePose.Ry * d, framePose.Rz * d);
             Coord3D rotated = rotation.Transform(local);
             return new Coord3D(rotated.X + framePose.X, rotated.Y + framePose.Y, rotated.Z + framePose.Z);
         }
