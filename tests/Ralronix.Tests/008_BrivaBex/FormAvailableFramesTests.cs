@@ -1,0 +1,149 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Net.Sockets;
+using System.Windows.Forms;
+
+using BrivaBex;
+using Ralronix.Core.Math;
+using Xunit;
+
+namespace Ralronix.Tests.BrivaBex
+{
+    /// <summary>
+    /// The jobs of BrivaBex's main window, fed through its own update path (FrameUpdate, as the
+    /// surveyor client calls it) and its handlers.
+    /// </summary>
+    [Collection("BrivaBex window")]
+    public class FormAvailableFramesTests
+    {
+        private static string Pose(string prefix, string frame, double x, double y, double z, double rx, double ry, double rz)
+        {
+            return string.Format("{0}{1},{2},{3},{4},{5},{6},{7}", prefix, frame, x, y, z, rx, ry, rz);
+        }
+
+        [Fact]
+        public void Update_IsScaledToTheUnit_LoggedToSA_AndColoursTheStatusWindow()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                // Client=SA in the settings ticks the SA output at start.
+                Assert.True(driver.Get<CheckBox>("checkBoxSA").Checked);
+                driver.Get<ComboBox>("comboBoxUnit").SelectedIndex = 2; // mm
+
+                driver.Call("FrameUpdate", "Probe1", new Position3D(1, 2, 0.5, 0, 0, 90));
+
+                string line = Pose("", "Probe1", 304.8, 609.6, 152.4, 0, 0, 90);
+                Assert.Equal(line, File.ReadAllText("result.txt").TrimEnd());
+                Assert.Contains("Point sent to SA:" + line, driver.Log);
+                Assert.Equal(Color.Green, driver.Get<Form1>("_f").BackColor);
+
+                driver.Call("FrameUpdate", "Probe1", new Position3D(double.NaN, double.NaN, double.NaN, 0, 0, 0));
+                Assert.Equal(Color.Red, driver.Get<Form1>("_f").BackColor);
+
+                driver.Click("buttonClearLog_Click");
+                Assert.Equal(string.Empty, driver.Log);
+            }
+        }
+
+        [Fact]
+        public void PowerInspectClients_GetTheFirstAsC_ThenT_AndMarkersAsP()
+        {
+            string pointFile = Path.GetTempFileName();
+            File.WriteAllText(pointFile, "Probe2,Tip,0.5,0,0\n");
+            try
+            {
+                using (FormDriver driver = new FormDriver())
+                {
+                    driver.Call("LoadPointFile", pointFile);
+                    Assert.Equal("Loaded (1)", driver.Get<Button>("buttonLoadPoints").Text);
+                    driver.TickPowerInspect();
+                    NetworkStream client = driver.ConnectDataOutClient();
+
+                    driver.Call("FrameUpdate", "Probe2", new Position3D(-3, 1, 1, 0, 0, 90));
+                    Assert.Equal(Pose("C,", "Probe2", 0, 0, 0, 0, 0, 0), FormDriver.ReadMessage(client));
+                    // The marker 0.5 ft along the frame's x axis, turned 90 degrees about z.
+                    string marker = FormDriver.ReadMessage(client);
+                    Assert.StartsWith("P,Probe2_Tip, -3, 1.5,1,0,0,0", marker);
+
+                    driver.Call("FrameUpdate", "Probe2", new Position3D(-3, 1, 1, 0, 0, 90));
+                    Assert.StartsWith("T,Probe2,-3,1,1,0,0,", FormDriver.ReadMessage(client));
+                }
+            }
+            finally
+            {
+                File.Delete(pointFile);
+            }
+        }
+
+        [Fact]
+        public void Verisurf_GetsEachPointThroughGPS2VDI()
+        {
+            string log = Path.GetTempFileName();
+            Environment.SetEnvironmentVariable("GPS2VDI_LOG", log);
+            try
+            {
+                using (FormDriver driver = new FormDriver())
+                {
+                    driver.Get<CheckBox>("checkBoxVerisurf").Checked = true;
+                    driver.Call("FrameUpdate", "Probe1", new Position3D(1, 2, 0.5, 0, 0, 0));
+                }
+                Assert.Contains("1,1.000000,2.000000,0.500000,0.000000,0.000000,0.000000,Probe1", File.ReadAllText(log));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("GPS2VDI_LOG", null);
+                File.Delete(log);
+            }
+        }
+
+        [Fact]
+        public void StartStopMeasure_SendsTheAverageOfTheCollectedUpdatesAsOneC()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                // Filter options: a window of one sample passes each pose through.
+                driver.Get<TextBox>("textBoxWindowSize").Text = "1";
+                driver.Get<CheckBox>("checkBoxFilterActive").Checked = true;
+                driver.Click("buttonSet_Click");
+                Assert.Equal(1, driver.Get<StdevFilter>("_StDevFilter").WindowLength);
+
+                driver.TickPowerInspect();
+                NetworkStream client = driver.ConnectDataOutClient();
+                driver.Call("FrameUpdate", "Probe1", new Position3D(0, 0, 0, 0, 0, 0));
+                FormDriver.ReadMessage(client);
+
+                driver.Click("buttonStartMeasure_Click");
+                driver.Call("FrameUpdate", "Probe1", new Position3D(1, 2, 3, 0, 0, 0));
+                driver.Call("FrameUpdate", "Probe1", new Position3D(3, 4, 5, 0, 0, 0));
+                driver.Click("buttonStopMeasure_Click");
+                driver.Call("FrameUpdate", "Probe1", new Position3D(9, 9, 9, 0, 0, 0));
+
+                Assert.Equal(Pose("C,", "Probe1", 2, 3, 4, 0, 0, 0), FormDriver.ReadMessage(client));
+            }
+        }
+
+        [Fact]
+        public void HandHeldButtons_GreenSendsTheCurrentPoint_BlackTogglesCollecting()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                driver.TickPowerInspect();
+                NetworkStream client = driver.ConnectDataOutClient();
+                driver.Call("FrameUpdate", "Probe1", new Position3D(1, 2, 3, 0, 0, 0));
+                driver.Call("FrameUpdate", "Probe1", new Position3D(1, 2, 3, 0, 0, 0));
+                FormDriver.ReadMessage(client);
+                FormDriver.ReadMessage(client);
+
+                driver.Call("_port_DataAvailable", null, new PortData("GREEN_CH_4"));
+                Assert.Equal(Pose("C,", "Probe1", 1, 2, 3, 0, 0, 0), FormDriver.ReadMessage(client));
+
+                driver.Call("_port_DataAvailable", null, new PortData("BLACK_CH_1"));
+                Assert.True(driver.Get<bool>("_StartCollectingData"));
+                driver.Call("_port_DataAvailable", null, new PortData("BLACK_CH_1"));
+                Assert.False(driver.Get<bool>("_StartCollectingData"));
+                Assert.Contains("button pressed:BLACK_CH_1", driver.Log);
+            }
+        }
+    }
+}
