@@ -5,9 +5,9 @@ using Ralronix.Core.Math;
 namespace BrivaBex
 {
     /// <summary>
-    /// Smooths the poses of a frame over a window of the last WindowLength samples and, unless
-    /// SmoothOnly is set, drops a sample whose location lies more than FilterWindow standard
-    /// deviations from the window's mean location.
+    /// Keeps a window of the last WindowLength poses. By default it drops a pose whose location
+    /// lies more than FilterWindow standard deviations from the window's mean location and passes
+    /// the others unchanged; with SmoothOnly it drops nothing and returns the window's mean pose.
     /// </summary>
     public class StdevFilter
     {
@@ -32,14 +32,14 @@ namespace BrivaBex
         public int FilterWindow { get; set; }
 
         /// <summary>
-        /// True to average only, with no outlier rejection.
+        /// True to average the window, with no outlier rejection.
         /// </summary>
         public bool SmoothOnly { get; set; }
 
         /// <summary>
-        /// Adds the pose to the window and returns the window's mean pose, or null when the pose
-        /// is rejected as an outlier. WindowLength rejections in a row mean the frame has moved:
-        /// the window then starts again from the new pose.
+        /// Adds the pose to the window and returns it (the window's mean with SmoothOnly), or null
+        /// when the pose is rejected as an outlier. WindowLength rejections in a row mean the
+        /// frame has moved: the window then starts again from the new pose.
         /// </summary>
         public Position3D Filter(Position3D position)
         {
@@ -61,7 +61,7 @@ namespace BrivaBex
             {
                 _window.RemoveAt(0);
             }
-            return Mean(_window);
+            return SmoothOnly ? Mean(_window) : (Position3D)position.Clone();
         }
 
         /// <summary>

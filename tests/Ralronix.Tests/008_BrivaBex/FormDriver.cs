@@ -76,12 +76,12 @@ namespace Ralronix.Tests.BrivaBex
         public NetworkStream ConnectDataOutClient()
         {
             int port = ((IPEndPoint)Get<TcpListener>("listener").LocalEndpoint).Port;
+            List<NetworkStream> taken = Get<List<NetworkStream>>("clients");
+            int before = taken.Count;
             TcpClient client = new TcpClient();
             client.Connect(IPAddress.Loopback, port);
             client.ReceiveTimeout = 5000;
             _clients.Add(client);
-            List<NetworkStream> taken = Get<List<NetworkStream>>("clients");
-            int before = taken.Count;
             WaitFor(() => taken.Count > before);
             return client.GetStream();
         }
