@@ -36,6 +36,7 @@ namespace Ralronix.Tests.BrivaBex
                 string line = Pose("", "Probe1", 304.8, 609.6, 152.4, 0, 0, 90);
                 Assert.Equal(line, File.ReadAllText("result.txt").TrimEnd());
                 Assert.Contains("Point sent to SA:" + line, driver.Log);
+                Assert.True(driver.Get<Form1>("_f").Visible);
                 Assert.Equal(Color.Green, driver.Get<Form1>("_f").BackColor);
 
                 driver.Call("FrameUpdate", "Probe1", new Position3D(double.NaN, double.NaN, double.NaN, 0, 0, 0));
@@ -43,6 +44,22 @@ namespace Ralronix.Tests.BrivaBex
 
                 driver.Click("buttonClearLog_Click");
                 Assert.Equal(string.Empty, driver.Log);
+            }
+        }
+
+        [Fact]
+        public void TrayMenu_SettingsShowsTheHiddenWindow_CloseClosesIt()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                // Minimising hides the window (Xvfb has no window manager to minimise it).
+                driver.Form.Hide();
+                driver.Click("mnuSettings_Click");
+                Assert.True(driver.Form.Visible);
+                Assert.Equal(FormWindowState.Normal, driver.Form.WindowState);
+
+                driver.Click("mnuClose_Click");
+                Assert.True(driver.Form.IsDisposed);
             }
         }
 

@@ -122,8 +122,11 @@ namespace Ralronix.Tests.BrivaBex
                 client.Close();
             }
             Get<TcpListener>("listener").Stop();
-            Form.Close();
-            Form.Dispose();
+            if (!Form.IsDisposed)
+            {
+                Form.Close();
+                Form.Dispose();
+            }
         }
     }
 }
