@@ -29,10 +29,15 @@ namespace Ralronix.Core.Configuration
         protected override void DeserializeElement(XmlReader reader, bool serializeCollectionKey)
         {
             XElement element;
+            bool empty = reader.IsEmptyElement;
             // The subtree reader leaves the outer reader on this element's end, as the base expects.
             using (XmlReader subtree = reader.ReadSubtree())
             {
                 element = XElement.Load(subtree);
+            }
+            if (empty)
+            {
+                reader.Read();
             }
 
             items.Clear();
@@ -54,27 +59,6 @@ namespace Ralronix.Core.Configuration
                 }
                 items.Add(item);
             }
-        }
-
-        protected override bool SerializeElement(XmlWriter writer, bool serializeCollectionKey)
-        {
-            if (writer != null)
-            {
-                foreach (T item in items)
-                {
-                    writer.WriteStartElement("add");
-                    foreach (PropertyInfo property in typeof(T).GetProperties())
-                    {
-                        object value = property.CanWrite ? property.GetValue(item, null) : null;
-                        if (value != null)
-                        {
-                            writer.WriteAttributeString(property.Name, item.SerializeAttribute(value));
-                        }
-                    }
-                    writer.WriteEndElement();
-                }
-            }
-            return items.Count > 0;
         }
     }
 }
