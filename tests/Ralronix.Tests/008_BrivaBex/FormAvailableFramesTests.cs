@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Windows.Forms;
 
@@ -60,6 +61,25 @@ namespace Ralronix.Tests.BrivaBex
 
                 driver.Click("mnuClose_Click");
                 Assert.True(driver.Form.IsDisposed);
+            }
+        }
+
+        [Fact]
+        public void SerialSettingsBox_ListsThePorts_AndShowsTheSelectedPortsSettings()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                ComboBox ports = driver.Get<ComboBox>("cmbPortName");
+                SerialPortsManager manager = SerialPortsManager.GetPortManager();
+                Assert.Equal(manager.ComPorts.Keys, ports.Items.Cast<string>());
+                Assert.Equal(Enum.GetNames(typeof(System.IO.Ports.Parity)), driver.Get<ComboBox>("cmbParity").Items.Cast<string>());
+                if (manager.Count > 0)
+                {
+                    Port selected = manager[(string)ports.SelectedItem];
+                    Assert.Same(selected, driver.Get<Port>("_serialPort"));
+                    Assert.Equal("9600", driver.Get<ComboBox>("cmbBaudRate").Text);
+                    Assert.Equal("One", driver.Get<ComboBox>("cmbStopBits").Text);
+                }
             }
         }
 
