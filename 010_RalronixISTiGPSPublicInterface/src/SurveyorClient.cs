@@ -12,7 +12,7 @@ namespace Ralronix.IST.iGPS.PublicInterface
     /// <summary>
     /// The client of the metrology (surveyor) server. Requests go out as StreamMessages whose type is
     /// the Request code; a frame name is sent as a string and a list of frame names in the
-    /// AvailableFramesMessage layout. Blocking requests wait for their answer up to ReplyTimeout.
+    /// AvailableFramesMessage layout. Blocking requests wait for their answer up to five seconds.
     /// Pushed frame and frame context updates are handed to the callbacks registered per frame name
     /// on a thread of their own, so a slow or failing callback does not stop the receiving.
     /// </summary>
@@ -49,15 +49,6 @@ namespace Ralronix.IST.iGPS.PublicInterface
             contextCallbacks = new Dictionary<string, FrameContextUpdateDelegate>();
             updates = new Queue<ThreadStart>();
             replyTimeout = 5000;
-        }
-
-        /// <summary>
-        /// How long, in milliseconds, a blocking request waits for its answer.
-        /// </summary>
-        public int ReplyTimeout
-        {
-            get { return replyTimeout; }
-            set { replyTimeout = value; }
         }
 
         #region Connection

@@ -45,7 +45,6 @@ namespace Ralronix.Tests.IST.iGPS.PublicInterface
             SurveyorServer.Server server = new SurveyorServer.Server(FramesFile(), group, new IPEndPoint(IPAddress.Loopback, 0), 20);
             server.Start();
             SurveyorClient client = new SurveyorClient();
-            client.ReplyTimeout = 1000;
             bool stopped = false;
             try
             {
