@@ -2,8 +2,6 @@ using System;
 using System.Text;
 using System.ComponentModel;
 
-
-
 namespace Ralronix.CLR.Core
 {
 	public partial class CfgGeneric
