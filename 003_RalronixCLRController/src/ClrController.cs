@@ -1321,10 +1321,9 @@ namespace Ralronix.CLR.Controller
             if (callLog.IsInfoEnabled)
                 callLog.InfoFormat("ClrController.EndGroup");
             // EndGroup skips the busy check, because a group leaves the session busy until it is
-            // closed. Unlike the other commands, it throws when disconnected instead of returning
-            // an error code.
+            // closed.
             if (!_sess.Connection.Connected)
-                throw new Exception("Not connected!");
+                return (int)ClrError.CLR_E_NOCONNECTION;
             // The end-group transaction has no payload. Its reply arrives as CLR_TD_GROUPEND and
             // raises OnGroupDone after the replies of the grouped commands.
             ClrTransaction<TxnUnknown> t = new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_GROUPEND);

@@ -210,12 +210,8 @@ namespace Ralronix.CLR.Controller
                     // Old scan points are cleared even if a scan point entry then fails, which can
                     // leave a partial list.
                     _scanPoints.Clear();
-                    // Entries are read from the end backwards, so the points end up in reverse of
-                    // their order in the string. For entries 5, 6, 7 the list holds 7, 6, 5.
-                    for (int j = (substrs.Length - 1); j > 4; j--)
+                    for (int j = 5; j < substrs.Length; j++)
                     {
-                        // Because this stops the loop rather than skipping one entry, an empty
-                        // entry cuts off every point before it and still returns true.
                         if (substrs[j] == "")
                         {
                             break; // skip over empty string at the end

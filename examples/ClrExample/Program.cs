@@ -40,7 +40,7 @@ public static class Program {
 
     Console.WriteLine("-- 1 position");
     Call("SetPosition(5, 0.1, 0.05)", () => cc.SetPosition(5.0, 0.1, 0.05));
-    Call("MoveTo(0.12, 0.06)", () => cc.MoveTo(0.12, 0.06));
+    Call("MoveTo(0.12, 0.06, 10 deg/s)", () => cc.MoveTo(0.12, 0.06, 10.0));
     Call("MoveIncrement(0.01, -0.01)", () => cc.MoveIncrement(0.01, -0.01));
     Call("GetPosition", () => cc.GetPosition());
     Console.WriteLine("-- 2 home");

@@ -494,8 +494,8 @@ public class ClrDevice {
   }
 
   /// <summary>
-  /// A move at a speed (rad/s) takes its time and reports POSNOTIFY on the way; speed 0 is the
-  /// scanner's own fast default and ends at once. A stop ends it where it is.
+  /// A move at a speed (degrees per second) takes its time and reports POSNOTIFY on the way;
+  /// speed 0 is the scanner's own fast default and ends at once. A stop ends it where it is.
   /// </summary>
   private void Move(ClrConnection c, ClrTransaction req, double rAz, double rEl, double rSpeed) {
     double rDist = Math.Max(Math.Abs(rAz - _rAz), Math.Abs(rEl - _rEl));
@@ -504,7 +504,7 @@ public class ClrDevice {
       Reply(c, req, req.ClrCode, Position(new TxnClrPosition()));
       return;
     }
-    double rAz0 = _rAz, rEl0 = _rEl, rSecs = rDist / rSpeed;
+    double rAz0 = _rAz, rEl0 = _rEl, rSecs = rDist * 180.0 / Math.PI / rSpeed;
     Run(c, req, tok => {
       DateTime start = DateTime.UtcNow;
       double t;

@@ -99,6 +99,11 @@ namespace Ralronix.Tests.Controller
             double r, az, el;
             Assert.Equal(ClrError.CLR_S_OK, _cc.GetPositionBlock(out r, out az, out el));
             Assert.Equal(new[] { 4.0, 0.3, 0.2 }, new[] { r, az, el });
+
+            // The speed is in degrees per second: 0.01 rad (0.573 deg) at 1 deg/s takes 0.573 s.
+            System.Diagnostics.Stopwatch sw = System.Diagnostics.Stopwatch.StartNew();
+            Assert.Equal(ClrError.CLR_S_OK, _cc.MoveToBlock(0.31, 0.2, 1.0));
+            Assert.InRange(sw.Elapsed.TotalSeconds, 0.5, 1.5);
         }
 
         [Fact]
@@ -283,6 +288,14 @@ namespace Ralronix.Tests.Controller
         }
 
         [Fact]
+        public void FastMetrologyParametersKeepTheScanPointsInOrder()
+        {
+            FastMetrologyAction fast = new FastMetrologyAction();
+            Assert.True(fast.SetParameters(new[] { "FASTMETROLOGY", "pattern", "4", "8", "0.5", "SCAN POINT,1,2,3", "SCAN POINT,4,5,6", "SCAN POINT,7,8,9", "" }));
+            Assert.Equal(new[] { 1.0, 4.0, 7.0 }.Select(a => DisplayFormat.TheInstance.UserUnitsToAngularUnits(a)), fast.ScanPoints.Select(p => p.Az));
+        }
+
+        [Fact]
         public void StopEndsTheRunningRequest()
         {
             // A slow move is stopped by its TransID: OnStop, then the move's own final reply.
@@ -374,6 +387,7 @@ namespace Ralronix.Tests.Controller
             ClrController idle = new ClrController();
             Assert.Equal(ClrError.CLR_E_NOCONNECTION, (ClrError)idle.GetPosition());
             Assert.Equal(ClrError.CLR_E_NOCONNECTION, (ClrError)idle.StopAll());
+            Assert.Equal(ClrError.CLR_E_NOCONNECTION, (ClrError)idle.EndGroup());
             PointActionData refused = (PointActionData)RunAction(new SurfaceAction(), idle).Data;
             Assert.Equal(ClrError.CLR_E_NOCONNECTION, refused.Error);
             Assert.Equal(ClrController.ErrorLookup(ClrError.CLR_E_NOCONNECTION), refused.ErrorString);

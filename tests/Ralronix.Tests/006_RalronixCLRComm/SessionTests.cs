@@ -67,7 +67,7 @@ namespace Ralronix.Tests.Comm
             Assert.Equal(2, got.TransID);
             Assert.Equal(new[] { 3.25, 0.5, -0.25 }, new[] { pos.Range, pos.Az, pos.El });
 
-            // A move of 1 rad at 0.1 rad/s is not answered within the timeout: null, and the
+            // A move of 1.5 rad at 0.1 deg/s is not answered within the timeout: null, and the
             // session is no longer busy with it.
             _sess.Prefs.BlockTimeout = 200;
             Assert.Null(_sess.SendTxnBlock(Move(1.5, 0.1)));
@@ -114,7 +114,7 @@ namespace Ralronix.Tests.Comm
         {
             Assert.True(_sess.SendTxn(new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_GROUPBEGIN)) > 0);
             Assert.True(_sess.InGroup);
-            int nMove = _sess.SendTxn(Move(0.02, 0.1));
+            int nMove = _sess.SendTxn(Move(0.02, 6.0));
             // While the move runs, the group lets further requests through.
             int nGet = _sess.SendTxn(new ClrTransaction<TxnClrPosition>(ClrCode.CLR_TD_GETPOS));
             Assert.True(nGet > nMove);
