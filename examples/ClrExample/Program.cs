@@ -183,7 +183,7 @@ public static class Program {
     bool bChart = false;
     cc.OnUpdateChart += (s, e) => { if (!bChart) Console.WriteLine("  chart \"{0}\": {1} values", e.Txn.Title, e.Txn.Y.Length); bChart = true; };
     bool bSnr = false;
-    cc.OnSNRUpdate += (s, e) => { if (!bSnr) Console.WriteLine("  SNR {0:F1} dB, peak at entry {1}, range {2} m", e.SNR, e.PeakValueIndex, e.MeasuredRange); bSnr = true; };
+    cc.OnSNRUpdate += (s, e) => { if (!bSnr) Console.WriteLine("  SNR {0:F1} dB", e.SNR); bSnr = true; };
     cc.OnStop += (s, e) => Console.WriteLine("  stopped: {0} \"{1}\"", e.Error.ErrorCode, e.Error.ErrorString);
   }
 }

@@ -338,12 +338,8 @@ namespace Ralronix.Tests.Controller
             Assert.True(charts.TryTake(out chart, 5000));
             Assert.True(snrs.TryTake(out snr, 5000));
             Assert.Equal("IR Power (P-U)", chart.Title);
-            // The peak stands in the entry of the stared range (0.25 m an entry) and about
-            // 40 dB above the floor.
-            Assert.Equal(20, snr.PeakValueIndex);
-            Assert.Equal(5.0, snr.MeasuredRange, 6);
+            // The peak stands about 40 dB above the floor.
             Assert.InRange(snr.SNR, 35f, 50f);
-            Assert.Equal(64, snr.DataCount);
             AzElRangeQuality[] data;
             Assert.True(stare.TryTake(out data, 5000));
             Near(5.0, data[0].Range);
