@@ -28,6 +28,7 @@ namespace Ralronix.CLR.Controller
             SelfTestComplete
         }
 
+        #region Member variables
         /// <summary>
         /// How often the mirror is measured.
         /// </summary>
@@ -36,9 +37,7 @@ namespace Ralronix.CLR.Controller
         /// <summary>
         /// How long one step may wait for its reply before the run ends as timed out.
         /// </summary>
-        public int StepTimeoutMilliseconds = 30000;
-
-        public event EventHandler<SelfTestStatusEventArgs> OnStatus;
+        private const int c_nStepTimeoutMs = 30000;
 
         private ClrController _controller;
         private object _lock = new object();
@@ -49,12 +48,26 @@ namespace Ralronix.CLR.Controller
         private SelfTestStatusEventArgs _status = new SelfTestStatusEventArgs();
         private List<double> _mirrorOffsets = new List<double>();
         private List<double> _mirrorQualities = new List<double>();
+        #endregion
 
+        #region constructor
         public SelfTest(ClrController controller)
         {
             _controller = controller;
         }
+        #endregion
 
+        #region "Event system"
+        public event EventHandler<SelfTestStatusEventArgs> OnStatus;
+
+        private void Fire(string message)
+        {
+            if (OnStatus != null)
+                OnStatus(this, _status.Snapshot(message));
+        }
+        #endregion
+
+        #region Public Methods
         /// <summary>
         /// Starts a run.
         /// </summary>
@@ -83,7 +96,7 @@ namespace Ralronix.CLR.Controller
                     _state = State.Idle;
                     return false;
                 }
-                _timer.Change(StepTimeoutMilliseconds, Timeout.Infinite);
+                _timer.Change(c_nStepTimeoutMs, Timeout.Infinite);
                 Fire("Reading the self test constants");
             }
             return true;
@@ -103,7 +116,9 @@ namespace Ralronix.CLR.Controller
                     Finish("Self test cancelled", ClrError.Success);
             }
         }
+        #endregion
 
+        #region Private Methods
         private void Subscribe(bool bOn)
         {
             if (bOn)
@@ -136,10 +151,35 @@ namespace Ralronix.CLR.Controller
             _status.State = next;
             _tid = tid;
             if (_timer != null)
-                _timer.Change(StepTimeoutMilliseconds, Timeout.Infinite);
+                _timer.Change(c_nStepTimeoutMs, Timeout.Infinite);
             Fire(message);
         }
 
+        private static AsiStat MakeStat(List<double> values)
+        {
+            AsiStat stat = new AsiStat();
+            foreach (double v in values)
+                stat.AddValue(v);
+            return stat;
+        }
+
+        private void Finish(string message, ClrError err)
+        {
+            Subscribe(false);
+            if (_timer != null)
+            {
+                _timer.Dispose();
+                _timer = null;
+            }
+            _status.UserCancel = _bStopRequested;
+            _status.ErrorCode = err;
+            _state = State.SelfTestComplete;
+            _status.State = _state;
+            Fire(message);
+        }
+        #endregion
+
+        #region Private Events
         private void controller_OnClrTransaction(object sender, EventArgsClrTxn e)
         {
             lock (_lock)
@@ -238,34 +278,6 @@ namespace Ralronix.CLR.Controller
                 Finish("Self test timed out", ClrError.Success);
             }
         }
-
-        private static AsiStat MakeStat(List<double> values)
-        {
-            AsiStat stat = new AsiStat();
-            foreach (double v in values)
-                stat.AddValue(v);
-            return stat;
-        }
-
-        private void Finish(string message, ClrError err)
-        {
-            Subscribe(false);
-            if (_timer != null)
-            {
-                _timer.Dispose();
-                _timer = null;
-            }
-            _status.UserCancel = _bStopRequested;
-            _status.ErrorCode = err;
-            _state = State.SelfTestComplete;
-            _status.State = _state;
-            Fire(message);
-        }
-
-        private void Fire(string message)
-        {
-            if (OnStatus != null)
-                OnStatus(this, _status.Snapshot(message));
-        }
+        #endregion
     }
 }

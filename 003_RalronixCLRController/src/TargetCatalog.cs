@@ -12,14 +12,19 @@ namespace Ralronix.CLR.Controller
     /// </summary>
     public class TargetCatalog
     {
+        #region Member variables
         private static readonly ILog log = LogManager.GetLogger("TargetCatalog");
         private List<ITarget> _targets = new List<ITarget>();
         private int _nEmbeddedMark;
+        #endregion
 
+        #region constructor
         public TargetCatalog()
         {
         }
+        #endregion
 
+        #region properties
         /// <summary>
         /// The targets loaded so far, in loading order.
         /// </summary>
@@ -37,7 +42,9 @@ namespace Ralronix.CLR.Controller
             get { return _nEmbeddedMark; }
             set { _nEmbeddedMark = value; }
         }
+        #endregion
 
+        #region Public Methods
         /// <summary>
         /// Creates and adds one instance of each public, concrete ITarget type in the assembly
         /// that has a parameterless constructor.
@@ -87,5 +94,6 @@ namespace Ralronix.CLR.Controller
                 }
             }
         }
+        #endregion
     }
 }
