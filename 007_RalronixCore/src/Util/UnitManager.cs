@@ -271,15 +271,6 @@ namespace Ralronix.Core.Util
         }
 
         /// <summary>
-        /// Converts a temperature from the default unit to the target unit with the converter
-        /// chosen when TargetUnitTemp was last set.
-        /// </summary>
-        public static double UnitConvertTemp(double valueIn)
-        {
-            return UnitManager._CoffTemp(valueIn);
-        }
-
-        /// <summary>
         /// Returns a bracketed label for the target length unit, for display beside converted
         /// values.
         /// </summary>

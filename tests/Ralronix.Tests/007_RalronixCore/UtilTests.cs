@@ -65,7 +65,7 @@ namespace Ralronix.Tests.Core
         }
 
         [Fact]
-        public void Job4_unit_manager_converts_lengths_angles_and_temperatures()
+        public void Job4_unit_manager_converts_lengths_and_angles()
         {
             try
             {
@@ -83,14 +83,6 @@ namespace Ralronix.Tests.Core
                 Assert.Equal(180.0, UnitManager.UnitConvertAng(Math.PI), 9);
                 Assert.Equal(Math.PI / 2, UnitManager.UnitUnConvertAng(90), 9);
                 Assert.Equal("[°]", UnitManager.GetTargetUnitAng());
-
-                UnitManager.DefaultUnitTemp = UnitManager.UnitTemp.Celsius;
-                UnitManager.TargetUnitTemp = UnitManager.UnitTemp.Fahrenheit;
-                Assert.Equal(212.0, UnitManager.UnitConvertTemp(100), 9);
-                UnitManager.DefaultUnitTemp = UnitManager.UnitTemp.Fahrenheit;
-                UnitManager.TargetUnitTemp = UnitManager.UnitTemp.Celsius;
-                Assert.Equal(0.0, UnitManager.UnitConvertTemp(32), 9);
-                Assert.Equal(100.0, UnitManager.UnitConvertTemp(212), 9);
             }
             finally
             {
@@ -98,8 +90,6 @@ namespace Ralronix.Tests.Core
                 UnitManager.TargetUnit = UnitManager.Unit.feet;
                 UnitManager.DefaultUnitAng = UnitManager.UnitAng.radians;
                 UnitManager.TargetUnitAng = UnitManager.UnitAng.radians;
-                UnitManager.DefaultUnitTemp = UnitManager.UnitTemp.Celsius;
-                UnitManager.TargetUnitTemp = UnitManager.UnitTemp.Celsius;
             }
         }
 
