@@ -38,7 +38,7 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 				throw newException;
 			}
 
-			string name = Path.GetFileName(filename);
+			string name = filename.Substring(filename.LastIndexOf("\\") + 1, filename.LastIndexOf(".mnt") - filename.LastIndexOf("\\"));
 
 			MonumentData refMonument = null;
 			Dictionary<string, IMonumentSetupData> updatedMonuments = new Dictionary<string, IMonumentSetupData>();
