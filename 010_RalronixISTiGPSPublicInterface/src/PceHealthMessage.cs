@@ -30,6 +30,13 @@ namespace Ralronix.IST.iGPS.PublicInterface
         /// <summary>
         /// Creates a new instance with the specified information.
         /// </summary>
+        /// <param name="name">The name of the PCE.</param>
+        /// <param name="status">The status of the PCE.</param>
+        /// <param name="agentID">The agent id of the PCE.</param>
+        /// <param name="pceType">The type of the PCE.</param>
+        /// <param name="detectorMuxIndex">The detector multiplexer index.</param>
+        /// <param name="pceActiveIndex">The active index of the PCE.</param>
+        /// <param name="detectors">The health of the detectors the PCE holds.</param>
         public PceHealthMessage(string name, PCEStatus status, int agentID, PCEType pceType, int detectorMuxIndex, int pceActiveIndex, IEnumerable<DetectorHealthMessage> detectors)
         {
             this.name = name;

@@ -43,6 +43,9 @@ namespace Ralronix.IST.iGPS.PublicInterface
         /// </summary>
         public event SurveyorConnectionLostDelegate ConnectionLostEvent;
 
+        /// <summary>
+        /// Creates a client that is not connected yet.
+        /// </summary>
         public SurveyorClient()
         {
             frameCallbacks = new Dictionary<string, FrameUpdateDelegate>();

@@ -11,8 +11,16 @@ namespace Ralronix.Core.Communication
     /// </summary>
     public class MulticastConnection : UdpConnection
     {
+        /// <summary>
+        /// The group address and port this connection listens on.
+        /// </summary>
         private IPEndPoint groupEndPoint;
 
+        /// <summary>
+        /// Binds the group's port, joins the group when the address is a multicast one, and starts
+        /// receiving.
+        /// </summary>
+        /// <param name="groupEndPoint">The group address and port.</param>
         public MulticastConnection(IPEndPoint groupEndPoint)
         {
             this.groupEndPoint = groupEndPoint;
@@ -34,6 +42,9 @@ namespace Ralronix.Core.Communication
             BeginReceive();
         }
 
+        /// <summary>
+        /// Whether the address is an IPv4 or IPv6 multicast address.
+        /// </summary>
         private static bool IsMulticast(IPAddress address)
         {
             if (address.AddressFamily == AddressFamily.InterNetworkV6)
@@ -44,6 +55,9 @@ namespace Ralronix.Core.Communication
             return (address.GetAddressBytes()[0] & 0xF0) == 0xE0;
         }
 
+        /// <summary>
+        /// Leaves the group, if it was joined, and closes the socket.
+        /// </summary>
         public override void Dispose()
         {
             UdpClient client = udpClient;

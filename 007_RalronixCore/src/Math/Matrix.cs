@@ -19,8 +19,12 @@ namespace Ralronix.Core.Math
             m_N = n;
             m_Data = new double[n, n];
             for (int i = 0; i < n; i++)
+            {
                 for (int j = 0; j < n; j++)
+                {
                     m_Data[i, j] = data[i, j];
+                }
+            }
         }
 
         /// <summary>
@@ -31,8 +35,12 @@ namespace Ralronix.Core.Math
             m_N = 4;
             m_Data = new double[4, 4];
             for (int i = 0; i < 4; i++)
+            {
                 for (int j = 0; j < 4; j++)
+                {
                     m_Data[i, j] = trans.GetElement(i, j);
+                }
+            }
         }
 
         /// <summary>
@@ -73,11 +81,15 @@ namespace Ralronix.Core.Math
                 for (int row = col + 1; row < n; row++)
                 {
                     if (System.Math.Abs(a[row, col]) > System.Math.Abs(a[pivot, col]))
+                    {
                         pivot = row;
+                    }
                 }
                 // Relative test, so that rounding noise in a singular matrix is not taken as a pivot.
                 if (System.Math.Abs(a[pivot, col]) <= 1.0e-12 * scale || scale == 0.0)
+                {
                     return -1;
+                }
 
                 for (int j = 0; j < 2 * n; j++)
                 {
@@ -87,20 +99,30 @@ namespace Ralronix.Core.Math
                 }
                 double div = a[col, col];
                 for (int j = 0; j < 2 * n; j++)
+                {
                     a[col, j] /= div;
+                }
                 for (int row = 0; row < n; row++)
                 {
                     if (row == col || a[row, col] == 0.0)
+                    {
                         continue;
+                    }
                     double factor = a[row, col];
                     for (int j = 0; j < 2 * n; j++)
+                    {
                         a[row, j] -= factor * a[col, j];
+                    }
                 }
             }
 
             for (int i = 0; i < n; i++)
+            {
                 for (int j = 0; j < n; j++)
+                {
                     m_Data[i, j] = a[i, n + j];
+                }
+            }
             return 0;
         }
 
@@ -133,12 +155,16 @@ namespace Ralronix.Core.Math
                 {
                     diag += a[i, i] * a[i, i];
                     for (int j = i + 1; j < n; j++)
+                    {
                         off += a[i, j] * a[i, j];
+                    }
                 }
                 if (off <= 1.0e-30 * diag || off == 0.0)
                 {
                     for (int i = 0; i < n; i++)
+                    {
                         eigenvalues[i] = a[i, i];
+                    }
                     return 0;
                 }
 
@@ -147,12 +173,16 @@ namespace Ralronix.Core.Math
                     for (int q = p + 1; q < n; q++)
                     {
                         if (a[p, q] == 0.0)
+                        {
                             continue;
+                        }
                         // Rotation angle that zeroes a[p,q].
                         double theta = (a[q, q] - a[p, p]) / (2.0 * a[p, q]);
                         double t = System.Math.Sign(theta) / (System.Math.Abs(theta) + System.Math.Sqrt(theta * theta + 1.0));
                         if (theta == 0.0)
+                        {
                             t = 1.0;
+                        }
                         double c = 1.0 / System.Math.Sqrt(t * t + 1.0);
                         double s = t * c;
 
@@ -188,9 +218,15 @@ namespace Ralronix.Core.Math
             int n = l.m_N;
             double[,] result = new double[n, n];
             for (int i = 0; i < n; i++)
+            {
                 for (int j = 0; j < n; j++)
+                {
                     for (int k = 0; k < n; k++)
+                    {
                         result[i, j] += l.m_Data[i, k] * r.m_Data[k, j];
+                    }
+                }
+            }
             return new Matrix(n, result);
         }
     }

@@ -1,7 +1,11 @@
+#region Namespaces
+
 using System.Collections.Generic;
 using Ralronix.Core.Math;
 using Ralronix.Core.Configuration;
 using Ralronix.MetrologyData.SetupData;
+
+#endregion Namespaces
 
 namespace Ralronix.MetrologyData.Configuration
 {
@@ -11,7 +15,10 @@ namespace Ralronix.MetrologyData.Configuration
     /// </summary>
     public class TransmitterConfigData : ConfigurationContainer, ITransmitterSetupData
     {
+        #region Member Variables
+        //Configuration Transmitter dataobject
         public ITransmitterSetupData _TransmitterConfig = new TransmitterData();
+        #endregion
 
         #region ITransmitterSetupData Members
 
