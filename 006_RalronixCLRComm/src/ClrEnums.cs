@@ -86,8 +86,6 @@ public enum ClrError {
   ClrErrorCancelled = -9,
 
   Success = -10000,
-  Err_OutViewGeometryProblem = -10001,
-  Err_PointQualityCouldNotBeCalculated = -10002,
 }
 
 [Flags]

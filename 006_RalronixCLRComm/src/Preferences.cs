@@ -29,13 +29,6 @@ public class Preferences {
   /// </summary>
   public string LogDirectory { get; set; } = Path.Combine(Path.GetTempPath(), "ClrLogs");
   public bool LastSelfTestFailed { get; set; }
-  /// <summary>
-  /// Repeatability limits of the drift check: angles in arc-seconds, range in meters.
-  /// </summary>
-  public double AzRepeatThreshold { get; set; } = 5.0;
-  public double ElRepeatThreshold { get; set; } = 5.0;
-  public double RangeRepeatThreashold { get; set; } = 0.00005;
-  public int NumberOfFailuresUntilPromptUser { get; set; } = 3;
 }
 
 /// <summary>

@@ -147,12 +147,6 @@ public class Session {
   public ClrConnection Connection {
     get { return _conn; }
   }
-  /// <summary>
-  /// The last environment the scanner reported, or null before the first.
-  /// </summary>
-  public TxnClrEnvironment MostRecentEnvironment {
-    get { return _env; }
-  }
   public DateTime LastSelfTestTime { get; set; }
 
   public bool IsBusy {
@@ -301,8 +295,6 @@ public class Session {
           _waiters.Remove(txn.TransID);
       }
     }
-    if (txn.Payload is TxnClrEnvironment)
-      _env = (TxnClrEnvironment)txn.Payload;
     if (OnReceivedTransaction != null)
       OnReceivedTransaction(this, new TxnEventArgs(txn));
     if (w != null) {
@@ -350,6 +342,5 @@ public class Session {
   private readonly Dictionary<int, Waiter> _waiters = new Dictionary<int, Waiter>();
   private ClrHost _host;
   private bool _bInGroup;
-  private TxnClrEnvironment _env;
 }
 }

@@ -193,7 +193,6 @@ namespace Ralronix.Tests.Controller
             Assert.Equal("v3.2.1", Await<ClrEventArgsTxn<TxnVersion>>(h => _cc.OnVersion += h, () => _cc.GetVersion()).Txn.ToStringShort());
             Assert.Equal("CLR-STANDIN-0001", Await<ClrEventArgsTxn<TxnClrScannerInfo>>(h => _cc.OnScannerInfo += h, () => _cc.GetScannerInfo()).Txn.SerialNumber);
             Assert.Equal(24.0, Await<ClrEventArgsTxn<TxnClrEnvironment>>(h => _cc.OnEnvironment += h, () => _cc.GetEnvironment()).Txn.TemperatureHead);
-            Assert.Equal(24.0, _cc.Session.MostRecentEnvironment.TemperatureHead);
             Assert.Equal(2, Await<ClrEventArgsTxn<TxnClrExtProbes>>(h => _cc.OnExtProbes += h, () => _cc.GetExtProbes()).Txn.Temperatures.Length);
         }
 
