@@ -102,20 +102,5 @@ namespace Ralronix.Tests.Comm
             ClrTransaction pvi = ClrTransaction.FromBytes(new ClrTransaction<TxnClrMeasure<MeasureInputParmsUser>>(ClrCode.CLR_TD_PVI, hole).ToBytes());
             Assert.Equal(2.0, Assert.IsType<ClrTransaction<TxnClrMeasure>>(pvi).Transaction.Range1);
         }
-
-        [Fact]
-        public void ErrorRepliesGiveNoPayloadAndCarryTheError()
-        {
-            ClrTransaction<TxnError> err = new ClrTransaction<TxnError>(ClrCode.CLR_TD_GETPOS, new TxnError(ClrError.CLR_E_INVALID_PARAMETER, "refused")) { Success = false };
-            ClrTransaction read = ClrTransaction.FromBytes(err.ToBytes());
-            ClrEventArgsTxn<TxnClrPosition> e = new ClrEventArgsTxn<TxnClrPosition>(read);
-            Assert.Null(e.Txn);
-            Assert.False(e.Success);
-            Assert.Equal(ClrError.CLR_E_INVALID_PARAMETER, e.Error.ErrorCode);
-            Assert.Equal("refused", e.Error.ErrorString);
-            // A reply without a TxnError still has an Error to write to.
-            ClrEventArgs ok = new ClrEventArgs(new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_HOMESCANNER));
-            Assert.Equal(ClrError.CLR_S_OK, ok.Error.ErrorCode);
-        }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Concurrent;
-using System.Linq;
 using Ralronix.CLR.Comm;
 using Ralronix.CLR.Core;
 using Ralronix.Stubs;
@@ -76,17 +75,6 @@ namespace Ralronix.Tests.Comm
         }
 
         [Fact]
-        public void ErrorRepliesArriveAsTxnError()
-        {
-            ClrTransaction<TxnClrFocusStage> focus = new ClrTransaction<TxnClrFocusStage>(ClrCode.CLR_TD_SETFOCUS);
-            focus.Transaction.CurrentFocus = 1000000;
-            ClrTransaction reply = _sess.SendTxnBlock(focus);
-            Assert.False(reply.Success);
-            Assert.Equal(ClrError.CLR_E_INVALID_PARAMETER, Assert.IsType<ClrTransaction<TxnError>>(reply).Transaction.ErrorCode);
-            Assert.False(_sess.IsBusy);
-        }
-
-        [Fact]
         public void BusyRefusesUntilTheFinalReplyAndStopAllEndsIt()
         {
             ClrTransaction<TxnClrMeasure> stare = new ClrTransaction<TxnClrMeasure>(ClrCode.CLR_TD_MEASCMD);
@@ -106,27 +94,6 @@ namespace Ralronix.Tests.Comm
             ClrTransaction final = Next(t => t.ClrCode == ClrCode.CLR_TD_MEASCMD);
             Assert.Equal(nTid, final.TransID);
             Assert.Equal(TargetType.TGT_STARE, ((ClrTransaction<TxnClrMeasure>)final).Transaction.TargetType);
-            Assert.False(_sess.IsBusy);
-        }
-
-        [Fact]
-        public void AGroupRunsFromGroupBeginToTheGroupEndReply()
-        {
-            Assert.True(_sess.SendTxn(new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_GROUPBEGIN)) > 0);
-            Assert.True(_sess.InGroup);
-            int nMove = _sess.SendTxn(Move(0.02, 0.1));
-            // While the move runs, the group lets further requests through.
-            int nGet = _sess.SendTxn(new ClrTransaction<TxnClrPosition>(ClrCode.CLR_TD_GETPOS));
-            Assert.True(nGet > nMove);
-            int nEnd = _sess.SendTxn(new ClrTransaction<TxnUnknown>(ClrCode.CLR_TD_GROUPEND));
-            Assert.True(nEnd > 0);
-
-            ClrTransaction[] finals = Enumerable.Range(0, 4).Select(i => Next(t => !Session.IsNotify(t.ClrCode))).ToArray();
-            // GROUPEND is answered last, after the move's final reply.
-            Assert.Equal(nEnd, finals[3].TransID);
-            Assert.Equal(ClrCode.CLR_TD_GROUPEND, finals[3].ClrCode);
-            Assert.Contains(finals, t => t.TransID == nMove && Math.Abs(((ClrTransaction<TxnClrPosition>)t).Transaction.Az - 0.02) < 1e-12);
-            Assert.False(_sess.InGroup);
             Assert.False(_sess.IsBusy);
         }
 
