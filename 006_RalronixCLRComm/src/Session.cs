@@ -147,7 +147,10 @@ public class Session {
   public ClrConnection Connection {
     get { return _conn; }
   }
-  public DateTime LastSelfTestTime { get; set; }
+  public DateTime LastSelfTestTime {
+    get { return _lastSelfTestTime; }
+    set { _lastSelfTestTime = value; }
+  }
 
   public bool IsBusy {
     get { lock (_lock) { return _outstanding.Count > 0; } }
@@ -342,5 +345,6 @@ public class Session {
   private readonly Dictionary<int, Waiter> _waiters = new Dictionary<int, Waiter>();
   private ClrHost _host;
   private bool _bInGroup;
+  private DateTime _lastSelfTestTime;
 }
 }

@@ -18,8 +18,14 @@ public class TxnError : Txn {
     ErrorString = str;
   }
 
-  public ClrError ErrorCode { get; set; }
-  public string ErrorString { get; set; }
+  public ClrError ErrorCode {
+    get { return _errorCode; }
+    set { _errorCode = value; }
+  }
+  public string ErrorString {
+    get { return _strErrorString; }
+    set { _strErrorString = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt((int)ErrorCode);
@@ -29,6 +35,9 @@ public class TxnError : Txn {
     ErrorCode = (ClrError)bu.UnpackInt();
     ErrorString = bu.UnpackString(c_nMaxString);
   }
+
+  private ClrError _errorCode;
+  private string _strErrorString;
 
   private const int c_nMaxString = 256;
 }
@@ -47,7 +56,10 @@ public class TxnUnknown : Txn {
 /// StopTID names the request to stop; zero stops whatever is running.
 /// </summary>
 public class TxnStop : Txn {
-  public int StopTID { get; set; }
+  public int StopTID {
+    get { return _nStopTID; }
+    set { _nStopTID = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(StopTID);
@@ -55,6 +67,8 @@ public class TxnStop : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     StopTID = bu.UnpackInt();
   }
+
+  private int _nStopTID;
 }
 
 public class TxnClrSectionCut : Txn {
@@ -65,17 +79,50 @@ public class TxnClrSectionCut : Txn {
     ScanEnd = new AzElRange();
   }
 
-  public AzElRange PlaneNormal { get; set; }
-  public AzElRange PlanePoint { get; set; }
-  public AzElRange ScanStart { get; set; }
-  public AzElRange ScanEnd { get; set; }
-  public double QualityThreshold { get; set; }
-  public float Spare1 { get; set; }
-  public float MoveIncrementDist { get; set; }
-  public float ChordHeightLimit { get; set; }
-  public float MaxContigLowQual { get; set; }
-  public int MaxPointsToMeasure { get; set; }
-  public Compensation Compensation { get; set; }
+  public AzElRange PlaneNormal {
+    get { return _aerPlaneNormal; }
+    set { _aerPlaneNormal = value; }
+  }
+  public AzElRange PlanePoint {
+    get { return _aerPlanePoint; }
+    set { _aerPlanePoint = value; }
+  }
+  public AzElRange ScanStart {
+    get { return _aerScanStart; }
+    set { _aerScanStart = value; }
+  }
+  public AzElRange ScanEnd {
+    get { return _aerScanEnd; }
+    set { _aerScanEnd = value; }
+  }
+  public double QualityThreshold {
+    get { return _rQualityThreshold; }
+    set { _rQualityThreshold = value; }
+  }
+  public float Spare1 {
+    get { return _rSpare1; }
+    set { _rSpare1 = value; }
+  }
+  public float MoveIncrementDist {
+    get { return _rMoveIncrementDist; }
+    set { _rMoveIncrementDist = value; }
+  }
+  public float ChordHeightLimit {
+    get { return _rChordHeightLimit; }
+    set { _rChordHeightLimit = value; }
+  }
+  public float MaxContigLowQual {
+    get { return _rMaxContigLowQual; }
+    set { _rMaxContigLowQual = value; }
+  }
+  public int MaxPointsToMeasure {
+    get { return _nMaxPointsToMeasure; }
+    set { _nMaxPointsToMeasure = value; }
+  }
+  public Compensation Compensation {
+    get { return _compensation; }
+    set { _compensation = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     PackAzElRange(bp, PlaneNormal);
@@ -103,13 +150,22 @@ public class TxnClrSectionCut : Txn {
     MaxPointsToMeasure = bu.UnpackInt();
     Compensation = (Compensation)bu.UnpackEnum();
   }
+
+  private AzElRange _aerPlaneNormal, _aerPlanePoint, _aerScanStart, _aerScanEnd;
+  private double _rQualityThreshold;
+  private float _rSpare1, _rMoveIncrementDist, _rChordHeightLimit, _rMaxContigLowQual;
+  private int _nMaxPointsToMeasure;
+  private Compensation _compensation;
 }
 
 /// <summary>
 /// A line scan request (SCANDATA for profile and Doppler scans, DATACOLLECT otherwise).
 /// </summary>
 public class TxnClrScan : Txn {
-  public ScanDataModel ScanType { get; set; }
+  public ScanDataModel ScanType {
+    get { return _scanType; }
+    set { _scanType = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackEnum((int)ScanType);
@@ -117,13 +173,18 @@ public class TxnClrScan : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     ScanType = (ScanDataModel)bu.UnpackEnum();
   }
+
+  private ScanDataModel _scanType;
 }
 
 /// <summary>
 /// A chunk of scanned points, each with its surface vector and quality.
 /// </summary>
 public class TxnClrScanData : Txn {
-  public AzElRangeVectorQuality[] ScanData { get; set; }
+  public AzElRangeVectorQuality[] ScanData {
+    get { return _scanData; }
+    set { _scanData = value; }
+  }
 
   public override int BinarySize {
     get { return 4 + ((ScanData == null) ? 0 : ScanData.Length * 56); }
@@ -146,13 +207,18 @@ public class TxnClrScanData : Txn {
       ScanData[i] = new AzElRangeVectorQuality(pt, pt2, bu.UnpackDouble());
     }
   }
+
+  private AzElRangeVectorQuality[] _scanData;
 }
 
 /// <summary>
 /// A chunk of points measured while staring.
 /// </summary>
 public class TxnClrStareScanData : Txn {
-  public AzElRangeQuality[] ScanData { get; set; }
+  public AzElRangeQuality[] ScanData {
+    get { return _scanData; }
+    set { _scanData = value; }
+  }
 
   public override int BinarySize {
     get { return 4 + ((ScanData == null) ? 0 : ScanData.Length * 32); }
@@ -173,22 +239,50 @@ public class TxnClrStareScanData : Txn {
       ScanData[i] = new AzElRangeQuality(UnpackAzElRange(bu), bu.UnpackDouble());
     }
   }
+
+  private AzElRangeQuality[] _scanData;
 }
 
 /// <summary>
 /// A chart the scanner sends unasked, such as the IR power spectrum.
 /// </summary>
 public class TxnClrChart : Txn {
-  // X and Y stay null until set: ChartCtrl draws no series for a new, empty chart.
-  public string Title { get; set; }
-  public string XLabel { get; set; }
-  public string YLabel { get; set; }
-  public float[] X { get; set; }
-  public float[] Y { get; set; }
-  public double YMin { get; set; }
-  public double YMax { get; set; }
-  public bool AutoScale { get; set; }
-  public ChartType ChartType { get; set; }
+  public string Title {
+    get { return _strTitle; }
+    set { _strTitle = value; }
+  }
+  public string XLabel {
+    get { return _strXLabel; }
+    set { _strXLabel = value; }
+  }
+  public string YLabel {
+    get { return _strYLabel; }
+    set { _strYLabel = value; }
+  }
+  public float[] X {
+    get { return _rX; }
+    set { _rX = value; }
+  }
+  public float[] Y {
+    get { return _rY; }
+    set { _rY = value; }
+  }
+  public double YMin {
+    get { return _rYMin; }
+    set { _rYMin = value; }
+  }
+  public double YMax {
+    get { return _rYMax; }
+    set { _rYMax = value; }
+  }
+  public bool AutoScale {
+    get { return _bAutoScale; }
+    set { _bAutoScale = value; }
+  }
+  public ChartType ChartType {
+    get { return _chartType; }
+    set { _chartType = value; }
+  }
 
   public override int BinarySize {
     get { return 3 * c_nMaxString + 32 + 4 * (X.Length + Y.Length); }
@@ -226,6 +320,13 @@ public class TxnClrChart : Txn {
     return arr;
   }
 
+  private string _strTitle, _strXLabel, _strYLabel;
+  // X and Y stay null until set: ChartCtrl draws no series for a new, empty chart.
+  private float[] _rX, _rY;
+  private double _rYMin, _rYMax;
+  private bool _bAutoScale;
+  private ChartType _chartType;
+
   private const int c_nMaxString = 64;
 }
 
@@ -233,8 +334,14 @@ public class TxnClrChart : Txn {
 /// Signal processing settings. Set tells the scanner to apply them rather than report them.
 /// </summary>
 public class TxnClrSigProc : Txn {
-  public bool Set { get; set; }
-  public uint Stacking { get; set; }
+  public bool Set {
+    get { return _bSet; }
+    set { _bSet = value; }
+  }
+  public uint Stacking {
+    get { return _nStacking; }
+    set { _nStacking = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackBOOL(Set);
@@ -244,15 +351,27 @@ public class TxnClrSigProc : Txn {
     Set = bu.UnpackBOOL();
     Stacking = bu.UnpackUInt();
   }
+
+  private bool _bSet;
+  private uint _nStacking;
 }
 
 public class TxnClrFocusStage : Txn {
-  public LaserType LaserType { get; set; }
-  public int CurrentFocus { get; set; }
+  public LaserType LaserType {
+    get { return _laserType; }
+    set { _laserType = value; }
+  }
+  public int CurrentFocus {
+    get { return _nCurrentFocus; }
+    set { _nCurrentFocus = value; }
+  }
   /// <summary>
   /// Focus at the current range instead of at CurrentFocus.
   /// </summary>
-  public bool UseRange { get; set; }
+  public bool UseRange {
+    get { return _bUseRange; }
+    set { _bUseRange = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackEnum((int)LaserType);
@@ -264,11 +383,21 @@ public class TxnClrFocusStage : Txn {
     CurrentFocus = bu.UnpackInt();
     UseRange = bu.UnpackBOOL();
   }
+
+  private LaserType _laserType;
+  private int _nCurrentFocus;
+  private bool _bUseRange;
 }
 
 public class TxnClrFocusLimits : Txn {
-  public double MinLimit { get; set; }
-  public double MaxLimit { get; set; }
+  public double MinLimit {
+    get { return _rMinLimit; }
+    set { _rMinLimit = value; }
+  }
+  public double MaxLimit {
+    get { return _rMaxLimit; }
+    set { _rMaxLimit = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(MinLimit);
@@ -278,10 +407,15 @@ public class TxnClrFocusLimits : Txn {
     MinLimit = bu.UnpackDouble();
     MaxLimit = bu.UnpackDouble();
   }
+
+  private double _rMinLimit, _rMaxLimit;
 }
 
 public class TxnClrCameraFocus : Txn {
-  public double CameraFocus { get; set; }
+  public double CameraFocus {
+    get { return _rCameraFocus; }
+    set { _rCameraFocus = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(CameraFocus);
@@ -289,10 +423,15 @@ public class TxnClrCameraFocus : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     CameraFocus = bu.UnpackDouble();
   }
+
+  private double _rCameraFocus;
 }
 
 public class TxnClrCameraZoom : Txn {
-  public double CameraZoom { get; set; }
+  public double CameraZoom {
+    get { return _rCameraZoom; }
+    set { _rCameraZoom = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(CameraZoom);
@@ -300,10 +439,15 @@ public class TxnClrCameraZoom : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     CameraZoom = bu.UnpackDouble();
   }
+
+  private double _rCameraZoom;
 }
 
 public class TxnClrCameraZoomFactor : Txn {
-  public double CameraZoomFactor { get; set; }
+  public double CameraZoomFactor {
+    get { return _rCameraZoomFactor; }
+    set { _rCameraZoomFactor = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(CameraZoomFactor);
@@ -311,10 +455,15 @@ public class TxnClrCameraZoomFactor : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     CameraZoomFactor = bu.UnpackDouble();
   }
+
+  private double _rCameraZoomFactor;
 }
 
 public class TxnClrCameraAutoFocus : Txn {
-  public bool AutoFocusEnabled { get; set; }
+  public bool AutoFocusEnabled {
+    get { return _bAutoFocusEnabled; }
+    set { _bAutoFocusEnabled = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackBOOL(AutoFocusEnabled);
@@ -322,6 +471,8 @@ public class TxnClrCameraAutoFocus : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     AutoFocusEnabled = bu.UnpackBOOL();
   }
+
+  private bool _bAutoFocusEnabled;
 }
 
 /// <summary>
@@ -329,9 +480,18 @@ public class TxnClrCameraAutoFocus : Txn {
 /// than its cached copy.
 /// </summary>
 public class TxnClrConfiguration : Txn {
-  public ConfigType Type { get; set; }
-  public bool File { get; set; }
-  public CfgObj ConfigData { get; set; }
+  public ConfigType Type {
+    get { return _type; }
+    set { _type = value; }
+  }
+  public bool File {
+    get { return _bFile; }
+    set { _bFile = value; }
+  }
+  public CfgObj ConfigData {
+    get { return _configData; }
+    set { _configData = value; }
+  }
 
   public override int BinarySize {
     get { return 12 + ((ConfigData == null) ? 0 : ConfigData.ToString().Length); }
@@ -355,6 +515,10 @@ public class TxnClrConfiguration : Txn {
     ConfigData = cfg;
   }
 
+  private ConfigType _type;
+  private bool _bFile;
+  private CfgObj _configData;
+
   // The configuration version the text is written for; from 5.1.6 on every entry is written.
   private const uint c_nCfgMajor = 5, c_nCfgMinor = 1, c_nCfgRev = 6;
 }
@@ -367,7 +531,10 @@ public class TxnConfigIds : Txn {
     Ids = new ConfigType[0];
   }
 
-  public ConfigType[] Ids { get; set; }
+  public ConfigType[] Ids {
+    get { return _ids; }
+    set { _ids = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(Ids.Length);
@@ -377,10 +544,15 @@ public class TxnConfigIds : Txn {
     Ids = new ConfigType[bu.UnpackInt()];
     for (int i = 0; i < Ids.Length; i++) Ids[i] = (ConfigType)bu.UnpackEnum();
   }
+
+  private ConfigType[] _ids;
 }
 
 public class TxnLaserIntensity : Txn {
-  public int Intensity { get; set; }
+  public int Intensity {
+    get { return _nIntensity; }
+    set { _nIntensity = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(Intensity);
@@ -388,10 +560,15 @@ public class TxnLaserIntensity : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     Intensity = bu.UnpackInt();
   }
+
+  private int _nIntensity;
 }
 
 public class TxnClrEnableRedLaserFocus : Txn {
-  public bool Enable { get; set; }
+  public bool Enable {
+    get { return _bEnable; }
+    set { _bEnable = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackBOOL(Enable);
@@ -399,11 +576,19 @@ public class TxnClrEnableRedLaserFocus : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     Enable = bu.UnpackBOOL();
   }
+
+  private bool _bEnable;
 }
 
 public class TxnClrSetAmp : Txn {
-  public AxisType Axis { get; set; }
-  public bool MotorEnabled { get; set; }
+  public AxisType Axis {
+    get { return _axis; }
+    set { _axis = value; }
+  }
+  public bool MotorEnabled {
+    get { return _bMotorEnabled; }
+    set { _bMotorEnabled = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackEnum((int)Axis);
@@ -413,6 +598,9 @@ public class TxnClrSetAmp : Txn {
     Axis = (AxisType)bu.UnpackEnum();
     MotorEnabled = bu.UnpackBOOL();
   }
+
+  private AxisType _axis;
+  private bool _bMotorEnabled;
 }
 
 /// <summary>
@@ -420,10 +608,22 @@ public class TxnClrSetAmp : Txn {
 /// relative humidity in percent.
 /// </summary>
 public class TxnClrEnvironment : Txn {
-  public double TemperatureHead { get; set; }
-  public double TemperatureAir { get; set; }
-  public double Pressure { get; set; }
-  public double Humidity { get; set; }
+  public double TemperatureHead {
+    get { return _rTemperatureHead; }
+    set { _rTemperatureHead = value; }
+  }
+  public double TemperatureAir {
+    get { return _rTemperatureAir; }
+    set { _rTemperatureAir = value; }
+  }
+  public double Pressure {
+    get { return _rPressure; }
+    set { _rPressure = value; }
+  }
+  public double Humidity {
+    get { return _rHumidity; }
+    set { _rHumidity = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(TemperatureHead);
@@ -437,6 +637,8 @@ public class TxnClrEnvironment : Txn {
     Pressure = bu.UnpackDouble();
     Humidity = bu.UnpackDouble();
   }
+
+  private double _rTemperatureHead, _rTemperatureAir, _rPressure, _rHumidity;
 }
 
 /// <summary>
@@ -447,7 +649,10 @@ public class TxnClrExtProbes : Txn {
     Temperatures = new double[0];
   }
 
-  public double[] Temperatures { get; set; }
+  public double[] Temperatures {
+    get { return _rTemperatures; }
+    set { _rTemperatures = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(Temperatures.Length);
@@ -457,11 +662,19 @@ public class TxnClrExtProbes : Txn {
     Temperatures = new double[bu.UnpackInt()];
     for (int i = 0; i < Temperatures.Length; i++) Temperatures[i] = bu.UnpackDouble();
   }
+
+  private double[] _rTemperatures;
 }
 
 public class TxnClrScannerInfo : Txn {
-  public string SerialNumber { get; set; }
-  public HostType HostType { get; set; }
+  public string SerialNumber {
+    get { return _strSerialNumber; }
+    set { _strSerialNumber = value; }
+  }
+  public HostType HostType {
+    get { return _hostType; }
+    set { _hostType = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackString(SerialNumber, c_nMaxString);
@@ -472,6 +685,9 @@ public class TxnClrScannerInfo : Txn {
     HostType = (HostType)bu.UnpackEnum();
   }
 
+  private string _strSerialNumber;
+  private HostType _hostType;
+
   private const int c_nMaxString = 32;
 }
 
@@ -479,8 +695,14 @@ public class TxnClrScannerInfo : Txn {
 /// Progress of a linearization: Step of Steps done.
 /// </summary>
 public class TxnClrLinearization : Txn {
-  public int Step { get; set; }
-  public int Steps { get; set; }
+  public int Step {
+    get { return _nStep; }
+    set { _nStep = value; }
+  }
+  public int Steps {
+    get { return _nSteps; }
+    set { _nSteps = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(Step);
@@ -490,6 +712,8 @@ public class TxnClrLinearization : Txn {
     Step = bu.UnpackInt();
     Steps = bu.UnpackInt();
   }
+
+  private int _nStep, _nSteps;
 }
 
 public class TxnClrQueryLinearization : Txn {
@@ -499,7 +723,10 @@ public class TxnClrQueryLinearization : Txn {
     Done,
   }
 
-  public LinState State { get; set; }
+  public LinState State {
+    get { return _state; }
+    set { _state = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackEnum((int)State);
@@ -507,6 +734,8 @@ public class TxnClrQueryLinearization : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     State = (LinState)bu.UnpackEnum();
   }
+
+  private LinState _state;
 }
 
 /// <summary>
@@ -517,7 +746,10 @@ public class TxnClrSelfTest : Txn {
     Constants = new SelfTestConstants();
   }
 
-  public SelfTestConstants Constants { get; set; }
+  public SelfTestConstants Constants {
+    get { return _constants; }
+    set { _constants = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(Constants.OffsetStdDevThreshold);
@@ -535,5 +767,7 @@ public class TxnClrSelfTest : Txn {
     Constants.RefArmNominal = bu.UnpackDouble();
     Constants.MirrorOffset = bu.UnpackDouble();
   }
+
+  private SelfTestConstants _constants;
 }
 }

@@ -20,16 +20,46 @@ public class TxnClrMeasure : Txn {
     Radius = Range1 = Az1 = El1 = Range2 = Az2 = El2 = Quality = 0.0;
   }
 
-  public TargetType TargetType { get; set; }
-  public Compensation Compensation { get; set; }
-  public double Radius { get; set; }
-  public double Range1 { get; set; }
-  public double Az1 { get; set; }
-  public double El1 { get; set; }
-  public double Range2 { get; set; }
-  public double Az2 { get; set; }
-  public double El2 { get; set; }
-  public double Quality { get; set; }
+  public TargetType TargetType {
+    get { return _targetType; }
+    set { _targetType = value; }
+  }
+  public Compensation Compensation {
+    get { return _compensation; }
+    set { _compensation = value; }
+  }
+  public double Radius {
+    get { return _rRadius; }
+    set { _rRadius = value; }
+  }
+  public double Range1 {
+    get { return _rRange1; }
+    set { _rRange1 = value; }
+  }
+  public double Az1 {
+    get { return _rAz1; }
+    set { _rAz1 = value; }
+  }
+  public double El1 {
+    get { return _rEl1; }
+    set { _rEl1 = value; }
+  }
+  public double Range2 {
+    get { return _rRange2; }
+    set { _rRange2 = value; }
+  }
+  public double Az2 {
+    get { return _rAz2; }
+    set { _rAz2 = value; }
+  }
+  public double El2 {
+    get { return _rEl2; }
+    set { _rEl2 = value; }
+  }
+  public double Quality {
+    get { return _rQuality; }
+    set { _rQuality = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackEnum((int)TargetType);
@@ -55,13 +85,20 @@ public class TxnClrMeasure : Txn {
     El2 = bu.UnpackDouble();
     Quality = bu.UnpackDouble();
   }
+
+  private TargetType _targetType;
+  private Compensation _compensation;
+  private double _rRadius, _rRange1, _rAz1, _rEl1, _rRange2, _rAz2, _rEl2, _rQuality;
 }
 
 /// <summary>
 /// A measurement with input parameters, packed after the common fields.
 /// </summary>
 public class TxnClrMeasure<TI> : TxnClrMeasure where TI : Txn, new() {
-  public TI InputParms { get; set; } = new TI();
+  public TI InputParms {
+    get { return _inputParms; }
+    set { _inputParms = value; }
+  }
 
   public override int BinarySize {
     get { return base.BinarySize + InputParms.BinarySize; }
@@ -74,13 +111,18 @@ public class TxnClrMeasure<TI> : TxnClrMeasure where TI : Txn, new() {
     base.UnpackMainData(bu);
     InputParms.UnpackMainData(bu);
   }
+
+  private TI _inputParms = new TI();
 }
 
 /// <summary>
 /// A measurement with input parameters and auxiliary data, packed in that order.
 /// </summary>
 public class TxnClrMeasure<TI, TA> : TxnClrMeasure<TI> where TI : Txn, new() where TA : Txn, new() {
-  public TA AuxData { get; set; } = new TA();
+  public TA AuxData {
+    get { return _auxData; }
+    set { _auxData = value; }
+  }
 
   public override int BinarySize {
     get { return base.BinarySize + AuxData.BinarySize; }
@@ -93,18 +135,38 @@ public class TxnClrMeasure<TI, TA> : TxnClrMeasure<TI> where TI : Txn, new() whe
     base.UnpackMainData(bu);
     AuxData.UnpackMainData(bu);
   }
+
+  private TA _auxData = new TA();
 }
 
 /// <summary>
 /// The reply to a trihedral measurement: the vertex and the orientation of the trihedral.
 /// </summary>
 public class TxnClrMeasureTrihedral : TxnClrMeasure {
-  public double Az { get; set; }
-  public double El { get; set; }
-  public double Range { get; set; }
-  public double Alpha { get; set; }
-  public double Beta { get; set; }
-  public double Gamma { get; set; }
+  public double Az {
+    get { return _rAz; }
+    set { _rAz = value; }
+  }
+  public double El {
+    get { return _rEl; }
+    set { _rEl = value; }
+  }
+  public double Range {
+    get { return _rRange; }
+    set { _rRange = value; }
+  }
+  public double Alpha {
+    get { return _rAlpha; }
+    set { _rAlpha = value; }
+  }
+  public double Beta {
+    get { return _rBeta; }
+    set { _rBeta = value; }
+  }
+  public double Gamma {
+    get { return _rGamma; }
+    set { _rGamma = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     base.PackMainData(bp);
@@ -126,12 +188,23 @@ public class TxnClrMeasureTrihedral : TxnClrMeasure {
     Beta = bu.UnpackDouble();
     Gamma = bu.UnpackDouble();
   }
+
+  private double _rAz, _rEl, _rRange, _rAlpha, _rBeta, _rGamma;
 }
 
 public class MeasureInputParmsPatternMetrology : Txn {
-  public int Stacking { get; set; }
-  public int PointsPerSegment { get; set; }
-  public double ShortSegmentLength { get; set; }
+  public int Stacking {
+    get { return _nStacking; }
+    set { _nStacking = value; }
+  }
+  public int PointsPerSegment {
+    get { return _nPointsPerSegment; }
+    set { _nPointsPerSegment = value; }
+  }
+  public double ShortSegmentLength {
+    get { return _rShortSegmentLength; }
+    set { _rShortSegmentLength = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(Stacking);
@@ -143,13 +216,28 @@ public class MeasureInputParmsPatternMetrology : Txn {
     PointsPerSegment = bu.UnpackInt();
     ShortSegmentLength = bu.UnpackDouble();
   }
+
+  private int _nStacking, _nPointsPerSegment;
+  private double _rShortSegmentLength;
 }
 
 public class MeasureInputParmsUser : Txn {
-  public double Tolerance { get; set; }
-  public double SearchRadius { get; set; }
-  public int Stacking { get; set; }
-  public int MaxIter { get; set; }
+  public double Tolerance {
+    get { return _rTolerance; }
+    set { _rTolerance = value; }
+  }
+  public double SearchRadius {
+    get { return _rSearchRadius; }
+    set { _rSearchRadius = value; }
+  }
+  public int Stacking {
+    get { return _nStacking; }
+    set { _nStacking = value; }
+  }
+  public int MaxIter {
+    get { return _nMaxIter; }
+    set { _nMaxIter = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackDouble(Tolerance);
@@ -163,16 +251,40 @@ public class MeasureInputParmsUser : Txn {
     Stacking = bu.UnpackInt();
     MaxIter = bu.UnpackInt();
   }
+
+  private double _rTolerance, _rSearchRadius;
+  private int _nStacking, _nMaxIter;
 }
 
 public class MeasureInputParmsTape : Txn {
-  public float Tolerance { get; set; }
-  public float TapeWidth { get; set; }
-  public float TapeThickness { get; set; }
-  public float MaxSpacing { get; set; }
-  public float MinSpacing { get; set; }
-  public float MaxChordHeight { get; set; }
-  public int Stacking { get; set; }
+  public float Tolerance {
+    get { return _rTolerance; }
+    set { _rTolerance = value; }
+  }
+  public float TapeWidth {
+    get { return _rTapeWidth; }
+    set { _rTapeWidth = value; }
+  }
+  public float TapeThickness {
+    get { return _rTapeThickness; }
+    set { _rTapeThickness = value; }
+  }
+  public float MaxSpacing {
+    get { return _rMaxSpacing; }
+    set { _rMaxSpacing = value; }
+  }
+  public float MinSpacing {
+    get { return _rMinSpacing; }
+    set { _rMinSpacing = value; }
+  }
+  public float MaxChordHeight {
+    get { return _rMaxChordHeight; }
+    set { _rMaxChordHeight = value; }
+  }
+  public int Stacking {
+    get { return _nStacking; }
+    set { _nStacking = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackFloat(Tolerance);
@@ -192,14 +304,24 @@ public class MeasureInputParmsTape : Txn {
     MaxChordHeight = bu.UnpackFloat();
     Stacking = bu.UnpackInt();
   }
+
+  private float _rTolerance, _rTapeWidth, _rTapeThickness, _rMaxSpacing, _rMinSpacing;
+  private float _rMaxChordHeight;
+  private int _nStacking;
 }
 
 /// <summary>
 /// TgtType is 1 for a Doppler scan and 0 otherwise.
 /// </summary>
 public class MeasureInputParmsScanlines : Txn {
-  public int Stacking { get; set; }
-  public int TgtType { get; set; }
+  public int Stacking {
+    get { return _nStacking; }
+    set { _nStacking = value; }
+  }
+  public int TgtType {
+    get { return _nTgtType; }
+    set { _nTgtType = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackInt(Stacking);
@@ -209,18 +331,38 @@ public class MeasureInputParmsScanlines : Txn {
     Stacking = bu.UnpackInt();
     TgtType = bu.UnpackInt();
   }
+
+  private int _nStacking, _nTgtType;
 }
 
 /// <summary>
 /// A spiral about the current position: lengths in meters at the target, StartAngle in radians.
 /// </summary>
 public class MeasureSpiralData : Txn {
-  public float LineSpacing { get; set; }
-  public float PointSpacing { get; set; }
-  public float RadialOffset { get; set; }
-  public float StartAngle { get; set; }
-  public float TermRadius { get; set; }
-  public bool IsScan { get; set; }
+  public float LineSpacing {
+    get { return _rLineSpacing; }
+    set { _rLineSpacing = value; }
+  }
+  public float PointSpacing {
+    get { return _rPointSpacing; }
+    set { _rPointSpacing = value; }
+  }
+  public float RadialOffset {
+    get { return _rRadialOffset; }
+    set { _rRadialOffset = value; }
+  }
+  public float StartAngle {
+    get { return _rStartAngle; }
+    set { _rStartAngle = value; }
+  }
+  public float TermRadius {
+    get { return _rTermRadius; }
+    set { _rTermRadius = value; }
+  }
+  public bool IsScan {
+    get { return _bIsScan; }
+    set { _bIsScan = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackFloat(LineSpacing);
@@ -238,13 +380,19 @@ public class MeasureSpiralData : Txn {
     TermRadius = bu.UnpackFloat();
     IsScan = bu.UnpackBOOL();
   }
+
+  private float _rLineSpacing, _rPointSpacing, _rRadialOffset, _rStartAngle, _rTermRadius;
+  private bool _bIsScan;
 }
 
 /// <summary>
 /// The corners of the pattern the scanner runs along.
 /// </summary>
 public class MeasureAuxUserPatternMetrologyData : Txn {
-  public AzElRange[] Points { get; set; } = new AzElRange[0];
+  public AzElRange[] Points {
+    get { return _aerPoints; }
+    set { _aerPoints = value; }
+  }
 
   public override int BinarySize {
     get { return 4 + 24 * ((Points == null) ? 0 : Points.Length); }
@@ -258,11 +406,19 @@ public class MeasureAuxUserPatternMetrologyData : Txn {
     Points = new AzElRange[bu.UnpackInt()];
     for (int i = 0; i < Points.Length; i++) Points[i] = UnpackAzElRange(bu);
   }
+
+  private AzElRange[] _aerPoints = new AzElRange[0];
 }
 
 public class MeasureAuxTapeData : Txn {
-  public AzElRange Start { get; set; } = new AzElRange();
-  public AzElRange End { get; set; } = new AzElRange();
+  public AzElRange Start {
+    get { return _aerStart; }
+    set { _aerStart = value; }
+  }
+  public AzElRange End {
+    get { return _aerEnd; }
+    set { _aerEnd = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     PackAzElRange(bp, Start);
@@ -272,10 +428,16 @@ public class MeasureAuxTapeData : Txn {
     Start = UnpackAzElRange(bu);
     End = UnpackAzElRange(bu);
   }
+
+  private AzElRange _aerStart = new AzElRange();
+  private AzElRange _aerEnd = new AzElRange();
 }
 
 public class MeasureAuxRetroReflectorData : Txn {
-  public bool IsSpherical { get; set; }
+  public bool IsSpherical {
+    get { return _bIsSpherical; }
+    set { _bIsSpherical = value; }
+  }
 
   public override void PackMainData(BytePacker bp) {
     bp.PackBOOL(IsSpherical);
@@ -283,5 +445,7 @@ public class MeasureAuxRetroReflectorData : Txn {
   public override void UnpackMainData(ByteUnpacker bu) {
     IsSpherical = bu.UnpackBOOL();
   }
+
+  private bool _bIsSpherical;
 }
 }
