@@ -98,8 +98,6 @@ namespace Ralronix.CLR.Core
                 param.ToBeSolved = true;
             while (!stopSolving)
             {
-                if (parameterToOrder.Count <= 0)
-                    break;
                 // Each round restarts from exactly the accepted set, then enables one candidate at
                 // a time below.
                 foreach (SolvingParameter param in solvingParameters)
@@ -116,8 +114,8 @@ namespace Ralronix.CLR.Core
                     parameterToAdd.ToBeSolved = false;
                 }
                 int indexToMinRms = 0;
-                // ParameterToOrder is non-empty here, so rmsTest has at least one entry.
-                double minRmsInLoop = rmsTest[0];
+                // With no candidate left, nothing is accepted and the else branch re-solves the final set.
+                double minRmsInLoop = rmsTest.Count > 0 ? rmsTest[0] : double.MaxValue;
                 for (int i = 1; i < rmsTest.Count; i++)
                     if (rmsTest[i] < minRmsInLoop)
                     {

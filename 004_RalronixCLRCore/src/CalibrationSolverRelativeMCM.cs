@@ -182,7 +182,7 @@ namespace Ralronix.CLR.Core
                 // chosen, then accepts at most one.
                 while (true)
                 {
-                    if (isFinished || toChoose.Count <= 0) break;
+                    if (isFinished) break;
 
                     // READ : toUse is the total parameters to solve
                     // toChoose is the parameters to choose amongst to solve
@@ -213,7 +213,7 @@ namespace Ralronix.CLR.Core
 
                     // Look for arg(min rms) 
                     int minIDX = 0;
-                    double minRMS = refRmses[0];
+                    double minRMS = refRmses.Count > 0 ? refRmses[0] : double.MaxValue;
                     for (int i = 1; i < refRmses.Count; i++)
                     {
                         if (refRmses[i] < minRMS)

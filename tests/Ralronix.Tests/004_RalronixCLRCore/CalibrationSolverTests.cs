@@ -154,6 +154,31 @@ namespace Ralronix.Tests.ClrCore
             Assert.Equal(4e-4, relative.SolvingParameters["Solve_D1"].ComputedValue, 10);
         }
 
+        // When every offered term is chosen the selection runs out of candidates; the solution still
+        // holds the term chosen last, in both solvers.
+        [Fact]
+        public void CalibrationSolvers_Keep_The_Last_Term_When_All_Are_Chosen()
+        {
+            TMapper truth = new TMapper { dD1 = 4e-4, dA2 = 0.003, dAz_AzS = 1.8e-3, dEl_2AzC = 1.5e-3 };
+            List<CalDriveFile> files = ControlView(truth, new AsiTransformationMatrix(), 16);
+            CalibrationParameters parameters = new CalibrationParameters(new TMapper(), files, new List<AsiTransformationMatrix>());
+            Offer(parameters.SolvingParameters, "Solve_D1", "Solve_A2", "Solve_Az_AzS", "Solve_El_2AzC");
+            CalibrationSolver solver = new CalibrationSolver(files);
+            double originalRms;
+            solver.Solve(parameters, new List<SolvingParameter>(), new List<double>(), out originalRms);
+            TMapper solved = new TMapper();
+            solver.GetSolution(parameters, solved);
+            Assert.Equal(new[] { 4e-4, 0.003, 1.8e-3, 1.5e-3 }, new[] { solved.dD1, solved.dA2, solved.dAz_AzS, solved.dEl_2AzC }.Select(v => Math.Round(v, 8)));
+
+            CalibrationRelativeMCMParameters relative = new CalibrationRelativeMCMParameters(new TMapper(), files);
+            Offer(relative.SolvingParameters, "Solve_D1", "Solve_A2", "Solve_Az_AzS", "Solve_El_2AzC");
+            CalibrationSolverRelativeMCM relativeSolver = new CalibrationSolverRelativeMCM(files);
+            relativeSolver.Solve(relative, new List<SolvingParameter>(), new List<double>(), out originalRms);
+            solved = new TMapper();
+            relativeSolver.GetSolution(relative, solved);
+            Assert.Equal(new[] { 4e-4, 0.003, 1.8e-3, 1.5e-3 }, new[] { solved.dD1, solved.dA2, solved.dAz_AzS, solved.dEl_2AzC }.Select(v => Math.Round(v, 8)));
+        }
+
         // F(x) written in the test, through the library's solver.
         class Residuals : AsiNewtonRaphsonSolver
         {
