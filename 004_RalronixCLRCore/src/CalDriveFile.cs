@@ -65,7 +65,7 @@ namespace Ralronix.CLR.Core
 		{
 			StreamWriter sw = new StreamWriter(strFileName, false);
 			// The header always writes a zero transform and meters, whatever Transform and the
-			// loaded units held, so Save and Load round-trip only when those match.
+			// loaded units held.
 			sw.WriteLine("transform = 0. 0. 0. 0. 0. 0.");
 			sw.WriteLine("units = meters");
 			sw.WriteLine("columns = TargetName TargetType Confidence X Y Z Xnom Ynom Znom Range Az El SearchRadius");
@@ -79,10 +79,8 @@ namespace Ralronix.CLR.Core
 				int n = (int)dfm.TargetType;
 				String strTargetType = n.ToString().PadLeft(20, ' ');
 				AsiPoint3D ptBase = dfm.AER.ToAsiPoint3D();
-                // The stored point is in base coordinates; InverseMultiply brings it back into the
-                // file's local frame so a reload through the file's transform returns the same
-                // point.
-                AsiPoint3D ptLocal = this.Transform.InverseMultiply(ptBase);
+                // Load applies no transform to X/Y/Z, so the point is written as it was loaded.
+                AsiPoint3D ptLocal = ptBase;
 				String strX = String.Format(CultureInfo.InvariantCulture, "{0:F6}", ptLocal.X).PadLeft(20, ' ');
 				String strY = String.Format(CultureInfo.InvariantCulture, "{0:F6}", ptLocal.Y).PadLeft(20, ' ');
 				String strZ = String.Format(CultureInfo.InvariantCulture, "{0:F6}", ptLocal.Z).PadLeft(20, ' ');

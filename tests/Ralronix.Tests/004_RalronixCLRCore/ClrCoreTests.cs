@@ -110,6 +110,12 @@ namespace Ralronix.Tests.ClrCore
                 Same(meters.Measurements[i], inches.Measurements[i], 1e-6);
             Assert.Equal(-0.25, inches.Transform.Origin.Y);
             Assert.Equal(0.02 * -1, inches.Transform.Matrix.Beta);
+            // Saved and loaded again, a file with a transform line keeps its points.
+            string saved = Path.Combine(_tmp, "inches.cal");
+            inches.Save(saved);
+            inches.Load(saved);
+            for (int i = 0; i < meters.Measurements.Count; i++)
+                Same(meters.Measurements[i], inches.Measurements[i], 2e-6);
 
             string[][] bad = {
                 new[] { "units = furlongs", "line 1", "furlongs" },
