@@ -460,12 +460,12 @@ namespace Ralronix.CLR.UI.ClrCtrls
 			{
 				// With one series the X values are sample indices.
 				rMinX = 0;
-				rMaxX = _data.Y.Length;
+				rMaxX = _data.Y.Length - 1;
 			}
 			else if ( _data.X != null && _data.Y == null )
 			{
 				rMinX = 0;
-				rMaxX = _data.X.Length;
+				rMaxX = _data.X.Length - 1;
 			}
 			else if ( _data.X != null && _data.Y != null )
 			{

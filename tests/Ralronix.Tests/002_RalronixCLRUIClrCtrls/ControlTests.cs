@@ -79,6 +79,26 @@ namespace Ralronix.Tests.UI
                 });
         }
 
+        // Y values alone are plotted at 0..Length-1: the last sample sits on the chart's right edge.
+        [Fact]
+        public void ChartPlotsAYSeriesAcrossTheWholeWidth()
+        {
+            ChartCtrl chart = new ChartCtrl { Size = new Size(500, 400) };
+            Func<float, Bitmap> plot = last =>
+                {
+                    chart.SetData(new TxnClrChart { ChartType = ChartType.lineOnly, YMin = -1, YMax = 1, Y = new float[] { 0, 0, 0, 0, last } });
+                    return Render(chart);
+                };
+            Bitmap up = plot(1), down = plot(-1);
+            int nRight = 0;
+            for (int x = 0; x < up.Width; x++)
+                for (int y = 0; y < up.Height; y++)
+                    if (up.GetPixel(x, y) != down.GetPixel(x, y))
+                        nRight = x;
+            // The chart area of a 500 x 400 control spans x = 75 to 475.
+            Assert.InRange(nRight, 470, 475);
+        }
+
         [Fact]
         public void TxnLogListsSentAndReceivedWithoutKeepAlive()
         {
