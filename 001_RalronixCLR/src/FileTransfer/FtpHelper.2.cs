@@ -87,7 +87,7 @@ namespace Ralronix.CLR.FileTransfer
 
 		FtpWebRequest CreateRequest(string path, string method)
 		{
-			FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new Uri("ftp://" + m_ipAddress + "/" + path.TrimStart('/')));
+			FtpWebRequest request = (FtpWebRequest)WebRequest.Create(new Uri("ftp://" + m_ipAddress + "/" + path.TrimStart('/').Replace("%", "%25").Replace("#", "%23")));
 			request.Method = method;
 			if (m_username != null)
 			{

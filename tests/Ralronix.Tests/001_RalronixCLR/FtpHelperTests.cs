@@ -56,17 +56,21 @@ namespace Ralronix.Tests.FileTransfer
         public void ListDirectoryListsAFolderAndRecursivelyItsSubfolders()
         {
             Directory.CreateDirectory(Local("a/b"));
+            Directory.CreateDirectory(Local("a/hash#dir"));
+            Directory.CreateDirectory(Local("a/pct%41dir"));
             File.WriteAllText(Local("a/my file.txt"), "12345");
             File.WriteAllText(Local("a/b/c.txt"), "x");
+            File.WriteAllText(Local("a/pct%41dir/d.txt"), "x");
 
             List<IFtpFileInfo> top = _ftp.ListDirectory("a", false);
             List<IFtpFileInfo> all = _ftp.ListDirectory("/", true);
 
             // A folder's size is the file system's, so only the file's is compared.
-            Assert.Equal(new[] { "/a/b", "/a/my file.txt" }, top.Select(i => i.FullName).OrderBy(s => s, StringComparer.Ordinal));
+            Assert.Equal(new[] { "/a/b", "/a/hash#dir", "/a/my file.txt", "/a/pct%41dir" }, top.Select(i => i.FullName).OrderBy(s => s, StringComparer.Ordinal));
             Assert.Equal(5, top.Single(i => !i.IsDirectory).Size);
-            Assert.Equal(new[] { "/a", "/a/b", "/a/b/c.txt", "/a/my file.txt" }, all.Select(i => i.FullName).OrderBy(s => s, StringComparer.Ordinal));
-            Assert.Equal(new[] { true, true, false, false }, all.OrderBy(i => i.FullName, StringComparer.Ordinal).Select(i => i.IsDirectory));
+            Assert.Equal(new[] { "/a", "/a/b", "/a/b/c.txt", "/a/hash#dir", "/a/my file.txt", "/a/pct%41dir", "/a/pct%41dir/d.txt" },
+                all.Select(i => i.FullName).OrderBy(s => s, StringComparer.Ordinal));
+            Assert.Equal(new[] { true, true, false, true, false, true, false }, all.OrderBy(i => i.FullName, StringComparer.Ordinal).Select(i => i.IsDirectory));
         }
 
         [Fact]
