@@ -16,20 +16,49 @@ namespace Ralronix.CLR.UI.ClrCtrls
     /// </summary>
     internal class SelfTestLogFile
     {
-        private const string EntryStart = "<!-- entry -->";
-        private const string EntryEnd = "<!-- /entry -->";
+        private const string ENTRY_START = "<!-- entry -->";
+        private const string ENTRY_END = "<!-- /entry -->";
 
         private Session _session;
-
-        public string LogfileName;
-        public string NodeName;
-        public string LogfileTitle;
-        public SelfTestStatusEventArgs Results;
-        public bool IncludeTOC;
+        private string _strLogfileName;
+        private string _strNodeName;
+        private string _strLogfileTitle;
+        private SelfTestStatusEventArgs _results;
+        private bool _bIncludeTOC;
 
         public SelfTestLogFile(Session session)
         {
             _session = session;
+        }
+
+        public string LogfileName
+        {
+            get { return _strLogfileName; }
+            set { _strLogfileName = value; }
+        }
+
+        public string NodeName
+        {
+            get { return _strNodeName; }
+            set { _strNodeName = value; }
+        }
+
+        public string LogfileTitle
+        {
+            get { return _strLogfileTitle; }
+            set { _strLogfileTitle = value; }
+        }
+
+        public SelfTestStatusEventArgs Results
+        {
+            get { return _results; }
+            set { _results = value; }
+        }
+
+        public bool IncludeTOC
+        {
+            get { return _bIncludeTOC; }
+            set { _bIncludeTOC = value; }
         }
 
         /// <summary>
@@ -41,14 +70,14 @@ namespace Ralronix.CLR.UI.ClrCtrls
             if (File.Exists(LogfileName))
             {
                 string old = File.ReadAllText(LogfileName);
-                int nStart = old.IndexOf(EntryStart);
+                int nStart = old.IndexOf(ENTRY_START);
                 while (nStart >= 0)
                 {
-                    int nEnd = old.IndexOf(EntryEnd, nStart);
+                    int nEnd = old.IndexOf(ENTRY_END, nStart);
                     if (nEnd < 0)
                         break;
-                    entries.Add(old.Substring(nStart, nEnd + EntryEnd.Length - nStart));
-                    nStart = old.IndexOf(EntryStart, nEnd);
+                    entries.Add(old.Substring(nStart, nEnd + ENTRY_END.Length - nStart));
+                    nStart = old.IndexOf(ENTRY_START, nEnd);
                 }
             }
             string heading = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " - " + Verdict();
@@ -92,7 +121,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
             DisplayFormat format = _session.Prefs.DisplayFormat;
             SelfTestConstants constants = Results.Constants;
             StringBuilder sb = new StringBuilder();
-            sb.Append(EntryStart).Append('\n');
+            sb.Append(ENTRY_START).Append('\n');
             sb.AppendFormat("<h2 id=\"run{0}\">{1}</h2>\n", nRun, Html(heading));
             sb.Append("<table border=\"1\">\n<tr><th>Test</th><th>Value</th><th>Threshold</th><th>Result</th></tr>\n");
             Row(sb, "Reference arm quality (dB)", Number(Results.RefArmQuality, "F1"),
@@ -107,7 +136,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
                 constants == null ? "" : ">= " + constants.MeanQualityThreshold, Results.PassedMirrorMeanQuality);
             sb.Append("</table>\n");
             sb.AppendFormat("<p>Mirror measurements: {0}</p>\n<p>Status: {1}</p>\n", Results.MirrorRangeStat.Count, Html(Results.StatusMessage));
-            sb.Append(EntryEnd);
+            sb.Append(ENTRY_END);
             return sb.ToString();
         }
 

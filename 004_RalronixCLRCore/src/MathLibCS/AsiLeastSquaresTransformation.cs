@@ -12,11 +12,16 @@ namespace Ralronix.CLR.MathLibCS
     {
         private readonly List<AsiPoint3D> _measured = new List<AsiPoint3D>();
         private readonly List<AsiPoint3D> _control = new List<AsiPoint3D>();
+        private bool _bFitWithScale;
 
         /// <summary>
         /// AsiTransformationMatrix holds no scale, so the fit is always rigid.
         /// </summary>
-        public bool FitWithScale { get; set; }
+        public bool FitWithScale
+        {
+            get { return _bFitWithScale; }
+            set { _bFitWithScale = value; }
+        }
 
         public void AddControlPoint(AsiPoint3D measured, AsiPoint3D control)
         {
