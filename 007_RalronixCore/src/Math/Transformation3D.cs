@@ -315,9 +315,9 @@ namespace Ralronix.Core.Math
             ParametricLine3D outLine = new ParametricLine3D();
 
             outLine.Centre = this.Transform(inLine.Centre);
-            // The direction also goes through the full transform, translation included, because
-            // Transform takes the point path.
-            outLine.Vector = this.Transform(inLine.Vector);
+            // Transform takes the point path, so the translation (the origin's image) is taken off
+            // again: the direction takes the rotation only.
+            outLine.Vector = this.Transform(inLine.Vector) - this.Transform(new Vector3D(0.0, 0.0, 0.0));
             outLine.HighRange = inLine.HighRange;
             outLine.LowRange = inLine.LowRange;
 
@@ -735,7 +735,7 @@ namespace Ralronix.Core.Math
             M[1, 0] = ux * uy * (1.0 - cosangle) + uz * sinangle;    // M(2,1)
             M[1, 1] = uy * uy * (1.0 - cosangle) + cosangle;    // M(2,2)
             M[1, 2] = uy * uz * (1.0 - cosangle) - ux * sinangle;    // M(2,3)
-            M[2, 0] = ux * uz * (1.0 - cosangle) + uy * sinangle;    // M(3,1)
+            M[2, 0] = ux * uz * (1.0 - cosangle) - uy * sinangle;    // M(3,1)
             M[2, 1] = uy * uz * (1.0 - cosangle) + ux * sinangle;    // M(3,2)
             M[2, 2] = uz * uz * (1.0 - cosangle) + cosangle;    // M(3,3)
             M[3, 3] = 1.0;
@@ -787,9 +787,9 @@ namespace Ralronix.Core.Math
             // In this convention m[0,2] = −sin(y), so y comes from the asin and lies within ±π/2.
             EulerVector.J = -System.Math.Asin(this.m_Matrix[0, 2]);
             cb = System.Math.Cos(EulerVector.J);
-            // Near y = 0, x and z cannot be separated, so x is fixed at 0 and all of the rotation
-            // goes to z.
-            if (System.Math.Abs(EulerVector.J) > 1.0E-4)
+            // Near y = ±90° (cos y = 0), x and z cannot be separated, so x is fixed at 0 and all of
+            // the rotation goes to z.
+            if (System.Math.Abs(cb) > 1.0E-4)
             {
                 EulerVector.I = System.Math.Atan2(-m_Matrix[1, 2] / cb, m_Matrix[2, 2] / cb);
                 EulerVector.K = System.Math.Atan2(-m_Matrix[0, 1] / cb, m_Matrix[0, 0] / cb);

@@ -185,13 +185,11 @@ namespace Ralronix.Core.Math
             double cosAngle = System.Math.Cos(angle);
             double sinAngle = System.Math.Sin(angle);
 
-            // A unit copy is taken before this vector is scaled; it is used only for the
-            // axis-parallel term.
+            // A copy of v is taken before this vector is scaled; the cross and axis-parallel
+            // terms use it.
             Vector3D UV = this.Clone() as Vector3D;
-            UV.Normalize();
 
-            // From here on, this holds v cos a, so the cross product below already carries cos a
-            // as well as sin a.
+            // From here on, this holds v cos a.
             this.Scale(cosAngle);
 
             // Create the perpendicular component
@@ -201,7 +199,7 @@ namespace Ralronix.Core.Math
             vPerpend.Normalize();
 
             // Cross product the U and V
-            Vector3D vPerpDelta = vPerpend ^ this;
+            Vector3D vPerpDelta = vPerpend ^ UV;
 
             // Multiply the cross product by sin(angle) - scale vector
             vPerpDelta *= sinAngle;

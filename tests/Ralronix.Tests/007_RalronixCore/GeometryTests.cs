@@ -128,6 +128,10 @@ namespace Ralronix.Tests.Core
             Assert.Equal(0.3, euler.I, Digits);
             Assert.Equal(-0.2, euler.J, Digits);
             Assert.Equal(1.1, euler.K, Digits);
+            // y = 0 is no degenerate case: x and z read back apart.
+            euler = Pose(0.4, 0, -0.5, 0, 0, 0).EulerFromRotation();
+            Assert.Equal(0.4, euler.I, Digits);
+            Assert.Equal(-0.5, euler.K, Digits);
 
             var fit = new Transformation3D();
             Assert.Equal(Transformation3D.FitState.Success, fit.BestFit(world, local));
@@ -139,6 +143,34 @@ namespace Ralronix.Tests.Core
             Assert.Equal(0, inverse.Inverse());
             for (int i = 0; i < local.Count; i++)
                 Near((Coord3D)local[i], inverse.Transform((Coord3D)world[i]));
+        }
+
+        [Fact]
+        public void TransformLine_keeps_every_point_of_the_line_on_the_moved_line()
+        {
+            Transformation3D pose = Pose(0.3, -0.2, 1.1, 10, -5, 2);
+            var line = new ParametricLine3D { Centre = new Coord3D(1, 2, 3), Vector = new Vector3D(0, 0.6, 0.8) };
+            Near(pose.Transform(line.GetPoint(2)), pose.TransformLine(line).GetPoint(2));
+        }
+
+        [Fact]
+        public void RotationFromVectors_turns_the_first_vector_onto_the_second()
+        {
+            var t = new Transformation3D();
+            t.RotationFromVectors(new Vector3D(1, 0, 0), new Vector3D(0, 0, 1));
+            Vector3D x = t.Transform(new Vector3D(1, 0, 0));
+            Near(new Coord3D(0, 0, 1), new Coord3D(x.I, x.J, x.K));
+        }
+
+        [Fact]
+        public void RotateAboutVector_turns_a_vector_about_an_axis()
+        {
+            var v = new Vector3D(1, 0, 0);
+            v.RotateAboutVector(new Vector3D(0, 0, 1), Math.PI / 2);
+            Near(new Coord3D(0, 1, 0), new Coord3D(v.I, v.J, v.K));
+            v = new Vector3D(2, 0, 0);
+            v.RotateAboutVector(new Vector3D(1, 0, 0), Math.PI / 2);
+            Near(new Coord3D(2, 0, 0), new Coord3D(v.I, v.J, v.K));
         }
 
         [Fact]
