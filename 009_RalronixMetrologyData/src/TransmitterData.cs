@@ -276,15 +276,11 @@ namespace Ralronix.MetrologyData
         #endregion
 
         /// <summary>
-        /// Every scalar field is overwritten, but agent IDs are appended to the existing list
-        /// rather than replacing it, so calling this twice with the same source lists each ID
-        /// twice.
+        /// Every field is overwritten, the agent ID list with a copy of the source's.
         /// </summary>
         public void UpdateData(ITransmitterSetupData setupData)
         {
-            // ToArray takes a snapshot first, so passing this same instance as the source adds
-            // each ID once instead of looping over a list while it grows.
-            _agentIDs.AddRange(setupData.AgentIDs.ToArray());
+            _agentIDs = new List<int>(setupData.AgentIDs);
             _name = setupData.Name;
             _type = setupData.Type;
             _speed = setupData.Speed;

@@ -82,14 +82,13 @@ namespace Ralronix.MetrologyData
         }
 
         /// <summary>
-        /// The ID is overwritten, but PCEs and transmitters are appended, so repeated updates add
-        /// duplicate names.
+        /// The ID and the PCE and transmitter lists are overwritten.
         /// </summary>
         public void UpdateData(IWatchAgentSetupData setupData)
         {
             this._agentID = setupData.AgentID;
-            this._pces.AddRange(setupData.PCEs.ToArray());
-            this._transmitters.AddRange(setupData.Transmitters.ToArray());
+            this._pces = new List<string>(setupData.PCEs);
+            this._transmitters = new List<string>(setupData.Transmitters);
         }
 
         public WatchAgentData Clone()

@@ -65,6 +65,10 @@ namespace Ralronix.Core.Configuration
                     // culture.
                     retVal = Convert.ToInt32(attribute);
                 }
+                else if (type == typeof(ushort))
+                {
+                    retVal = Convert.ToUInt16(attribute);
+                }
                 else if (type.IsEnum)
                 {
                     // Case-insensitive, so "red" and "RED" parse to the same member.

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Xml.Serialization;
 
 using Ralronix.Core.Configuration;
@@ -203,41 +204,40 @@ namespace Ralronix.MetrologyData.Configuration
             for (int i = 0; i + 6 < items.GetLength(0); i = i + 6, i++)
             {
                 double x = 0.0;
-                // An unparsable value becomes 0.0 instead of failing the whole parse. Double.Parse
-                // uses the current culture.
+                // An unparsable value becomes 0.0 instead of failing the whole parse.
                 try
                 {
-                    x = Double.Parse(items[i + 1]);
+                    x = Double.Parse(items[i + 1], CultureInfo.InvariantCulture);
                 }
                 catch { }
                 double y = 0.0;
                 try
                 {
-                    y = Double.Parse(items[i + 2]);
+                    y = Double.Parse(items[i + 2], CultureInfo.InvariantCulture);
                 }
                 catch { }
                 double z = 0.0;
                 try
                 {
-                    z = Double.Parse(items[i + 3]);
+                    z = Double.Parse(items[i + 3], CultureInfo.InvariantCulture);
                 }
                 catch { }
                 double pitch = 0.0;
                 try
                 {
-                    pitch = Double.Parse(items[i + 4]);
+                    pitch = Double.Parse(items[i + 4], CultureInfo.InvariantCulture);
                 }
                 catch { }
                 double roll = 0.0;
                 try
                 {
-                    roll = Double.Parse(items[i + 5]);
+                    roll = Double.Parse(items[i + 5], CultureInfo.InvariantCulture);
                 }
                 catch { }
                 double yaw = 0.0;
                 try
                 {
-                    yaw = Double.Parse(items[i + 6]);
+                    yaw = Double.Parse(items[i + 6], CultureInfo.InvariantCulture);
                 }
                 catch { }
                 Position3D point = new Position3D(x, y, z, pitch, roll, yaw);
