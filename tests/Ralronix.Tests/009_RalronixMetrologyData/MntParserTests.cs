@@ -1,6 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Runtime.CompilerServices;
+using System.Threading;
 using Ralronix.Core.Math;
 using Ralronix.MetrologyData.SetupData;
 using Ralronix.MetrologyData.SetupData.Parsers;
@@ -19,11 +21,22 @@ namespace Ralronix.Tests.MetrologyData
         public void FrameAndMonumentFilesParseIntoTheSetupInFeet()
         {
             MetrologySetupData setup = new MetrologySetupData();
-            new ParserMNTFileFrame().Parse(DataFile("Probe1.mnt"), setup);
-            new ParserMNTFileMonument().Parse(DataFile("Monuments.mnt"), setup);
+            CultureInfo saved = Thread.CurrentThread.CurrentCulture;
+            // Numbers are read alike under a culture with a decimal comma.
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                new ParserMNTFileFrame().Parse(DataFile("Probe.1.mnt"), setup);
+                new ParserMNTFileMonument().Parse(DataFile("Monuments.mnt"), setup);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = saved;
+            }
 
-            // The frame is named after the file, without its folder.
-            IFrameSetupData frame = setup.Frames["Probe1"];
+            // The frame is named after the file, without its folder and its extension.
+            IFrameSetupData frame = setup.Frames["Probe.1"];
+            Assert.Equal(25.5, frame.RapidUpdateRate);
             Assert.Equal(new Coord3D(1, 0, -2), frame.TipPoint);
             Assert.True(frame.ValidTipPoint);
             Assert.Equal(new Coord3D(0, 0, 1), frame.ReferencePosition);
@@ -33,6 +46,7 @@ namespace Ralronix.Tests.MetrologyData
             Assert.True(frame.RapidUpdate);
             Assert.Equal(2, frame.OutlierCount);
             Assert.Equal("Target1", frame.FrameTargets[0].Name);
+            Assert.Equal(3 / 12.0, frame.FrameTargets[0].Z, 9);
 
             // D1 is also a monument, so it leaves the detectors.
             Assert.Equal(new[] { "D2", "D3" }, setup.Detectors.Keys);

@@ -29,8 +29,8 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 			ArrayList pointFits = new ArrayList();
 
 			// Factor applied to coordinates as they are read. The Scale line changes it only for
-			// lines that follow it, so a tip, reference or detector line placed before Scale keeps
-			// a factor of 1.
+			// lines that follow it, so a tip, reference, detector or target line placed before
+			// Scale keeps a factor of 1.
 			double unitPerFeet = 1;
 
 			string line = string.Empty;
@@ -45,14 +45,7 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 				throw newException;
 			}
 
-			// The file's name without its folder, e.g. "Frame1.mnt" (Path also splits on "/" under Mono).
-			string name = Path.GetFileName(filename);
-			
-			// Cuts at the first dot, so for "Frame1.mnt" the frame name is "Frame1". A name such as
-			// "A.B.mnt" gives only "A".
-			string baseName = name.Substring(0,name.IndexOf('.'));
-
-			FrameData refFrame = new FrameData( baseName );
+			FrameData refFrame = new FrameData( modelName );
 
 			DetectorData refDetector = null;
 
@@ -92,9 +85,7 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 									}
 									try
 									{
-										// This parse uses the current culture, unlike the other
-										// numbers in this file, which use the invariant culture.
-										refFrame.RapidUpdateRate = double.Parse(mc[1].Value);
+										refFrame.RapidUpdateRate = double.Parse(mc[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 									}
 									catch
 									{
@@ -331,7 +322,7 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 									refTarget.Name = mc[1].Value;
 									try
 									{
-										refTarget.X = double.Parse(mc[2].Value, System.Globalization.CultureInfo.InvariantCulture);
+										refTarget.X = double.Parse(mc[2].Value, System.Globalization.CultureInfo.InvariantCulture) * unitPerFeet;
 									}
 									catch
 									{
@@ -339,7 +330,7 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 									}
 									try
 									{
-										refTarget.Y = double.Parse(mc[3].Value, System.Globalization.CultureInfo.InvariantCulture);
+										refTarget.Y = double.Parse(mc[3].Value, System.Globalization.CultureInfo.InvariantCulture) * unitPerFeet;
 									}
 									catch
 									{
@@ -347,7 +338,7 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 									}
 									try
 									{
-										refTarget.Z = double.Parse(mc[4].Value, System.Globalization.CultureInfo.InvariantCulture);
+										refTarget.Z = double.Parse(mc[4].Value, System.Globalization.CultureInfo.InvariantCulture) * unitPerFeet;
 									}
 									catch
 									{
