@@ -161,16 +161,18 @@ namespace Ralronix.Core.Communication
 
                 if (socket.Connected)
                 {
+                    // Cleared before the shutdown ends the pending receive, so ReceiveCallback sees
+                    // the caller's own Disconnect and raises no lost event.
+                    Socket closing = socket;
+                    socket = null;
                     // A zero-length send runs before the disconnect on a connected socket.
-                    socket.Send(new byte[0]);
+                    closing.Send(new byte[0]);
                     // Shut down first, as TcpServer.Stop does: under Mono, Disconnect with a
                     // receive pending throws on the Shutdown after it and leaves the peer connected.
-                    socket.Shutdown(SocketShutdown.Both);
+                    closing.Shutdown(SocketShutdown.Both);
                     // Forcefully kill the connection.
-                    socket.Disconnect(false);
-                    socket.Close();
-
-                    socket = null;
+                    closing.Disconnect(false);
+                    closing.Close();
                 }
             }
             catch (Exception) 
@@ -288,8 +290,8 @@ namespace Ralronix.Core.Communication
             {
                 int bytesRead = socket.EndReceive(ar);
 
-                // A zero-byte read means the peer closed. The loop then stops quietly without
-                // raising ConnectionLostEvent.
+                // A zero-byte read means the peer closed. The loop then stops and raises
+                // ConnectionLostEvent.
                 if (bytesRead > 0)
                 {
                     int totalBytes = 0;
@@ -336,6 +338,10 @@ namespace Ralronix.Core.Communication
                         state
                     );
 
+                }
+                else if (ConnectionLostEvent != null)
+                {
+                    ConnectionLostEvent(this, new SocketException((int)SocketError.Disconnecting));
                 }
             }
             catch (Exception ex)

@@ -80,12 +80,14 @@ namespace Ralronix.Tests.Core
                 Assert.True(WaitFor(() => disconnected.Count == 1));
                 Assert.Equal(id, disconnected[0]);
                 Assert.Equal(0, server.ConnectedClients);
+                // The client's own Disconnect is no loss.
+                Assert.Null(lost);
 
-                // A second client; the server stops under it and its next sends report the loss.
+                // A second client; the server stops under it and the client sees the loss unasked.
                 client.Connect(server.LocalEndPoint);
                 Assert.True(WaitFor(() => connected.Count == 2));
                 server.Stop();
-                Assert.True(WaitFor(() => { client.Send(Msg(1, "anyone?")); return lost != null; }));
+                Assert.True(WaitFor(() => lost != null));
             }
             finally
             {

@@ -104,11 +104,8 @@ namespace Ralronix.Tests.IST.iGPS.PublicInterface
 
                 server.Stop();
                 stopped = true;
-                Assert.True(WaitFor(() =>
-                {
-                    client.GetAvailableFrames();
-                    return lost != null;
-                }));
+                // Seen at once, with no request waiting out its timeout.
+                Assert.True(WaitFor(() => lost != null));
             }
             finally
             {
