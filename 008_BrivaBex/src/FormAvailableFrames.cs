@@ -366,15 +366,13 @@ namespace BrivaBex
             else if (context.TipFilterPoint.ReportingTipFilter)
             {
                 // A tip-filter point has no rotation, so zero rotations are sent with it.
-                FrameUpdate(context.FrameName, new Position3D(context.TipFilterPoint.TipPoint, new Coord3D()));
-                // This flag is set after FrameUpdate has already read it, so the status colour
-                // reflects the accuracy flag of the previous update.
                 _currentInLowAccuracy = context.TipFilterPoint.LowAccuracy;
+                FrameUpdate(context.FrameName, new Position3D(context.TipFilterPoint.TipPoint, new Coord3D()));
             }
             else
             {
-                FrameUpdate(context.FrameName, new Position3D(context.FramePosition, context.FrameRotation));
                 _currentInLowAccuracy = context.LowAccuracy;
+                FrameUpdate(context.FrameName, new Position3D(context.FramePosition, context.FrameRotation));
             }
         }
 

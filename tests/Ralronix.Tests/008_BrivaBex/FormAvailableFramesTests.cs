@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using BrivaBex;
 using Ralronix.Core.Math;
+using Ralronix.MetrologyData.StatusData;
 using Xunit;
 
 namespace Ralronix.Tests.BrivaBex
@@ -45,6 +46,24 @@ namespace Ralronix.Tests.BrivaBex
 
                 driver.Click("buttonClearLog_Click");
                 Assert.Equal(string.Empty, driver.Log);
+            }
+        }
+
+        [Fact]
+        public void ContextUpdate_ColoursTheStatusWindowByItsOwnAccuracy()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                FrameStatusContextData context = new FrameStatusContextData("Probe1", false, 0, new Coord3D(1, 2, 3), new Coord3D());
+                context.SystemStatus.CalibratedTransmitters = 3;
+                // A tip-filter point located at a resolution of 2e-4 is low accuracy.
+                context.TipFilterPoint = new FrameFilterTip(true, true, 2e-4, new Coord3D(1, 2, 3));
+                driver.Call("FrameContext_Update", "Probe1", context);
+                Assert.Equal(Color.Yellow, driver.Get<Form1>("_f").BackColor);
+
+                context.TipFilterPoint = new FrameFilterTip(false, true, 0, new Coord3D());
+                driver.Call("FrameContext_Update", "Probe1", context);
+                Assert.Equal(Color.Green, driver.Get<Form1>("_f").BackColor);
             }
         }
 
