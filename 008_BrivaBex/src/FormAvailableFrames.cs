@@ -774,6 +774,11 @@ namespace BrivaBex
                 return;
             }
 
+            if (_needSetProperties)
+            {
+                _serialPort.SetProperties(_serialPort.PortProperties);
+                _needSetProperties = false;
+            }
             _serialPort.StartListening();
         }
 

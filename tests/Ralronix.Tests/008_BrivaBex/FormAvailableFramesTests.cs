@@ -84,7 +84,7 @@ namespace Ralronix.Tests.BrivaBex
         }
 
         [Fact]
-        public void SerialSettingsBox_ListsThePorts_AndShowsTheSelectedPortsSettings()
+        public void SerialSettingsBox_ListsThePorts_ShowsTheSelectedPortsSettings_AndAppliesTheChosenOnesOnOpening()
         {
             using (FormDriver driver = new FormDriver())
             {
@@ -99,6 +99,19 @@ namespace Ralronix.Tests.BrivaBex
                     Assert.Equal("9600", driver.Get<ComboBox>("cmbBaudRate").Text);
                     Assert.Equal("One", driver.Get<ComboBox>("cmbStopBits").Text);
                 }
+
+                // Settings chosen in the box reach the port when PowerINSPECT opens it.
+                driver.Get<ComboBox>("cmbBaudRate").Text = "19200";
+                driver.Click("cmbBaudRate_Validated");
+                driver.Get<ComboBox>("cmbParity").Text = "Mark";
+                driver.Click("cmbParity_Validated");
+                driver.Get<ComboBox>("cmbStopBits").Text = "Two";
+                driver.Call("cmbStopBits_Validating", driver.Form, new System.ComponentModel.CancelEventArgs());
+                driver.TickPowerInspect();
+                System.IO.Ports.SerialPort port = driver.Get<Port>("_serialPort").SerialPort;
+                Assert.Equal(19200, port.BaudRate);
+                Assert.Equal(System.IO.Ports.Parity.Mark, port.Parity);
+                Assert.Equal(System.IO.Ports.StopBits.Two, port.StopBits);
             }
         }
 
