@@ -827,6 +827,9 @@ namespace BrivaBex
             {
                 _serialPort.StopListening();
             }
+            // Mono's finalizer hides a shown tray icon again, after the X connection has closed,
+            // unless it is hidden here.
+            MetrologyDP.Visible = false;
         }
 
         private void comboBoxUnit_SelectedIndexChanged(object sender, EventArgs e)

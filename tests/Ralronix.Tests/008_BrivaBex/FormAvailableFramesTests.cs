@@ -72,6 +72,8 @@ namespace Ralronix.Tests.BrivaBex
         {
             using (FormDriver driver = new FormDriver())
             {
+                // A tray icon without an icon is never shown in the tray.
+                Assert.Equal(new Size(16, 16), driver.Get<NotifyIcon>("MetrologyDP").Icon.Size);
                 // Minimising hides the window (Xvfb has no window manager to minimise it).
                 driver.Form.Hide();
                 driver.Click("mnuSettings_Click");
