@@ -94,6 +94,7 @@ namespace Ralronix.Tests.BrivaBex
                 SerialPortsManager manager = SerialPortsManager.GetPortManager();
                 Assert.Equal(manager.ComPorts.Keys, ports.Items.Cast<string>());
                 Assert.Equal(Enum.GetNames(typeof(System.IO.Ports.Parity)), driver.Get<ComboBox>("cmbParity").Items.Cast<string>());
+                Assert.Equal(Enum.GetNames(typeof(System.IO.Ports.StopBits)), driver.Get<ComboBox>("cmbStopBits").Items.Cast<string>());
                 if (manager.Count > 0)
                 {
                     Port selected = manager[(string)ports.SelectedItem];
