@@ -12,18 +12,40 @@ namespace BrivaBex
     {
         internal const double DegToRad = System.Math.PI / 180;
 
-        private Position3D _referencePosition = new Position3D();
-        private readonly List<Position3D> _trackingPoints = new List<Position3D>();
+        string _referenceFrameName;
+        bool _referenceFrameMoving;
+        Position3D _referencePosition = new Position3D();
+        List<Position3D> _trackingPoints = new List<Position3D>();
 
         /// <summary>
         /// Name of the reference frame; empty when there is none.
         /// </summary>
-        public string ReferenceFrameName { get; set; }
+        public string ReferenceFrameName
+        {
+            get
+            {
+                return _referenceFrameName;
+            }
+            set
+            {
+                _referenceFrameName = value;
+            }
+        }
 
         /// <summary>
         /// True while the reference frame has no valid pose.
         /// </summary>
-        public bool ReferenceFrameMoving { get; set; }
+        public bool ReferenceFrameMoving
+        {
+            get
+            {
+                return _referenceFrameMoving;
+            }
+            set
+            {
+                _referenceFrameMoving = value;
+            }
+        }
 
         /// <summary>
         /// Pose of the reference frame. A copy is kept, so later changes to the given object do
@@ -31,8 +53,14 @@ namespace BrivaBex
         /// </summary>
         public Position3D ReferencePosition
         {
-            get { return (Position3D)_referencePosition.Clone(); }
-            set { _referencePosition = (Position3D)value.Clone(); }
+            get
+            {
+                return (Position3D)_referencePosition.Clone();
+            }
+            set
+            {
+                _referencePosition = (Position3D)value.Clone();
+            }
         }
 
         /// <summary>
@@ -40,7 +68,10 @@ namespace BrivaBex
         /// </summary>
         public List<Position3D> TrackingPoints
         {
-            get { return _trackingPoints; }
+            get
+            {
+                return _trackingPoints;
+            }
         }
 
         /// <summary>

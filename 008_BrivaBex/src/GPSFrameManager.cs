@@ -16,8 +16,8 @@ namespace BrivaBex
     /// </summary>
     public static class GPSFrameManager
     {
-        private static readonly object _lock = new object();
-        private static Dictionary<string, Dictionary<string, Coord3D>> _points = new Dictionary<string, Dictionary<string, Coord3D>>();
+        static object _lock = new object();
+        static Dictionary<string, Dictionary<string, Coord3D>> _points = new Dictionary<string, Dictionary<string, Coord3D>>();
 
         /// <summary>
         /// Loads the point file in place of the points loaded before. Returns an empty string on

@@ -36,18 +36,30 @@ namespace BrivaBex
 
         public bool ValidData
         {
-            get { return _validData; }
-            set { _validData = value; }
+            get
+            {
+                return _validData;
+            }
+            set
+            {
+                _validData = value;
+            }
         }
 
         public string DataText
         {
-            get { return _dataText; }
+            get
+            {
+                return _dataText;
+            }
         }
 
         public byte[] DataBytes
         {
-            get { return _dataBytes; }
+            get
+            {
+                return _dataBytes;
+            }
         }
 
         public object Clone()

@@ -8,26 +8,122 @@ namespace BrivaBex
     /// </summary>
     public class PortProperties
     {
+        string _portName;
+        int _baudRate;
+        int _dataBits;
+        Parity _parity;
+        StopBits _stopBits;
+        bool _requestToSend;
+        bool _discardNull;
+        DataMode _dataMode;
+
         public PortProperties(string portName)
         {
-            PortName = portName;
-            BaudRate = 9600;
-            DataBits = 8;
-            Parity = Parity.None;
-            StopBits = StopBits.One;
-            RequestToSend = false;
-            DiscardNull = false;
-            DataMode = DataMode.Text;
+            _portName = portName;
+            _baudRate = 9600;
+            _dataBits = 8;
+            _parity = Parity.None;
+            _stopBits = StopBits.One;
+            _requestToSend = false;
+            _discardNull = false;
+            _dataMode = DataMode.Text;
         }
 
-        public string PortName { get; set; }
-        public int BaudRate { get; set; }
-        public int DataBits { get; set; }
-        public Parity Parity { get; set; }
-        public StopBits StopBits { get; set; }
-        public bool RequestToSend { get; set; }
-        public bool DiscardNull { get; set; }
-        public DataMode DataMode { get; set; }
+        public string PortName
+        {
+            get
+            {
+                return _portName;
+            }
+            set
+            {
+                _portName = value;
+            }
+        }
+
+        public int BaudRate
+        {
+            get
+            {
+                return _baudRate;
+            }
+            set
+            {
+                _baudRate = value;
+            }
+        }
+
+        public int DataBits
+        {
+            get
+            {
+                return _dataBits;
+            }
+            set
+            {
+                _dataBits = value;
+            }
+        }
+
+        public Parity Parity
+        {
+            get
+            {
+                return _parity;
+            }
+            set
+            {
+                _parity = value;
+            }
+        }
+
+        public StopBits StopBits
+        {
+            get
+            {
+                return _stopBits;
+            }
+            set
+            {
+                _stopBits = value;
+            }
+        }
+
+        public bool RequestToSend
+        {
+            get
+            {
+                return _requestToSend;
+            }
+            set
+            {
+                _requestToSend = value;
+            }
+        }
+
+        public bool DiscardNull
+        {
+            get
+            {
+                return _discardNull;
+            }
+            set
+            {
+                _discardNull = value;
+            }
+        }
+
+        public DataMode DataMode
+        {
+            get
+            {
+                return _dataMode;
+            }
+            set
+            {
+                _dataMode = value;
+            }
+        }
 
         /// <summary>
         /// Nothing stores port settings, so every port starts with the defaults.

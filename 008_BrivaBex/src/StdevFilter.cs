@@ -11,30 +11,63 @@ namespace BrivaBex
     /// </summary>
     public class StdevFilter
     {
-        private readonly List<Position3D> _window = new List<Position3D>();
-        private int _rejectedInARow;
+        List<Position3D> _window = new List<Position3D>();
+        int _rejectedInARow;
+        int _windowLength;
+        int _filterWindow;
+        bool _smoothOnly;
 
         public StdevFilter()
         {
-            WindowLength = 10;
-            FilterWindow = 3;
-            SmoothOnly = false;
+            _windowLength = 10;
+            _filterWindow = 3;
+            _smoothOnly = false;
         }
 
         /// <summary>
         /// Number of samples averaged.
         /// </summary>
-        public int WindowLength { get; set; }
+        public int WindowLength
+        {
+            get
+            {
+                return _windowLength;
+            }
+            set
+            {
+                _windowLength = value;
+            }
+        }
 
         /// <summary>
         /// Tolerance, in standard deviations of the window, beyond which a sample is an outlier.
         /// </summary>
-        public int FilterWindow { get; set; }
+        public int FilterWindow
+        {
+            get
+            {
+                return _filterWindow;
+            }
+            set
+            {
+                _filterWindow = value;
+            }
+        }
 
         /// <summary>
         /// True to average the window, with no outlier rejection.
         /// </summary>
-        public bool SmoothOnly { get; set; }
+        public bool SmoothOnly
+        {
+            get
+            {
+                return _smoothOnly;
+            }
+            set
+            {
+                _smoothOnly = value;
+            }
+        }
 
         /// <summary>
         /// Adds the pose to the window and returns it (the window's mean with SmoothOnly), or null
