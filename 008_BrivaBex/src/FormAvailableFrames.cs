@@ -366,15 +366,13 @@ namespace BrivaBex
             else if (context.TipFilterPoint.ReportingTipFilter)
             {
                 // A tip-filter point has no rotation, so zero rotations are sent with it.
-                FrameUpdate(context.FrameName, new Position3D(context.TipFilterPoint.TipPoint, new Coord3D()));
-                // This flag is set after FrameUpdate has already read it, so the status colour
-                // reflects the accuracy flag of the previous update.
                 _currentInLowAccuracy = context.TipFilterPoint.LowAccuracy;
+                FrameUpdate(context.FrameName, new Position3D(context.TipFilterPoint.TipPoint, new Coord3D()));
             }
             else
             {
-                FrameUpdate(context.FrameName, new Position3D(context.FramePosition, context.FrameRotation));
                 _currentInLowAccuracy = context.LowAccuracy;
+                FrameUpdate(context.FrameName, new Position3D(context.FramePosition, context.FrameRotation));
             }
         }
 
@@ -776,6 +774,11 @@ namespace BrivaBex
                 return;
             }
 
+            if (_needSetProperties)
+            {
+                _serialPort.SetProperties(_serialPort.PortProperties);
+                _needSetProperties = false;
+            }
             _serialPort.StartListening();
         }
 
@@ -824,6 +827,9 @@ namespace BrivaBex
             {
                 _serialPort.StopListening();
             }
+            // Mono's finalizer hides a shown tray icon again, after the X connection has closed,
+            // unless it is hidden here.
+            MetrologyDP.Visible = false;
         }
 
         private void comboBoxUnit_SelectedIndexChanged(object sender, EventArgs e)

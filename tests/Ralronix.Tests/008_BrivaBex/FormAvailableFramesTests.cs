@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using BrivaBex;
 using Ralronix.Core.Math;
+using Ralronix.MetrologyData.StatusData;
 using Xunit;
 
 namespace Ralronix.Tests.BrivaBex
@@ -49,10 +50,30 @@ namespace Ralronix.Tests.BrivaBex
         }
 
         [Fact]
+        public void ContextUpdate_ColoursTheStatusWindowByItsOwnAccuracy()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                FrameStatusContextData context = new FrameStatusContextData("Probe1", false, 0, new Coord3D(1, 2, 3), new Coord3D());
+                context.SystemStatus.CalibratedTransmitters = 3;
+                // A tip-filter point located at a resolution of 2e-4 is low accuracy.
+                context.TipFilterPoint = new FrameFilterTip(true, true, 2e-4, new Coord3D(1, 2, 3));
+                driver.Call("FrameContext_Update", "Probe1", context);
+                Assert.Equal(Color.Yellow, driver.Get<Form1>("_f").BackColor);
+
+                context.TipFilterPoint = new FrameFilterTip(false, true, 0, new Coord3D());
+                driver.Call("FrameContext_Update", "Probe1", context);
+                Assert.Equal(Color.Green, driver.Get<Form1>("_f").BackColor);
+            }
+        }
+
+        [Fact]
         public void TrayMenu_SettingsShowsTheHiddenWindow_CloseClosesIt()
         {
             using (FormDriver driver = new FormDriver())
             {
+                // A tray icon without an icon is never shown in the tray.
+                Assert.Equal(new Size(16, 16), driver.Get<NotifyIcon>("MetrologyDP").Icon.Size);
                 // Minimising hides the window (Xvfb has no window manager to minimise it).
                 driver.Form.Hide();
                 driver.Click("mnuSettings_Click");
@@ -65,7 +86,7 @@ namespace Ralronix.Tests.BrivaBex
         }
 
         [Fact]
-        public void SerialSettingsBox_ListsThePorts_AndShowsTheSelectedPortsSettings()
+        public void SerialSettingsBox_ListsThePorts_ShowsTheSelectedPortsSettings_AndAppliesTheChosenOnesOnOpening()
         {
             using (FormDriver driver = new FormDriver())
             {
@@ -73,6 +94,7 @@ namespace Ralronix.Tests.BrivaBex
                 SerialPortsManager manager = SerialPortsManager.GetPortManager();
                 Assert.Equal(manager.ComPorts.Keys, ports.Items.Cast<string>());
                 Assert.Equal(Enum.GetNames(typeof(System.IO.Ports.Parity)), driver.Get<ComboBox>("cmbParity").Items.Cast<string>());
+                Assert.Equal(Enum.GetNames(typeof(System.IO.Ports.StopBits)), driver.Get<ComboBox>("cmbStopBits").Items.Cast<string>());
                 if (manager.Count > 0)
                 {
                     Port selected = manager[(string)ports.SelectedItem];
@@ -80,6 +102,19 @@ namespace Ralronix.Tests.BrivaBex
                     Assert.Equal("9600", driver.Get<ComboBox>("cmbBaudRate").Text);
                     Assert.Equal("One", driver.Get<ComboBox>("cmbStopBits").Text);
                 }
+
+                // Settings chosen in the box reach the port when PowerINSPECT opens it.
+                driver.Get<ComboBox>("cmbBaudRate").Text = "19200";
+                driver.Click("cmbBaudRate_Validated");
+                driver.Get<ComboBox>("cmbParity").Text = "Mark";
+                driver.Click("cmbParity_Validated");
+                driver.Get<ComboBox>("cmbStopBits").Text = "Two";
+                driver.Call("cmbStopBits_Validating", driver.Form, new System.ComponentModel.CancelEventArgs());
+                driver.TickPowerInspect();
+                System.IO.Ports.SerialPort port = driver.Get<Port>("_serialPort").SerialPort;
+                Assert.Equal(19200, port.BaudRate);
+                Assert.Equal(System.IO.Ports.Parity.Mark, port.Parity);
+                Assert.Equal(System.IO.Ports.StopBits.Two, port.StopBits);
             }
         }
 
