@@ -115,6 +115,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 				if ( _strTitle != value )
 				{
 					_strTitle = value ?? "";
+					_bmpBackground = null;
 					Invalidate();
 				}
 			}
@@ -167,6 +168,8 @@ namespace Ralronix.CLR.UI.ClrCtrls
 			{
 				_data = txn;
 				
+				if ( _strTitle != _data.Title )
+					_bmpBackground = null;
 				_strTitle = _data.Title;
 				_strXAxisLabel = _data.XLabel;
 				_strYAxisLabel = _data.YLabel;
