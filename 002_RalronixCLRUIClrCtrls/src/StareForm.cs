@@ -321,6 +321,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
             // arriving in any other state are dropped, including during Stopping.
             if (CurrentState == State.Measuring)
             {
+                lock (this)
                 foreach (AzElRangeQuality aer in e.Txn.ScanData)
                 {
                     _statRange.AddValue(aer.Range);
@@ -429,8 +430,11 @@ namespace Ralronix.CLR.UI.ClrCtrls
             // Both window averagers always share one size, so the range and quality window columns
             // describe the same samples. The display is refreshed at once rather than on the next
             // batch.
-            _statWindowRange.WindowSize = Int32.Parse(txtWindowLen.Text);
-            _statWindowQual.WindowSize = Int32.Parse(txtWindowLen.Text);
+            lock (this)
+            {
+                _statWindowRange.WindowSize = Int32.Parse(txtWindowLen.Text);
+                _statWindowQual.WindowSize = Int32.Parse(txtWindowLen.Text);
+            }
             UpdateData();
         }   // end btnSetWindowSize_Click()
 
@@ -453,6 +457,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 
         private void UpdateData()
         {
+            lock (this)
             if (_stats != null)
             {
                 for (int cnt = 0; cnt < _stats.Length; cnt++)
@@ -483,6 +488,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 
         private void ResetData()
         {
+            lock (this)
             foreach (AsiStat stat in _stats)
                 stat.Reset();
             UpdateData();
@@ -614,6 +620,15 @@ namespace Ralronix.CLR.UI.ClrCtrls
             {
                 components.Dispose();
             }
+            if (disposing)
+                lock (this)
+                {
+                    if (_swLog != null)
+                    {
+                        _swLog.Close();
+                        _swLog = null;
+                    }
+                }
             base.Dispose(disposing);
         }
 
