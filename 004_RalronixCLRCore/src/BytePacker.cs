@@ -5,7 +5,7 @@ namespace Ralronix.CLR.Core {
     /// <summary>
     /// Writes values in order into a pinned buffer of fixed size; every Pack call moves the cursor
     /// forward and throws IndexOutOfRangeException rather than write past the end. Close or Bytes
-    /// must be called before the object is collected.
+    /// unpins the buffer; a packer collected without either is unpinned by its finalizer.
     /// </summary>
     public class BytePacker
     {
@@ -29,9 +29,8 @@ namespace Ralronix.CLR.Core {
         ~BytePacker() {
             if (_gcFix.IsAllocated)
             {
-                // Throws if Close was never called. The handle is never freed here, so the buffer
-                // stays pinned.
-                throw new Exception("BytePacker was not properly closed!!");
+                // Close was never called; release the pin here so the buffer can be collected.
+                _gcFix.Free();
             }
         }
 
