@@ -879,7 +879,7 @@ namespace Ralronix.CLR.Core
                     bBx[i] =
                        (sinAl * sinAn + cosAl * sinBt * cosAn) * veci2[i].X +
                        (-sinAl * cosAn + cosAl * sinBt * sinAn) * veci2[i].Y +
-                       (cosAl * veci2[i].Z);
+                       (cosAl * cosBt * veci2[i].Z);
                     bBy[i] =
                         (sinAl * cosBt * cosAn * veci2[i].X +
                          sinAl * cosBt * sinAn * veci2[i].Y -
