@@ -52,8 +52,8 @@ namespace Ralronix.CLR.Core
                         else if (!inner[n].DriftVerification)
                         {
                             // Drift-verification shots are left out of the fit. With a null or
-                            // empty inner list, lCalfile stays empty and the reads of lCalfile[0]
-                            // below throw.
+                            // empty inner list, lCalfile stays empty and the method returns
+                            // without adding output.
                             lCalfile[lCalfile.Count -1].Add(inner[n]);
                         }
 
@@ -70,6 +70,9 @@ namespace Ralronix.CLR.Core
                         measure.Calibrate(true, Mapper);
                     }
                 }
+
+                 if (lCalfile.Count == 0)
+                     return;
 
                  AsiPoint3DCollection truePoints = new AsiPoint3DCollection();
 
