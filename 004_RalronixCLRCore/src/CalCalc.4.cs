@@ -616,7 +616,7 @@ namespace Ralronix.CLR.Core
     private int CalculateQC_axy(CalDriveFileMeasurement[] pVecIn, int nCountViews, int[] pnAzIB, 
       TMapper pMap, CompOut pCompOut, int nFlagClassify)
     {
-      int nCountBallsInView = pVecIn.Length;
+      int nCountBallsInView = pVecIn.Length/nCountViews;
       int v, w, i, j, k;
       int nR = 0;
       int nErr = 0;
