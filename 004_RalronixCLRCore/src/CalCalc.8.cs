@@ -25,9 +25,9 @@ namespace Ralronix.CLR.Core
             double zx1, zy1, zz1, zx2, zy2, zz2;
             double r1_2, r2, a21, b21, y1;
             double oldEl = 0; double oldEl__ = -1000;
-            double[] pVecR1_2 = new double[4];
-            double[] pVecR2 = new double[4];
-            int nCountBLV = nCountViews * 4;
+            double[] pVecR1_2 = new double[6];
+            double[] pVecR2 = new double[6];
+            int nCountBLV = nCountViews * 6;
             double[] pVec_a = new double[nCountBLV];
             double[] pVec_y = new double[nCountBLV];
 
@@ -60,9 +60,8 @@ namespace Ralronix.CLR.Core
                         a21 = @out.X - @out_.X;
                         b21 = @out.Y - @out_.Y;
                         y1 = @out.Z - @out_.Z;
-                        // pVecR1_2 and pVecR2 hold four slots, so at most four of the six ball
-                        // pairs may pass the range and elevation filter; a fifth passing pair
-                        // would index past the end.
+                        // pVecR1_2 and pVecR2 hold six slots, one for each of the six ball
+                        // pairs that may pass the range and elevation filter.
                         pVecR1_2[jb] = a21 * a21 + b21 * b21 + y1 * y1;
                         pVecR2[jb] = 2.0e0 * a21 * (zy1 - zy2) + 2.0e0 * b21 * (zz1 - zz2) + 2.0e0 * y1 * (zx1 - zx2);
                         // Loop on all the velocity points taken into account
@@ -90,8 +89,8 @@ namespace Ralronix.CLR.Core
                                 y1 = @in.Z - in_.Z;
                                 // Each row pairs a change in squared distance relative to the
                                 // reference pair (a) with its sensitivity term (y). pVec_a and
-                                // pVec_y are sized nCountViews * 4, which bounds how many velocity
-                                // points can be stored over all pairs.
+                                // pVec_y are sized nCountViews * 6, one run of velocity points
+                                // for each of the six possible pairs.
                                 pVec_a[nCountErr] = a21 * a21 + b21 * b21 + y1 * y1 - pVecR1_2[jb];
                                 pVec_y[nCountErr] = 2.0e0 * a21 * (zy1 - zy2) + 2.0e0 * b21 * (zz1 - zz2) + 2.0e0 * y1 * (zx1 - zx2) - pVecR2[jb];
                                 nCountErr++;
