@@ -750,8 +750,10 @@ namespace Ralronix.CLR.Core
                 while (CalculateQCFSBSa(pvec_f, pvec_b, pMap, pQCOut, 0) == 1 && nLoopCounter++ < 0.1 * NTRI * n1)
                     continue;
 
-                // The code this returns is always replaced by 100 just below.
+                // A nonzero code from this ends the comp and is returned.
                 nStop = ClassifyIBPairs(pvec_f, pairstrip, n1);
+                if (nStop != 0)
+                    break;
 
                 CalculateQC_axy(pvec_f, n1, NTRI, pairstrip, pMap, pQCOut, 1);
                 // This loop has no iteration bound; it runs until CalculateQC_axy returns 0 or
