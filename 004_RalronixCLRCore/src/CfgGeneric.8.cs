@@ -397,7 +397,7 @@ namespace Ralronix.CLR.Core
 			public override object GetValue(object component)
 			{
 				string val = (string)Entry.StandardizedValue;
-				return Convert.ChangeType(val, Entry.Typ, CultureInfo.InvariantCulture);
+				return Convert.ChangeType(val, PropertyType, CultureInfo.InvariantCulture);
 			}
 			public override string Description
 			{
