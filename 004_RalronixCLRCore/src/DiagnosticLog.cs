@@ -34,6 +34,9 @@ namespace Ralronix.CLR.Core
         /// </summary>
         public void Log(int severity, string str, params object[] args)
         {
+            if (!_bInitialized)
+                Initialize();
+
             // Lower numbers are more important; a message is written only when its severity is at
             // or below the registry LogSeverity, default 0.
             if (severity <= _severity)
@@ -56,6 +59,9 @@ namespace Ralronix.CLR.Core
         /// </summary>
         public void Log(int severity, string str)
         {
+            if (!_bInitialized)
+                Initialize();
+
             if (severity <= _severity)
                 Log(str);
         }
