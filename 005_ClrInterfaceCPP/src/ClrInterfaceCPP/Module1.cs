@@ -403,6 +403,7 @@ namespace ClrInterfaceCPP {
         /// null and the first subscription throws NullReferenceException.
         /// </summary>
         public void SetTarget(ITarget pTarg) {
+            Cleanup();
             m_pTarget = pTarg;
             m_pTarget.OnTargetStatus += OnTargetStatusCallback;
             m_pTarget.OnTargetProgress += OnTargetProgressCallback;
