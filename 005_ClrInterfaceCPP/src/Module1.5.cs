@@ -943,7 +943,7 @@ internal partial class Module1
 
 	internal unsafe static global::std.ResultBufferIterator* GetResultBeginIterator(global::std.ResultBuffer* buffer, global::std.ResultBufferIterator* iterator)
 	{
-		global::Module1.InitRangeIterator(iterator, (ClrInterfaceCPP.CAzElRangeQuality*)(*(int*)((long)buffer + 8L)), (global::std._Container_base*)buffer);
+		global::Module1.InitRangeIterator(iterator, (ClrInterfaceCPP.CAzElRangeQuality*)(*(int*)((long)buffer + 4L)), (global::std._Container_base*)buffer);
 		return iterator;
 	}
 
