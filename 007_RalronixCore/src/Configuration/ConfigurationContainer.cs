@@ -38,13 +38,16 @@ namespace Ralronix.Core.Configuration
             object retVal = null;
             try
             {
-                // Arrays of any element type come back as a string list, not as the requested
-                // array type.
+                // Arrays of any element type come back as an array of the requested type.
                 if (type.IsArray)
                 {
                     // Checked before the collection branch so arrays are never treated as generic
                     // collections.
-                    retVal = ParseArray<string>(attribute);
+                    Type elementType = type.GetElementType();
+                    ICollection items = (ICollection)Array.Find(GetType().GetMethods(), m => m.Name == "ParseArray" && m.GetGenericArguments().Length == 1).MakeGenericMethod(elementType).Invoke(this, new object[] { attribute });
+                    Array array = Array.CreateInstance(elementType, items.Count);
+                    items.CopyTo(array, 0);
+                    retVal = array;
                 }
                 // Is this a basic .NET type?
                 else if (type == typeof(string))
