@@ -119,12 +119,11 @@ namespace Ralronix.Core.Math
             value = value.Replace("Rotation ", "");
             value = value.Replace("(", "");
             value = value.Replace(")", "");
-            // Spaces after commas become double spaces, which yield empty tokens and change the
-            // count away from 6.
+            // Spaces after commas become double spaces; the empty tokens they yield are dropped.
             value = value.Replace(",", " ");
             if (value.Length > 0)
             {
-                string[] components = value.Split(' ');
+                string[] components = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (components.Length == 6)
                 {
                     // Invariant culture expects '.' as the decimal point, but ToString formats
