@@ -94,6 +94,7 @@ namespace Ralronix.Core.Util {
                     log4net.Appender.RemotingAppender remoteAppender = appender as log4net.Appender.RemotingAppender;
                     // A buffer size of 1 together with ActivateOptions makes the remoting appender
                     // send each event immediately. The setting stays at 1 afterwards.
+                    remoteAppender.Flush();
                     remoteAppender.BufferSize = 1;
                     remoteAppender.ActivateOptions();
                 }
