@@ -173,7 +173,7 @@ namespace BrivaBex
                     return;
                 }
                 // From here on the stream receives every message passed to SendDataToPowerINSPECT.
-                clients.Add(c.GetStream());
+                lock (clients) { clients.Add(c.GetStream()); }
                 Log("Client connected: " + c.Client.RemoteEndPoint.ToString());
             }
             catch (Exception e)
@@ -199,7 +199,7 @@ namespace BrivaBex
             foreach (string frameName in availableFrames)
             {
                 // Frames already being monitored stay out of the available list.
-                if (listViewMonitoringFrames.FindItemWithText(frameName) == null)
+                if (listViewMonitoringFrames.Items.Count == 0 || listViewMonitoringFrames.FindItemWithText(frameName, true, 0, false) == null)
                 {
                     ListViewItem li = listViewAvailableFrames.Items.Add((listViewAvailableFrames.Items.Count + 1).ToString());
                     li.SubItems.Add(frameName);
@@ -616,6 +616,8 @@ namespace BrivaBex
             }
 
             List<NetworkStream> toRemove = new List<NetworkStream>();
+            lock (clients)
+            {
             foreach (NetworkStream stream in clients)
             {
                 try
@@ -641,6 +643,7 @@ namespace BrivaBex
             foreach (NetworkStream stream in toRemove)
             {
                 clients.Remove(stream);
+            }
             }
         }
 
@@ -800,7 +803,7 @@ namespace BrivaBex
             {
                 //request for one tracking point
                 Log("send point");
-                this.SendDataToPowerINSPECT(currentPoint);
+                if (currentPoint != null) this.SendDataToPowerINSPECT(currentPoint);
             }
 
             if (ButtonChannel.BLACK_CH_1.ToString().CompareTo(data.ToString()) == 0)
@@ -902,7 +905,7 @@ namespace BrivaBex
             {
                 _referenceManager.ReferenceFrameMoving = false;
                 _referenceManager.ReferencePosition = position;
-                newPosition = position;
+                newPosition = new Position3D(position.X, position.Y, position.Z, position.Rx, position.Ry, position.Rz);
                 newPosition.X = newPosition.X * UnitRatio;
                 newPosition.Y = newPosition.Y * UnitRatio;
                 newPosition.Z = newPosition.Z * UnitRatio;
