@@ -133,6 +133,8 @@ namespace BrivaBex
         string _portName;
 
         PortData _lastReceivedData;
+
+        readonly object _dataLock = new object();
         
         SerialPort _serialPort;
         
@@ -155,9 +157,8 @@ namespace BrivaBex
         public PortData GetLastReceivedData(bool markRead)
         {
             PortData ret;
-            // The lock is taken on the current data object, which ReadData and the receive handler
-            // replace, so a later caller may lock a different object.
-            lock (_lastReceivedData)
+            // The lock is a dedicated object shared with ReadData and the receive handler.
+            lock (_dataLock)
             {
                 if (!_lastReceivedData.ValidData)
                 {
@@ -176,7 +177,7 @@ namespace BrivaBex
 
         public void ClearLastReceivedData()
         {
-            lock (_lastReceivedData)
+            lock (_dataLock)
             {
                 _lastReceivedData.ValidData = false;
             }
@@ -328,13 +329,17 @@ namespace BrivaBex
 
         public PortData ReadData()
         {
-            PortData ret = ReadDataFromPort();
-
-            if (ret.ValidData)
+            PortData ret;
+            lock (_dataLock)
             {
-                // An empty read leaves the previous data cached, so callers still see the last
-                // good value.
-                _lastReceivedData = ret;
+                ret = ReadDataFromPort();
+
+                if (ret.ValidData)
+                {
+                    // An empty read leaves the previous data cached, so callers still see the last
+                    // good value.
+                    _lastReceivedData = ret;
+                }
             }
 
             return ret.Clone() as PortData;
@@ -345,11 +350,19 @@ namespace BrivaBex
         /// </summary>
         private void port_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            PortData portData = ReadDataFromPort();
+            PortData portData;
+            lock (_dataLock)
+            {
+                portData = ReadDataFromPort();
+
+                if (portData.ValidData)
+                {
+                    _lastReceivedData = portData;
+                }
+            }
 
             if (portData.ValidData)
             {
-                _lastReceivedData = portData;
                 // Raise the event to notify subscribers.
                 RaiseDataReceived(portData.Clone() as PortData);
             }
@@ -472,9 +485,8 @@ namespace BrivaBex
 
         public void Dispose()
         {
-            // This throws unless the current thread owns the mutex, and nothing shown here
-            // acquires it.
-            _portMutex.ReleaseMutex();
+            // The mutex is never acquired here, so its handle is only closed.
+            _portMutex.Close();
 
             // Removing works because delegates that point to the same method on the same instance
             // compare equal.
