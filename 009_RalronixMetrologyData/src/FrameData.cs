@@ -132,7 +132,7 @@ namespace Ralronix.MetrologyData
             _detectorPositions = new Dictionary<string, Position3D>(data.DetectorPositions);
 
             _userPointFits = data.UserPointFits;
-            // A new list, unlike UpdateData, which keeps the caller's list.
+            // A new list, like UpdateData, so edits here do not touch the source.
             _pointFits = new List<double>(data.PointFits);
 
             // a deep copy of the tipPoint is already done because Coord3D is a value type.
@@ -356,9 +356,9 @@ namespace Ralronix.MetrologyData
 
             //user fits
             _userPointFits = setupData.UserPointFits;
-            // Keeps the caller's list instance, so later edits to setupData.PointFits also show up
-            // in this frame, and the reverse. The other collections are copied.
-            _pointFits = setupData.PointFits;
+            // A new list, so later edits to setupData.PointFits do not show up in this frame, and
+            // the reverse. The other collections are copied too.
+            _pointFits = new List<double>(setupData.PointFits);
 
             // a deep copy of the tipPoint is already done because Coord3D is a value type.
             _tipPoint = setupData.TipPoint;
@@ -496,8 +496,8 @@ namespace Ralronix.MetrologyData
             //user fits
             _userPointFits = ObjectSerializer.DeserializeBoolean(data, ref index);
             count = ObjectSerializer.DeserializeInt32(data, ref index);
-            // Fills the list that this frame currently holds. After UpdateData that list may be
-            // the caller's list, which would then be changed too.
+            // Fills the list that this frame currently holds. If that list was set through
+            // PointFits, the list passed there is changed too.
             _pointFits.Clear();
 
             for (int i = 0; i < count; i++)
