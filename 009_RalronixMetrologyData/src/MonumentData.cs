@@ -56,9 +56,9 @@ namespace Ralronix.MetrologyData
             _currentTemp = data.CurrentTemp;
             _useTempCompensation = data.UseTempCompensation;
             _enabled = data.Enabled;
-            // Copies the Position reference, not the coordinates, so the copy and data share one
-            // Position3D; Clone inherits this sharing.
-            _position = data.Position;
+            // Copies the coordinates into a new Position3D, so the copy and data do not share one;
+            // Clone inherits this.
+            _position = (Position3D)data.Position.Clone();
         }
         /// <summary>
         /// Initializes a new instance using IMonumentSetupData
