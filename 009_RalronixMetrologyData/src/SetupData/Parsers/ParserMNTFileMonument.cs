@@ -138,19 +138,17 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 									// Dictionary.Add rejects duplicate keys.
 									updatedMonuments.Add(refMonument.Name, (IMonumentSetupData)refMonument);
 
-									// If this monument is also a detector, copy PCE name and description, and remove the detector entry
+									// If this monument is also a detector, copy PCE name and description; the detector entry is removed once the whole file has been read
 									if (refMetrologySetupData.Detectors.ContainsKey(refMonument.Name))
 									{
 										updatedMonuments[refMonument.Name].PCEName = refMetrologySetupData.Detectors[refMonument.Name].PCEName;
 										updatedMonuments[refMonument.Name].Description = refMetrologySetupData.Detectors[refMonument.Name].Description;
-										refMetrologySetupData.Detectors.Remove(refMonument.Name);
 									}
 									// If this monument previously existed, copy PCE name and description
 									if (refMetrologySetupData.Monuments.ContainsKey(refMonument.Name))
 									{
 										updatedMonuments[refMonument.Name].PCEName = refMetrologySetupData.Monuments[refMonument.Name].PCEName;
 										updatedMonuments[refMonument.Name].Description = refMetrologySetupData.Monuments[refMonument.Name].Description;
-										refMetrologySetupData.Monuments.Remove(refMonument.Name);
 									}
 
 									// Find the PCE to which this monument if a part of and copy its name
@@ -262,6 +260,8 @@ namespace Ralronix.MetrologyData.SetupData.Parsers
 						pair.Value.MeasuredTemp = meanTemp;
 						pair.Value.CurrentTemp = currentTemp;
 						pair.Value.CET = CET;
+						if (refMetrologySetupData.Detectors.ContainsKey(pair.Key))
+							refMetrologySetupData.Detectors.Remove(pair.Key);
 						refMetrologySetupData.Monuments.Add(pair.Key, pair.Value);
 					}
 				}
