@@ -403,6 +403,27 @@ namespace Ralronix.Tests.ClrCore
                 Assert.True(truth[i].Distance(meas[1 + i % 5].Point) < 1e-6);
                 Assert.True(origin[i].Distance(new AsiPoint3D(poses[i / 5][0], poses[i / 5][1], poses[i / 5][2])) < 1e-6);
             }
+
+            // The scanner turned a radian about the vertical (beta) and readings about a millimetre
+            // off: the refinement ends on the least-squares fit, so turning alpha either way by a
+            // microradian raises the error.
+            known.SetTransform(0.03, -0.02, 0.05, 0.1, 1.0, 0.2);
+            for (int i = 0; i < 6; i++)
+            {
+                meas[i].Point = known.Multiply(meas[i].PointNom) + new AsiPoint3D(1e-3 * Math.Sin(3 * i + 1), 1e-3 * Math.Cos(5 * i), 1e-3 * Math.Sin(7 * i + 2));
+                meas[i].AER = AzElRange.FromPoint(meas[i].Point);
+            }
+            Assert.Equal(0, CalCalc.TB_Transform(meas, weights, 6, fit, new TMapper()));
+            Func<double, double> error = alpha =>
+            {
+                AsiABGTransformationMatrix t = new AsiABGTransformationMatrix();
+                t.SetTransform(fit.Origin.X, fit.Origin.Y, fit.Origin.Z, alpha, fit.Matrix.Beta, fit.Matrix.Gamma);
+                double sum = 0;
+                foreach (CalDriveFileMeasurement m in meas)
+                    sum += Math.Pow(t.Multiply(m.PointNom).Distance(m.Point), 2);
+                return sum;
+            };
+            Assert.True(error(fit.Matrix.Alpha) < error(fit.Matrix.Alpha + 1e-6) && error(fit.Matrix.Alpha) < error(fit.Matrix.Alpha - 1e-6));
         }
     }
 }
