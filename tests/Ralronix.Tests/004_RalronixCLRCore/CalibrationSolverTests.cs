@@ -290,7 +290,9 @@ namespace Ralronix.Tests.ClrCore
         }
 
         // Quick comp's data rules: an azimuth sector without an accepted trihedral stops it with 7 +
-        // sector; a back site off by 30 microradians is rejected (confidence 50) and the map is still found.
+        // sector; an 8-ball nest has no more than 24 ball pairs 25 to 115 degrees apart, which stops it
+        // with ClassifyIBPairs's 20; a back site off by 30 microradians is rejected (confidence 50) and
+        // the map is still found.
         [Fact]
         public void QuickCompInsertion_Rejects_A_Gap_And_A_Bad_Back_Site()
         {
@@ -299,6 +301,7 @@ namespace Ralronix.Tests.ClrCore
             nest[25 * 2].Confidence = 50;
             Assert.Equal(7 + 2, new CalCalc().QuickCompInsertion(nest, new TMapper(), new CompOut()));
             nest[25 * 2].Confidence = 99;
+            Assert.Equal(20, new CalCalc().QuickCompInsertion(Nest(8, 4, truth), new TMapper(), new CompOut()));
 
             CalDriveFileMeasurement bad = nest[25 + 13 + 4];
             bad.Az += 3e-5;
