@@ -404,6 +404,10 @@ namespace Ralronix.Tests.ClrCore
                 Assert.True(origin[i].Distance(new AsiPoint3D(poses[i / 5][0], poses[i / 5][1], poses[i / 5][2])) < 1e-6);
             }
 
+            // No inner measurements: nothing is added.
+            new CalCalc().ResidualPoints(new List<CalDriveFileMeasurement>(), null, null, null, new TMapper(), origin, truth, measured);
+            Assert.Equal(15, measured.Count);
+
             // The scanner turned a radian about the vertical (beta) and readings about a millimetre
             // off: the refinement ends on the least-squares fit, so turning alpha either way by a
             // microradian raises the error.
