@@ -217,5 +217,20 @@ namespace Ralronix.Tests.BrivaBex
                 Assert.Contains("button pressed:BLACK_CH_1", driver.Log);
             }
         }
+
+        [Fact]
+        public void HandHeldButtons_GreenBeforeAnyPoint_SendsNothing_AndKeepsTheClients()
+        {
+            using (FormDriver driver = new FormDriver())
+            {
+                driver.TickPowerInspect();
+                NetworkStream client = driver.ConnectDataOutClient();
+
+                driver.Call("_port_DataAvailable", null, new PortData("GREEN_CH_4"));
+                Assert.Single(driver.Get<System.Collections.Generic.List<NetworkStream>>("clients"));
+                driver.Call("FrameUpdate", "Probe1", new Position3D(1, 2, 3, 0, 0, 0));
+                Assert.Equal(Pose("C,", "Probe1", 0, 0, 0, 0, 0, 0), FormDriver.ReadMessage(client));
+            }
+        }
     }
 }
