@@ -110,5 +110,34 @@ namespace Ralronix.Tests.BrivaBex
                 File.Delete(frames);
             }
         }
+
+        [Fact]
+        public void RefreshFrames_KeepsAFrameAvailable_WhoseNameStartsAMonitoredOne()
+        {
+            string frames = Path.GetTempFileName();
+            File.WriteAllText(frames, "Probe1 1 2 3 0 0 0\nProbe10 1 2 3 0 0 0\n");
+            SurveyorServer.Server server = new SurveyorServer.Server(frames,
+                new IPEndPoint(IPAddress.Loopback, FreeDiscoveryPort()), new IPEndPoint(IPAddress.Loopback, 0), 20);
+            server.Start();
+            try
+            {
+                using (FormDriver driver = new FormDriver())
+                {
+                    ListView available = driver.Get<ListView>("listViewAvailableFrames");
+                    driver.Get<global::Ralronix.IST.iGPS.PublicInterface.SurveyorClient>("surveyorClient").Connect(server.LocalEndPoint);
+                    driver.Click("buttonRefreshFrames_Click");
+                    Select(available, "Probe10");
+                    driver.Click("buttonAdd_Click");
+
+                    driver.Click("buttonRefreshFrames_Click");
+                    Assert.Equal(new[] { "Probe1" }, available.Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text));
+                }
+            }
+            finally
+            {
+                server.Stop();
+                File.Delete(frames);
+            }
+        }
     }
 }
