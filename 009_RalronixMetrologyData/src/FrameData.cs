@@ -471,12 +471,15 @@ namespace Ralronix.MetrologyData
             _name = ObjectSerializer.DeserializeString(data, ref index);
             _description = ObjectSerializer.DeserializeString(data, ref index);
             _type = (FrameType)ObjectSerializer.DeserializeInt32(data, ref index);
-            // These call Deserialize on the field itself. If Coord3D is a value type, that updates
-            // the field in place. A local copy would lose the result.
+            // Each Coord3D is made new before it is read, so a frame sharing the old one (after
+            // UpdateData or the copy constructor) keeps its values.
+            _translation = new Coord3D();
             _translation.Deserialize(data, ref index);
+            _rotation = new Coord3D();
             _rotation.Deserialize(data, ref index);
 
             _validReferencePoint = ObjectSerializer.DeserializeBoolean(data, ref index);
+            _referencePosition = new Coord3D();
             _referencePosition.Deserialize(data, ref index);
 
             count = ObjectSerializer.DeserializeInt32(data, ref index);
@@ -506,6 +509,7 @@ namespace Ralronix.MetrologyData
                 _pointFits.Add(temp);
             }
 
+            _tipPoint = new Coord3D();
             _tipPoint.Deserialize(data, ref index);
             _validTipPoint = ObjectSerializer.DeserializeBoolean(data, ref index);
             _frameDescriptionID = ObjectSerializer.DeserializeString(data, ref index);
