@@ -58,6 +58,27 @@ namespace Ralronix.Tests.MetrologyData
             Assert.Equal(0.0000116, monument.CET);
         }
 
+        [Fact]
+        public void FaultyMonumentFileLeavesTheMonumentsAndDetectorsAsTheyWere()
+        {
+            MetrologySetupData setup = new MetrologySetupData();
+            new ParserMNTFileFrame().Parse(DataFile("Probe.1.mnt"), setup);
+            new ParserMNTFileMonument().Parse(DataFile("Monuments.mnt"), setup);
+            string file = Path.Combine(Path.GetTempPath(), "Bad" + Guid.NewGuid().ToString("N") + ".mnt");
+            File.WriteAllText(file, "MOUNT VER1\nT M1 1 0 0 0 0 1\nT D2 1 0 0 0 0 1\nT M3 1 x 0 0 0 1\n");
+            try
+            {
+                Exception ex = Assert.ThrowsAny<Exception>(() => new ParserMNTFileMonument().Parse(file, setup));
+                Assert.Contains("M3: Y has a wrong format", ex.Message);
+                Assert.Equal(new[] { "M1", "D1" }, setup.Monuments.Keys);
+                Assert.Equal(new[] { "D2", "D3" }, setup.Detectors.Keys);
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
         [Theory]
         [InlineData("MOUNT VER1\nF D1 1 0 0 0 0 1\n", "Scale is not set")]
         [InlineData("MOUNT VER1\nScale ft\nF D1 1 0 0 0 0 1\nPointFit 1 1\n", "Number of point fit data")]
