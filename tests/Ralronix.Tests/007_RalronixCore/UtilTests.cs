@@ -35,6 +35,7 @@ namespace Ralronix.Tests.Core
 
                 var pose = new Position3D(1, 2, 3, 0.5, 0, -0.5);
                 Assert.Equal(pose, settings.DeserializeAttribute(settings.SerializeAttribute(pose), typeof(Position3D)));
+                Assert.Equal(pose, settings.DeserializeAttribute("Location (1, 2, 3) Rotation (0.5, 0, -0.5)", typeof(Position3D)));
                 var named = new NamedCoord3D(7, 8, 9, "origin", true);
                 Assert.Equal(named, (NamedCoord3D)settings.DeserializeAttribute(settings.SerializeAttribute(named), typeof(NamedCoord3D)));
                 Assert.Equal(new Coord3D(1, 2, 3), settings.DeserializeAttribute("(1,2,3)", typeof(Coord3D)));
