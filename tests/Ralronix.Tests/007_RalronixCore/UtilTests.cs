@@ -45,6 +45,7 @@ namespace Ralronix.Tests.Core
                 Assert.Equal(true, settings.DeserializeAttribute("True", typeof(bool)));
                 Assert.Equal(UnitManager.Unit.feet, settings.DeserializeAttribute("FEET", typeof(UnitManager.Unit)));
                 Assert.Equal(new[] { "a", "b" }, (ICollection<string>)settings.DeserializeAttribute(settings.SerializeAttribute(new[] { "a", "b" }), typeof(string[])));
+                Assert.Equal(new[] { 3, 4 }, settings.DeserializeAttribute("3@@4@@", typeof(int[])));
             }
             finally
             {
