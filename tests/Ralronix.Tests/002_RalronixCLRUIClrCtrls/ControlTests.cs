@@ -99,6 +99,22 @@ namespace Ralronix.Tests.UI
             Assert.InRange(nRight, 470, 475);
         }
 
+        // A new title on the same axes, by SetData or by Title, shows as on a chart painted afresh.
+        [Fact]
+        public void ChartShowsANewTitleOnTheSameAxes()
+        {
+            Func<string, TxnClrChart> data = title => new TxnClrChart { Title = title, ChartType = ChartType.lineOnly, YMin = -1, YMax = 1, Y = new float[] { 0, 1, 0, -1 } };
+            Func<ChartCtrl, string> pixels = c => { Bitmap b = Render(c); return string.Concat(Enumerable.Range(0, b.Width * 50).Select(i => b.GetPixel(i % b.Width, i / b.Width).ToArgb())); };
+            Func<string, string> fresh = title => { ChartCtrl c = new ChartCtrl { Size = new Size(500, 400) }; c.SetData(data(title)); return pixels(c); };
+            ChartCtrl chart = new ChartCtrl { Size = new Size(500, 400) };
+            chart.SetData(data("Before"));
+            Assert.False(fresh("After") == pixels(chart));
+            chart.SetData(data("After"));
+            Assert.True(fresh("After") == pixels(chart), "SetData kept the old title");
+            chart.Title = "Again";
+            Assert.True(fresh("Again") == pixels(chart), "Title kept the old title");
+        }
+
         [Fact]
         public void TxnLogListsSentAndReceivedWithoutKeepAlive()
         {
