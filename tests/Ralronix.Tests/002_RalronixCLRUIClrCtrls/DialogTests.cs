@@ -67,6 +67,31 @@ namespace Ralronix.Tests.UI
             Assert.Equal(DialogResult.Cancel, dr);
         }
 
+        // The log file chosen in the Save As dialog holds every sample also when the stare test
+        // is closed by its close box rather than by Close.
+        [Fact]
+        public void StareTestLogKeepsEverySampleWhenClosedByTheCloseBox()
+        {
+            Directory.CreateDirectory(_logDir);
+            string file = Path.Combine(_logDir, "stare.csv");
+            Func<Control, System.Collections.Generic.IEnumerable<Control>> all = null;
+            all = c => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(all(x)));
+            Form f = null, save = null;
+            string samples = null;
+            Run(() => new ClrUI().ShowStareTest(_controller),
+                () => (f = Form("Stare Test", "StareForm")) != null && Get<Button>(f, "btnStart").Enabled,
+                () => { f.BeginInvoke(new MethodInvoker(() => Get<CheckBox>(f, "chkLogData").Checked = true)); return true; },
+                () => (save = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Text == "Save As" && x.Visible)) != null,
+                () => { all(save).OfType<ComboBox>().First(c => c.Text.EndsWith(".csv")).Text = file; all(save).OfType<Button>().First(b => b.Text == "Save").PerformClick(); return true; },
+                () => Get<TextBox>(f, "txtLogFileName").Text == file && Get<Button>(f, "btnStart").Enabled,
+                () => { Click(f, "btnStart"); return true; },
+                () => int.Parse("0" + Get<TextBox>(f, "txtSamplesLifetime").Text) >= 300,
+                () => { Click(f, "btnStart"); return true; },
+                () => Get<Button>(f, "btnStart").Enabled && Get<Button>(f, "btnStart").Text == "Start",
+                () => { samples = Get<TextBox>(f, "txtSamplesLifetime").Text; f.Close(); return true; });
+            Assert.Equal(samples, File.ReadAllLines(file).Length.ToString());
+        }
+
         [Fact]
         public void SelfTestPassesFailsAndStops()
         {
