@@ -29,7 +29,7 @@ public abstract class Txn : IBinaryMsg {
       nLen = bp.Location;
     }
     finally {
-      // Close must run even when packing throws, or the packer's finalizer throws later.
+      // Close must run even when packing throws, so the buffer is unpinned at once.
       bytes = bp.Bytes();
     }
     byte[] result = new byte[nLen];
