@@ -132,7 +132,7 @@ namespace Ralronix.MetrologyData
             _detectorPositions = new Dictionary<string, Position3D>(data.DetectorPositions);
 
             _userPointFits = data.UserPointFits;
-            // A new list, unlike UpdateData, which keeps the caller's list.
+            // A new list, like UpdateData, so edits here do not touch the source.
             _pointFits = new List<double>(data.PointFits);
 
             // a deep copy of the tipPoint is already done because Coord3D is a value type.
@@ -356,9 +356,9 @@ namespace Ralronix.MetrologyData
 
             //user fits
             _userPointFits = setupData.UserPointFits;
-            // Keeps the caller's list instance, so later edits to setupData.PointFits also show up
-            // in this frame, and the reverse. The other collections are copied.
-            _pointFits = setupData.PointFits;
+            // A new list, so later edits to setupData.PointFits do not show up in this frame, and
+            // the reverse. The other collections are copied too.
+            _pointFits = new List<double>(setupData.PointFits);
 
             // a deep copy of the tipPoint is already done because Coord3D is a value type.
             _tipPoint = setupData.TipPoint;
@@ -471,12 +471,15 @@ namespace Ralronix.MetrologyData
             _name = ObjectSerializer.DeserializeString(data, ref index);
             _description = ObjectSerializer.DeserializeString(data, ref index);
             _type = (FrameType)ObjectSerializer.DeserializeInt32(data, ref index);
-            // These call Deserialize on the field itself. If Coord3D is a value type, that updates
-            // the field in place. A local copy would lose the result.
+            // Each Coord3D is made new before it is read, so a frame sharing the old one (after
+            // UpdateData or the copy constructor) keeps its values.
+            _translation = new Coord3D();
             _translation.Deserialize(data, ref index);
+            _rotation = new Coord3D();
             _rotation.Deserialize(data, ref index);
 
             _validReferencePoint = ObjectSerializer.DeserializeBoolean(data, ref index);
+            _referencePosition = new Coord3D();
             _referencePosition.Deserialize(data, ref index);
 
             count = ObjectSerializer.DeserializeInt32(data, ref index);
@@ -496,8 +499,8 @@ namespace Ralronix.MetrologyData
             //user fits
             _userPointFits = ObjectSerializer.DeserializeBoolean(data, ref index);
             count = ObjectSerializer.DeserializeInt32(data, ref index);
-            // Fills the list that this frame currently holds. After UpdateData that list may be
-            // the caller's list, which would then be changed too.
+            // Fills the list that this frame currently holds. If that list was set through
+            // PointFits, the list passed there is changed too.
             _pointFits.Clear();
 
             for (int i = 0; i < count; i++)
@@ -506,6 +509,7 @@ namespace Ralronix.MetrologyData
                 _pointFits.Add(temp);
             }
 
+            _tipPoint = new Coord3D();
             _tipPoint.Deserialize(data, ref index);
             _validTipPoint = ObjectSerializer.DeserializeBoolean(data, ref index);
             _frameDescriptionID = ObjectSerializer.DeserializeString(data, ref index);

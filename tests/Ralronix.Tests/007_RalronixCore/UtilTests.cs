@@ -35,6 +35,7 @@ namespace Ralronix.Tests.Core
 
                 var pose = new Position3D(1, 2, 3, 0.5, 0, -0.5);
                 Assert.Equal(pose, settings.DeserializeAttribute(settings.SerializeAttribute(pose), typeof(Position3D)));
+                Assert.Equal(pose, settings.DeserializeAttribute("Location (1, 2, 3) Rotation (0.5, 0, -0.5)", typeof(Position3D)));
                 var named = new NamedCoord3D(7, 8, 9, "origin", true);
                 Assert.Equal(named, (NamedCoord3D)settings.DeserializeAttribute(settings.SerializeAttribute(named), typeof(NamedCoord3D)));
                 Assert.Equal(new Coord3D(1, 2, 3), settings.DeserializeAttribute("(1,2,3)", typeof(Coord3D)));
@@ -44,6 +45,7 @@ namespace Ralronix.Tests.Core
                 Assert.Equal(true, settings.DeserializeAttribute("True", typeof(bool)));
                 Assert.Equal(UnitManager.Unit.feet, settings.DeserializeAttribute("FEET", typeof(UnitManager.Unit)));
                 Assert.Equal(new[] { "a", "b" }, (ICollection<string>)settings.DeserializeAttribute(settings.SerializeAttribute(new[] { "a", "b" }), typeof(string[])));
+                Assert.Equal(new[] { 3, 4 }, settings.DeserializeAttribute("3@@4@@", typeof(int[])));
             }
             finally
             {
