@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Ralronix.Tests.ClrCore
 {
-    // Issue 7: the optimiser calibration (CalibrationSolver, CalibrationSolverRelativeMCM) on the
+    // The optimiser calibration (CalibrationSolver, CalibrationSolverRelativeMCM) on the
     // Gauss-Newton solver, and CalCalc's compensation solves, on readings generated from a known map.
     public class CalibrationSolverTests
     {
