@@ -203,7 +203,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 
                             if (!_bAutoStart)
                             {
-                                MessageBox.Show(this as IWin32Window, GetLocalStr("SelfTestFailed"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                                MessageBox.Show(this, GetLocalStr("SelfTestFailed"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                             }
                             _drToSet = DialogResult.No;
                             Controller.Session.LastSelfTestTime = DateTime.Now;
@@ -214,7 +214,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
                             // Passed
                             if (!_bAutoStart)
                             {
-                                MessageBox.Show(this as IWin32Window, GetLocalStr("SelfTestPassed"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                                MessageBox.Show(this, GetLocalStr("SelfTestPassed"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                             }
                             _drToSet = DialogResult.Yes;
                             Controller.Session.LastSelfTestTime = DateTime.Now;
@@ -227,7 +227,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 
                         if (!_bAutoStart)
                         {
-                            MessageBox.Show(this as IWin32Window, GetLocalStr("SelfTestUserCancelled"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
+                            MessageBox.Show(this, GetLocalStr("SelfTestUserCancelled"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Information);
                         }
                         _drToSet = DialogResult.Cancel;
                     }
@@ -237,7 +237,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 
                         if (!_bAutoStart)
                         {
-                            MessageBox.Show(this as IWin32Window, GetLocalStr("SelfTestTimedOut"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(this, GetLocalStr("SelfTestTimedOut"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }
                         _drToSet = DialogResult.Abort;
                     }
@@ -247,7 +247,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
 
                         if (!_bAutoStart)
                         {
-                            MessageBox.Show(this as IWin32Window, string.Format(GetLocalStr("SelfTestError"), Ralronix.CLR.Controller.ClrController.ErrorLookup(e.ErrorCode)), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(this, string.Format(GetLocalStr("SelfTestError"), Ralronix.CLR.Controller.ClrController.ErrorLookup(e.ErrorCode)), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }
                         _drToSet = DialogResult.Ignore;
                     }
@@ -256,7 +256,7 @@ namespace Ralronix.CLR.UI.ClrCtrls
                         // unknown
                         if (!_bAutoStart)
                         {
-                            MessageBox.Show(this as IWin32Window, GetLocalStr("SelfTestStoppedUnknown"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                            MessageBox.Show(this, GetLocalStr("SelfTestStoppedUnknown"), GetLocalStr("SelfTest"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         }
                         _drToSet = DialogResult.Ignore;
                     }

@@ -173,7 +173,7 @@ namespace Ralronix.CLR.Core
                 // RefArmNominal is the first entry of the comma-separated Hardware FiberLengths
                 // list. For example, "12.500000000,30.000000000" gives 12.5. When there is no
                 // comma, the whole string is used.
-                string strFiberLength = this["Hardware", "FiberLengths"] as string;
+                string strFiberLength = this["Hardware", "FiberLengths"];
                 int nIndex = strFiberLength.IndexOf(',');
                 if (nIndex < 0)
                 {
@@ -240,7 +240,7 @@ namespace Ralronix.CLR.Core
         {
             get
             {
-                string strFiberLength = this["Hardware", "FiberLengths"] as string;
+                string strFiberLength = this["Hardware", "FiberLengths"];
 
                 string strFiberLengthLocal = strFiberLength.Substring(0, strFiberLength.Length);
                 string[] fibers = strFiberLengthLocal.Split(',');
@@ -785,7 +785,7 @@ namespace Ralronix.CLR.Core
                         MethodInfo pm = pi.GetSetMethod();
                         // A missing attribute sets the property to 0, not NaN, and replaces
                         // whatever the store held before.
-                        pm.Invoke(this, new object[] { (double) 0.0 });
+                        pm.Invoke(this, new object[] { 0.0 });
                     }
                 }
             }

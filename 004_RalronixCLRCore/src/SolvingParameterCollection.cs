@@ -6,17 +6,17 @@ public class SolvingParameterCollection : System.Collections.CollectionBase
 {
         public void Remove( SolvingParameter sp )
 		{
-			List.Remove( (object)sp );
+			List.Remove( sp );
 		}
 
 		public int IndexOf( SolvingParameter sp )
 		{
-			return( List.IndexOf( (object)sp ) );
+			return( List.IndexOf( sp ) );
 		}
 
 		public bool Contains( SolvingParameter sp )
 		{
-			return( List.Contains( (object)sp ) );
+			return( List.Contains( sp ) );
 		}
 		public SolvingParameter this[ string name ]
 		{

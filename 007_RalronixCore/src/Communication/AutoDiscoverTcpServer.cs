@@ -25,7 +25,7 @@ namespace Ralronix.Core.Communication
         /// <summary>
         /// Port 0 lets the system choose a free port; discovery then reports the actual bound port.
         /// </summary>
-        public AutoDiscoverTcpServer(IPEndPoint groupEndPoint) : this(groupEndPoint, (int)0)
+        public AutoDiscoverTcpServer(IPEndPoint groupEndPoint) : this(groupEndPoint, 0)
         {
         }
 

@@ -53,7 +53,7 @@ namespace Ralronix.Core.Math
         /// <returns>返回新的拷贝。</returns>
         public object Clone()
         {
-            return (object)new NamedCoord3D(_Data, _Name, _Use);
+            return new NamedCoord3D(_Data, _Name, _Use);
         }
 
         public Double X

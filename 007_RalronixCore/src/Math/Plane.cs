@@ -372,7 +372,7 @@ namespace Ralronix.Core.Math
 		{
 			// Uses the eigenvector method by default. The return codes are the same as for
 			// FitToPointsMethod.
-			return FitToPointsMethod((ArrayList)pointSet,PlaneFitMethod.PLANE_EIGENVECTOR_METHOD);
+			return FitToPointsMethod(pointSet,PlaneFitMethod.PLANE_EIGENVECTOR_METHOD);
 		}
 
 		/// <summary>

@@ -77,7 +77,7 @@ namespace Ralronix.Core.Math
         /// <returns>返回新的拷贝。</returns>
         public object Clone( )
         {
-            return (object)new PolynomialSurface(this);
+            return new PolynomialSurface(this);
         }
 
         /// <summary>
