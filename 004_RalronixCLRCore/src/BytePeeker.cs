@@ -25,8 +25,7 @@ namespace Ralronix.CLR.Core {
             }
             fixed (byte* p = _bytes) {
                 uint* ptmp = (uint*)(p + nOffset);
-                uint result = *ptmp;
-                return result;
+                return *ptmp;
             }
         }
 
@@ -36,8 +35,7 @@ namespace Ralronix.CLR.Core {
             }
             fixed (byte* p = _bytes) {
                 int* ptmp = (int*)(p + nOffset);
-                int result = *ptmp;
-                return result;
+                return *ptmp;
             }
         }
     }

@@ -221,8 +221,7 @@ namespace Ralronix.CLR.Core
       clone.Calibrate(_modifiedConfig);
       // The point is mapped through the inverse of the corrected view transform. Applying the
       // forward transform instead would move the point the other way.
-      AsiPoint3D v = tempMatrix.InverseMultiply(clone.Point);
-      return v;
+      return tempMatrix.InverseMultiply(clone.Point);
     }
 
     /// <summary>

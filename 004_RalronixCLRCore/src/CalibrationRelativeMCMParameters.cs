@@ -173,8 +173,7 @@ namespace Ralronix.CLR.Core
             LoadConfigWithDeltas(_modifiedConfig);
             CalDriveFileMeasurement compensated = new CalDriveFileMeasurement(unCompensated);
             compensated.Calibrate(_modifiedConfig);
-            AsiPoint3D Result = compensated.Point;
-            return Result;
+            return compensated.Point;
         }
         /// <summary>
         /// Number of entries in the measurement list given to the constructor.

@@ -31,8 +31,7 @@ namespace BrivaBex
         /// </summary>
         public int SendTrackingPoint(int iMoveFlag, double[] fPoints, string VDIStr)
         {
-            int ret = GPS2VDIWriteGPSPoint(iMoveFlag, fPoints, VDIStr);
-            return ret;
+            return GPS2VDIWriteGPSPoint(iMoveFlag, fPoints, VDIStr);
         }
        
     }

@@ -93,8 +93,7 @@ namespace Ralronix.Core.Math
 		{
 			// Goes through the copy constructor, so the clone is normalized even when this plane
 			// is not.
-			Plane tmp = new Plane(this);
-			return tmp;
+			return new Plane(this);
 		}
 		#endregion
 

@@ -28,8 +28,7 @@ namespace Ralronix.MetrologyData.StatusData
 		{
 			// Rotate first, then add the translation; the reverse order would shift points by an
 			// unrotated offset.
-			Ralronix.Core.Math.Coord3D result = RotateCoord3D(point) + _transform.Translation;
-			return result;
+			return RotateCoord3D(point) + _transform.Translation;
 		}
 
 		public Ralronix.Core.Math.Coord3D TransformFromWorldToFrame(Ralronix.Core.Math.Coord3D point)
