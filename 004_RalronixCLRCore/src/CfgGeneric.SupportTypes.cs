@@ -71,7 +71,7 @@ namespace Ralronix.CLR.Core
 							{
 								// Inverse of the getter: radians become degrees, so a round trip
 								// keeps the stored text in degrees.
-								tmpValue *= 57.29577951308232 /* = 180/pi */;
+								tmpValue *= DisplayFormat.CONVERSION_DEGREES;
 							}
 							else if (ConfigValueType == ConfigValueType.Inches)
 							{

@@ -141,7 +141,7 @@ namespace Ralronix.Core.Communication
             socket.BeginReceive(
                     state.Buffer,
                     0,
-                    8192,
+                    ReceiveDataState.BufferSize,
                     SocketFlags.None,
                     ReceiveCallback,
                     state);
@@ -332,7 +332,7 @@ namespace Ralronix.Core.Communication
                     socket.BeginReceive(
                         state.Buffer,
                         0,
-                        8192,
+                        ReceiveDataState.BufferSize,
                         SocketFlags.None,
                         ReceiveCallback,
                         state

@@ -414,7 +414,7 @@ namespace Ralronix.Core.Communication
                 client.BeginReceive(
                     receiveState.Buffer,    // 提供一个byte数组用于接收数据.
                     0,                      // 指定从数据位置为0的地方开始接收.
-                    8192,                   // 指定接收的最大长度.
+                    ReceiveDataState.BufferSize, // 指定接收的最大长度.
                     SocketFlags.None,       // 指定在本次接收中通信方式不使用路由.
                     new AsyncCallback(ReceiveCallback), // 传入客户定义的方法指针被.Net线程池调用.
                     receiveState            // 用于保持异步通讯状态的对象.
@@ -523,7 +523,7 @@ namespace Ralronix.Core.Communication
                     // 用此方法接收数据不会阻塞业务线程, 消息的接收工作由.Net线程池的单独线程处理.
                     client.BeginReceive(state.Buffer,       // 提供一个byte数组作为接收消息数据.
                                 0,                          // 指定数据从开始位置为0的地方开始存入.
-                                8192,                       // 指定接收的长度为数组的全长.
+                                ReceiveDataState.BufferSize, // 指定接收的长度为数组的全长.
                                 SocketFlags.None,           // 指定在本次接收中通讯方式不使用路由.
                                 new AsyncCallback(ReceiveCallback),// 传入客户定义的方法指针被.Net线程池调用.
                                     state                   // 用于保持异步通讯状态的对象.
