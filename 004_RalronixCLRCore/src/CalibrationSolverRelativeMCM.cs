@@ -399,8 +399,8 @@ namespace Ralronix.CLR.Core
 
             double confidence = 0.0;
 
-            int crapCount = 0;
-            int goodCount = 0;
+            int inToleranceCount = 0;
+            int outOfToleranceCount = 0;
             AsiPoint3D nominalFrame = new AsiPoint3D(0.0, 0.0, 0.0);
 
             for (int i = 0; i < cogNominal.Count; i++)
@@ -423,18 +423,16 @@ namespace Ralronix.CLR.Core
 
                 if (error <= threshold)
                 {
-                    // Despite its name, this counter holds the points within tolerance, so they
-                    // raise the confidence.
-                    crapCount++;
+                    inToleranceCount++;
                 }
                 else
                 {
-                    goodCount++;
+                    outOfToleranceCount++;
                 }
 
             }
 
-            confidence = ((double)crapCount / (double)(crapCount + goodCount)) * 100.0;
+            confidence = ((double)inToleranceCount / (double)(inToleranceCount + outOfToleranceCount)) * 100.0;
 
             return confidence;
 
@@ -452,8 +450,8 @@ namespace Ralronix.CLR.Core
 
             double confidence = 0.0;
 
-            int crapCount = 0;
-            int goodCount = 0;
+            int inToleranceCount = 0;
+            int outOfToleranceCount = 0;
             AsiPoint3D nominalFrame = new AsiPoint3D(0.0, 0.0, 0.0);
 
             for (int i = 0; i < frontsite.Count; i++)
@@ -475,16 +473,16 @@ namespace Ralronix.CLR.Core
 
                 if (error <= threshold)
                 {
-                    crapCount++;
+                    inToleranceCount++;
                 }
                 else
                 {
-                    goodCount++;
+                    outOfToleranceCount++;
                 }
 
             }
 
-            confidence = ((double)crapCount / (double)(crapCount + goodCount)) * 100.0;
+            confidence = ((double)inToleranceCount / (double)(inToleranceCount + outOfToleranceCount)) * 100.0;
 
             return confidence;
 
