@@ -438,7 +438,7 @@ namespace Ralronix.Core.Math
             double axx, ayx, azx, axy;
             int i, j, numpoints;
             int state = 0;
-            int worst = 0;
+            int largest = 0;
 
             numpoints = refpts.Count;
             // At least three point pairs are required, with equal counts in both sets.
@@ -580,22 +580,21 @@ namespace Ralronix.Core.Math
                 return FitState.ECALCULATION;
             }
 
-            // Despite its name, worst ends up as the index of the largest eigenvalue, which is the
-            // one the fit needs.
+            // Finds the largest eigenvalue, which is the one the fit needs.
             for (i = 0; i < 4; i++)
             {
-                if (D[i] > D[worst])
+                if (D[i] > D[largest])
                 {
-                    worst = i;
+                    largest = i;
                 }
             }
 
             // The column of M for that eigenvalue holds the quaternion components, in the order w,
             // x, y, z.
-            axx = M[0, worst];
-            ayx = M[1, worst];
-            azx = M[2, worst];
-            axy = M[3, worst];
+            axx = M[0, largest];
+            ayx = M[1, largest];
+            azx = M[2, largest];
+            axy = M[3, largest];
 
             // This is the standard rotation matrix of a unit quaternion. The fit maps transformed
             // points onto reference points.
