@@ -24,7 +24,7 @@ namespace Ralronix.CLR.Core
             double zab;
             double zx1, zy1, zz1, zx2, zy2, zz2;
             double r1_2, r2, a21, b21, y1;
-            double oldEl = 0; double oldEl__ = -1000;
+            double oldEl = 0; double dMaxResidual = -1000;
             double[] pVecR1_2 = new double[6];
             double[] pVecR2 = new double[6];
             int nCountBLV = nCountViews * 6;
@@ -153,11 +153,11 @@ namespace Ralronix.CLR.Core
                                 r1_2 = r1_2 - r2;
                                 pCompOut.m_dStd_cm += r1_2 * r1_2;
 
-                                // oldEl__ starts at -1000, so the first point always becomes the
-                                // candidate; afterwards the point with the largest absolute
+                                // dMaxResidual starts at -1000, so the first point always becomes
+                                // the candidate; afterwards the point with the largest absolute
                                 // squared-distance residual is kept as the worst pair.
-                                if (Math.Abs(pVec_a[nCountErr]) > oldEl__) {
-                                    oldEl__ = Math.Abs(pVec_a[nCountErr]);
+                                if (Math.Abs(pVec_a[nCountErr]) > dMaxResidual) {
+                                    dMaxResidual = Math.Abs(pVec_a[nCountErr]);
                                     nIndx1 = j1; nIndx2 = j2;
                                 }
 

@@ -37,17 +37,16 @@ namespace Ralronix.CLR.Core
 						{
 							if (DoubleValueType == doubleType.Linear)
 							{
-								// Stored inches become metres, not millimetres as the variable
-								// name suggests: 10.0 gives 0.254.
-								double dMm = Double.Parse(ConfigStrValue, CultureInfo.InvariantCulture) * 25.4 / 1000.0;
-								return dMm.ToString(CultureInfo.InvariantCulture);
+								// Stored inches become metres: 10.0 gives 0.254.
+								double dMeters = Double.Parse(ConfigStrValue, CultureInfo.InvariantCulture) * 25.4 / 1000.0;
+								return dMeters.ToString(CultureInfo.InvariantCulture);
 							}
 							else if (DoubleValueType == doubleType.UnknownPerLinear)
 							{
 								// A per-inch value becomes per-metre, the inverse factor: 1.0 per
 								// inch gives about 39.37 per metre.
-								double dMm = Double.Parse(ConfigStrValue, CultureInfo.InvariantCulture) * 1000.0 / 25.4;
-								return dMm.ToString(CultureInfo.InvariantCulture);
+								double dPerMeter = Double.Parse(ConfigStrValue, CultureInfo.InvariantCulture) * 1000.0 / 25.4;
+								return dPerMeter.ToString(CultureInfo.InvariantCulture);
 							}
 						}
 					}
