@@ -29,7 +29,7 @@ namespace BrivaBex
         double UnitRatio = 1;
         Position3D _RefFrame = new Position3D();
         FrameReferenceManager _referenceManager = new FrameReferenceManager();
-        Form1 _f = new Form1();
+        Form1 _statusForm = new Form1();
         StreamWriter _fp;
         private bool _StartCollectingData;
         /// <summary>
@@ -395,19 +395,19 @@ namespace BrivaBex
                 _StDevFilter.Reset();
                 // We reset the tracking point, so no point is transmitted when tracker stops... 
                 bCurrentPointValid = 0;
-                // _f is the status window: red for no valid point, yellow for low accuracy, green
+                // The status window is red for no valid point, yellow for low accuracy, green
                 // otherwise.
-                _f.BackColor = System.Drawing.Color.Red;
+                _statusForm.BackColor = System.Drawing.Color.Red;
             }
             else
             {
                 if(_currentInLowAccuracy)
                 {
-                    _f.BackColor = System.Drawing.Color.Yellow;
+                    _statusForm.BackColor = System.Drawing.Color.Yellow;
                 }
                 else
                 {
-                    _f.BackColor = System.Drawing.Color.Green;
+                    _statusForm.BackColor = System.Drawing.Color.Green;
                 }
                 Position3D tmpPosition;
                 // Shared with buttonSet_Click, which changes the filter parameters from the UI
@@ -719,7 +719,7 @@ namespace BrivaBex
 
             progressBarCollecting.Visible = false;
 
-            _f.Show();
+            _statusForm.Show();
 
             // Serial setup must come before InitializeControls, which reads _portManager.
             initSerialPort();

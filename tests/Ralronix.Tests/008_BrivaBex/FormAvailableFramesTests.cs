@@ -38,11 +38,11 @@ namespace Ralronix.Tests.BrivaBex
                 string line = Pose("", "Probe1", 304.8, 609.6, 152.4, 0, 0, 90);
                 Assert.Equal(line, File.ReadAllText("result.txt").TrimEnd());
                 Assert.Contains("Point sent to SA:" + line, driver.Log);
-                Assert.True(driver.Get<Form1>("_f").Visible);
-                Assert.Equal(Color.Green, driver.Get<Form1>("_f").BackColor);
+                Assert.True(driver.Get<Form1>("_statusForm").Visible);
+                Assert.Equal(Color.Green, driver.Get<Form1>("_statusForm").BackColor);
 
                 driver.Call("FrameUpdate", "Probe1", new Position3D(double.NaN, double.NaN, double.NaN, 0, 0, 0));
-                Assert.Equal(Color.Red, driver.Get<Form1>("_f").BackColor);
+                Assert.Equal(Color.Red, driver.Get<Form1>("_statusForm").BackColor);
 
                 driver.Click("buttonClearLog_Click");
                 Assert.Equal(string.Empty, driver.Log);
@@ -59,11 +59,11 @@ namespace Ralronix.Tests.BrivaBex
                 // A tip-filter point located at a resolution of 2e-4 is low accuracy.
                 context.TipFilterPoint = new FrameFilterTip(true, true, 2e-4, new Coord3D(1, 2, 3));
                 driver.Call("FrameContext_Update", "Probe1", context);
-                Assert.Equal(Color.Yellow, driver.Get<Form1>("_f").BackColor);
+                Assert.Equal(Color.Yellow, driver.Get<Form1>("_statusForm").BackColor);
 
                 context.TipFilterPoint = new FrameFilterTip(false, true, 0, new Coord3D());
                 driver.Call("FrameContext_Update", "Probe1", context);
-                Assert.Equal(Color.Green, driver.Get<Form1>("_f").BackColor);
+                Assert.Equal(Color.Green, driver.Get<Form1>("_statusForm").BackColor);
             }
         }
 
