@@ -1,9 +1,9 @@
 #!/usr/bin/env bash
 # run-ftp.sh [FOLDER [-r]]: starts Debian's pyftpdlib on a free port of 127.0.0.1 serving FOLDER
-# (default: 001's sources) as user/pass, lists it with the example's FTP part (-r: recursively), stops it.
+# (default: Ralronix.CLR's sources) as user/pass, lists it with the example's FTP part (-r: recursively), stops it.
 set -euo pipefail
 cd "$(dirname "$0")/../.."
-root=$(realpath "${1:-001_RalronixCLR/src}")
+root=$(realpath "${1:-Ralronix.CLR/src}")
 dotnet build -v q -nologo examples/ClrExample/ClrExample.csproj >/dev/null
 log=$(mktemp)
 /usr/bin/python3 -m pyftpdlib -i 127.0.0.1 -p 0 -d "$root" -u user -P pass </dev/null 2>"$log" &

@@ -1,5 +1,5 @@
 // Stand-in for the iGPS metrology (surveyor) server that SurveyorClient and BrivaBex talk to; it is
-// not that server. It is built on the project's own AutoDiscoverTcpServer and 010 messages: it answers
+// not that server. It is built on the project's own AutoDiscoverTcpServer and PublicInterface messages: it answers
 // discovery, GetAvailableFrames, GetFramePosition and CompleteStatusData, and pushes
 // FramePositionMessage / FrameContextMessage for registered frames until they are unregistered. The
 // frames and their poses (feet) come from a text file; the poses of a frame are played in turn.

@@ -15,7 +15,7 @@ namespace Ralronix.Tests.Core
 {
     public class UtilTests
     {
-        // Settings classes derive from the container (as 009's *ConfigData do).
+        // Settings classes derive from the container (as Ralronix.MetrologyData's *ConfigData do).
         class Settings : ConfigurationContainer
         {
         }

@@ -13,9 +13,10 @@ using Xunit;
 namespace Ralronix.Tests.MetrologyData
 {
     /// <summary>
-    /// Every class of 009 and 010 with Serialize() and Deserialize(byte[], ref int) is filled with
-    /// distinct values (through its fullest constructor and its setters), written, read back into a
-    /// fresh instance and written again: both writes must be the same bytes, all of them read.
+    /// Every class of Ralronix.MetrologyData and Ralronix.IST.iGPS.PublicInterface with Serialize() and
+    /// Deserialize(byte[], ref int) is filled with distinct values (through its fullest constructor and
+    /// its setters), written, read back into a fresh instance and written again: both writes must be
+    /// the same bytes, all of them read.
     /// </summary>
     public class SerializationTests
     {
@@ -126,7 +127,7 @@ namespace Ralronix.Tests.MetrologyData
             }
             if (type.IsInterface)
             {
-                // The first concrete class of 009/010 that implements it, e.g. IDetectorHealth.
+                // The first concrete class of either assembly that implements it, e.g. IDetectorHealth.
                 type = type.Assembly.GetTypes().Concat(typeof(SurveyorClient).Assembly.GetTypes())
                     .FirstOrDefault(t => t.IsClass && !t.IsAbstract && type.IsAssignableFrom(t));
                 if (type == null) return null;
