@@ -12,7 +12,7 @@ namespace Ralronix.Tests.ClrCore
 {
     public class ClrCoreTests : IDisposable
     {
-        static readonly string DataDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "004_RalronixCLRCore");
+        static readonly string DataDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ClrCore");
         readonly string _tmp = Path.Combine(Path.GetTempPath(), "clrcore-" + Guid.NewGuid().ToString("N"));
 
         public ClrCoreTests() { Directory.CreateDirectory(_tmp); }
