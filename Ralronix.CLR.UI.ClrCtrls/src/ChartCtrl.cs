@@ -183,6 +183,13 @@ namespace Ralronix.CLR.UI.ClrCtrls
 					Range ( _data.Y, out rYMin, out rYMax );
 				}
 
+				if ( rYMin == rYMax )
+				{
+					//equal values have no range to spread: one unit either side puts them mid-chart
+					rYMin -= 1.0;
+					rYMax += 1.0;
+				}
+
 				if ( _rYMin != rYMin )
 				{
 					//chart is being resacaled

@@ -99,6 +99,17 @@ namespace Ralronix.Tests.UI
             Assert.InRange(nRight, 470, 475);
         }
 
+        // Equal values have no range of their own: they are drawn as a flat line halfway up the chart.
+        [Fact]
+        public void ChartPlotsASeriesOfEqualValues()
+        {
+            ChartCtrl chart = new ChartCtrl { Size = new Size(500, 400) };
+            chart.SetData(new TxnClrChart { ChartType = ChartType.lineOnly, AutoScale = true, Y = new float[] { -90, -90, -90 } });
+            Bitmap bmp = Render(chart);
+            // The chart area of a 500 x 400 control spans y = 50 to 350.
+            Assert.True(Enumerable.Range(195, 10).Any(y => Enumerable.Range(80, 390).All(x => bmp.GetPixel(x, y).ToArgb() == SystemColors.ControlText.ToArgb())), "no flat line halfway up");
+        }
+
         // A new title on the same axes, by SetData or by Title, shows as on a chart painted afresh.
         [Fact]
         public void ChartShowsANewTitleOnTheSameAxes()
