@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Reflection;
@@ -375,9 +376,14 @@ namespace Ralronix.CLR.Controller
 
         /// <summary>
         /// Set by the PVI, surface-point-enhanced and SV-intersection requests just before sending,
-        /// and read when the reply arrives. It starts as PVI.
+        /// and kept under the request's TransID when it is sent. It starts as PVI.
         /// </summary>
         private PVIRouting _pviRouting;
+
+        /// <summary>
+        /// The routing of each sent request by TransID, read and dropped when its reply arrives.
+        /// </summary>
+        private readonly Dictionary<int, PVIRouting> _pviRoutings = new Dictionary<int, PVIRouting>();
 
         /// <summary>
         /// Runs on whatever thread the session raises its receive event on, so subscribers are
@@ -574,11 +580,15 @@ namespace Ralronix.CLR.Controller
                         case TargetType.TGT_PVI:
                             {
                                 // The scanner answers PVI, surface-point-enhanced and
-                                // SV-intersection requests all with TGT_PVI. The routing
-                                // remembered from the most recent request decides which event
-                                // receives the reply. With several of these requests outstanding,
-                                // every reply goes to the event of whichever was sent last.
-                                switch (_pviRouting)
+                                // SV-intersection requests all with TGT_PVI. The routing kept
+                                // under the reply's TransID decides which event receives it.
+                                PVIRouting routing;
+                                lock (_pviRoutings)
+                                {
+                                    _pviRoutings.TryGetValue(e.Txn.TransID, out routing);
+                                    _pviRoutings.Remove(e.Txn.TransID);
+                                }
+                                switch (routing)
                                 {
                                     case PVIRouting.PVI:
                                         if (OnMeasuredPVI != null)
@@ -1920,8 +1930,7 @@ namespace Ralronix.CLR.Controller
 
             if (callLog.IsInfoEnabled)
                 callLog.InfoFormat("ClrController.MeasurePVI {0} {1} {2} {3} {4} {5} {6} {7} {8}", rR,rAz,rEl,rR1,rAz1,rEl1,rBoxDimension,nStacking,nNumScanPts);
-            // Set before sending so the TGT_PVI reply is published on OnMeasuredPVI. A later
-            // surface or SVI request overwrites this choice.
+            // Set before sending so the TGT_PVI reply is published on OnMeasuredPVI.
             _pviRouting = PVIRouting.PVI;
             return MeasurePVIHelper(rR,rAz,rEl,rR1,rAz1,rEl1,rBoxDimension,nStacking,nNumScanPts);
         }
@@ -1957,7 +1966,13 @@ namespace Ralronix.CLR.Controller
             measureTgt.Transaction.InputParms.ShortSegmentLength = rBoxDimension;
             measureTgt.Transaction.InputParms.Stacking = nStacking;
             measureTgt.Transaction.InputParms.PointsPerSegment = nNumScanPts;
-            return _sess.SendTxn(measureTgt);
+            // The lock holds the reply's dispatch until the routing is kept under its TransID.
+            lock (_pviRoutings)
+            {
+                int nTid = _sess.SendTxn(measureTgt);
+                _pviRoutings[nTid] = _pviRouting;
+                return nTid;
+            }
         }
 
         /// <summary>
@@ -1976,7 +1991,7 @@ namespace Ralronix.CLR.Controller
             if (callLog.IsInfoEnabled)
                 callLog.InfoFormat("ClrController.MeasureSurfacePointEnhanced {0} {1} {2} {3} {4} {5}", rRange,rAz,rEl,rBoxDimension,nStacking,nNumPoints);
             // The routing must be set before sending, because the reply comes back as TGT_PVI and
-            // the dispatcher reads this field to pick OnMeasuredSurface.
+            // the dispatcher reads the routing kept for it to pick OnMeasuredSurface.
             _pviRouting = PVIRouting.SurfacePointEnhanced;
             // The single surface point is passed as both corners, so the shared PVI request
             // describes a degenerate pair centred on one point.

@@ -192,6 +192,22 @@ namespace Ralronix.Tests.Controller
             Assert.False(_cc.Session.InGroup);
         }
 
+        // In a group the TGT_PVI replies of a PVI and a surface point request reach their own events.
+        [Fact]
+        public void GroupedPVIRepliesReachTheEventsOfTheirRequests()
+        {
+            BlockingCollection<string> got = new BlockingCollection<string>();
+            _cc.OnMeasuredPVI += (s, e) => got.Add("pvi " + e.TransID);
+            _cc.OnMeasuredSurface += (s, e) => got.Add("surface " + e.TransID);
+            Assert.True(_cc.StartGroup() > 0);
+            int nPvi = _cc.MeasurePVI(5, 0.1, 0.05, 5, 0.12, 0.05, 0.001, 4, 10);
+            int nSurface = _cc.MeasureSurfacePointEnhanced(5, 0.1, 0.05, 0.001, 4, 10);
+            string[] replies = new string[2];
+            for (int i = 0; i < replies.Length; i++)
+                Assert.True(got.TryTake(out replies[i], 5000));
+            Assert.Equal(new[] { "pvi " + nPvi, "surface " + nSurface }, replies.OrderBy(r => r));
+        }
+
         [Fact]
         public void InformationRequests()
         {
