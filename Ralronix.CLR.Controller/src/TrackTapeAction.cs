@@ -546,7 +546,7 @@ namespace Ralronix.CLR.Controller
         /// <summary>
         /// Minimum spacing
         /// </summary>
-        private double _rMinSpacing = 2.0;
+        private double _rMinSpacing = 0.002;
         /// <summary>
         /// Maximum chord height
         /// </summary>
