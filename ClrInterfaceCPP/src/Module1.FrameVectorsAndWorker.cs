@@ -53,9 +53,9 @@ internal partial class Module1
         if (*(int*)((nint)l + 4) == 0) {
             result = 0;
         } else {
-            // This is the bytes from the start to word 12, divided by 56. For example, 0x1000 to
+            // This is the bytes from the start to word 8, divided by 56. For example, 0x1000 to
             // 0x10E0 is 224 bytes, which is 4 elements.
-            result = (*(int*)((nint)l + 12) - *(int*)((nint)l + 4)) / 56;
+            result = (*(int*)((nint)l + 8) - *(int*)((nint)l + 4)) / 56;
         }
         uint result2 = (uint)result;
         return result2;
@@ -75,8 +75,8 @@ internal partial class Module1
         if (*(int*)((nint)l + 4) == 0) {
             result = 0;
         } else {
-            // This is the bytes from the start to word 8, divided by 56.
-            result = (*(int*)((nint)l + 8) - *(int*)((nint)l + 4)) / 56;
+            // This is the bytes from the start to word 12, divided by 56.
+            result = (*(int*)((nint)l + 12) - *(int*)((nint)l + 4)) / 56;
         }
         uint result2 = (uint)result;
         return result2;
@@ -147,9 +147,9 @@ internal partial class Module1
         if (*(int*)((nint)l + 4) == 0) {
             result = 0;
         } else {
-            // This is the bytes from the start to word 12, divided by 56, and it is 0 when no
+            // This is the bytes from the start to word 8, divided by 56, and it is 0 when no
             // block is held.
-            result = (*(int*)((nint)l + 12) - *(int*)((nint)l + 4)) / 56;
+            result = (*(int*)((nint)l + 8) - *(int*)((nint)l + 4)) / 56;
         }
         uint result2 = (uint)result;
         return result2;
@@ -169,9 +169,9 @@ internal partial class Module1
         if (*(int*)((nint)l + 4) == 0) {
             result = 0;
         } else {
-            // This is the bytes from the start to word 8, divided by 56, and it is 0 when no block
+            // This is the bytes from the start to word 12, divided by 56, and it is 0 when no block
             // is held.
-            result = (*(int*)((nint)l + 8) - *(int*)((nint)l + 4)) / 56;
+            result = (*(int*)((nint)l + 12) - *(int*)((nint)l + 4)) / 56;
         }
         uint result2 = (uint)result;
         return result2;
