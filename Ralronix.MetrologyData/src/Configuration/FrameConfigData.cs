@@ -183,8 +183,8 @@ namespace Ralronix.MetrologyData.Configuration
         /// <summary>
         /// Parses text of the form "[name, Location (x, y, z), Rotation (pitch, roll, yaw)]" into
         /// named positions. The brackets, the "Location (" and "Rotation (" markers and "@@" are
-        /// removed, then the text is split on commas. Each record takes seven items: a name
-        /// followed by six numbers. The type parameters are not used.
+        /// removed, then the text is split on commas, dropping items that hold only spaces. Each
+        /// record takes seven items: a name followed by six numbers. The type parameters are not used.
         /// </summary>
         public static Dictionary<string, Position3D> ParseArray<TKey, TValue>(string input)
         {
@@ -197,7 +197,7 @@ namespace Ralronix.MetrologyData.Configuration
             // split.
             input = input.Replace(")", ", ");
             input = input.Replace("@@", "");
-            string[] items = input.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries);
+            string[] items = Array.FindAll(input.Split(new string[] { "," }, StringSplitOptions.RemoveEmptyEntries), s => s.Trim().Length > 0);
             // The step is 7 (six plus the i++), one record per iteration. The condition i + 6 <
             // length drops a trailing partial record. Example: 14 items give records starting at 0
             // and 7.

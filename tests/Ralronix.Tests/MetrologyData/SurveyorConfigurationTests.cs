@@ -45,6 +45,7 @@ namespace Ralronix.Tests.MetrologyData
             Assert.Equal((ushort)1234, frame.LaserMT);
             Assert.Equal((ushort)56, frame.StrobMT);
             Assert.Equal(new Position3D(1.5, 0, 0, 0, 0, 1), frame.DetectorPositions["D1"]);
+            Assert.Equal(new Position3D(1, 2, 3, 4, 5, 6), frame.DetectorPositions["D2"]);
 
             MonumentConfigData monument = manager.Monuments.Single();
             Assert.Equal(new Position3D(1, 2, 3, 0, 0, 1), monument.Position);
