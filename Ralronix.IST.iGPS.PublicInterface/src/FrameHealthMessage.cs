@@ -117,9 +117,8 @@ namespace Ralronix.IST.iGPS.PublicInterface
         {
             this.name = ObjectSerializer.DeserializeString(data, ref index);            
             int detectorCount = ObjectSerializer.DeserializeInt32(data, ref index);
-            // Existing entries are kept when the count is zero and cleared only when records
-            // follow.
-            if (detectorCount > 0) detectors.Clear();
+            // Cleared even with a count of zero, so the detectors match the data read.
+            detectors.Clear();
             for (int i = 0; i < detectorCount; i++)
             {
                 DetectorHealthMessage detector = new DetectorHealthMessage();

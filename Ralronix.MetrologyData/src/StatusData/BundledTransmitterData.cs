@@ -176,11 +176,10 @@ namespace Ralronix.MetrologyData.StatusData
             _calibrationError = ObjectSerializer.DeserializeDouble(data, ref index);
 
             int count = ObjectSerializer.DeserializeInt32(data, ref index);
-            // When the stored count is zero the current list is kept as it is, so pairs already in
-            // memory survive a read of an empty list.
+            // Cleared even with a count of zero, so the pairs match the data read.
+            _pairList.Clear();
             if (count > 0)
             {
-                _pairList.Clear();
                 for (int i = 0; i < count; i++)
                 {
                     BundledTransmitterPairData pairData = new BundledTransmitterPairData();

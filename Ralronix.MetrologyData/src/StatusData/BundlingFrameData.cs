@@ -106,10 +106,10 @@ namespace Ralronix.MetrologyData.StatusData
             _rotation.Deserialize(data, ref index);
 
             int nElements = ObjectSerializer.DeserializeInt32(data, ref index);
-            // With a count of zero the existing reference list is kept, not cleared.
+            // Cleared even with a count of zero, so the references match the data read.
+            _referenceList.Clear();
             if (nElements > 0)
             {
-                _referenceList.Clear();
                 for (int i = 0; i < nElements; i++)
                 {
                     BundlingReferenceData referenceData = new BundlingReferenceData();

@@ -55,10 +55,10 @@ namespace Ralronix.MetrologyData.StatusData
         {
             this._detectorName = Core.Communication.ObjectSerializer.DeserializeString(data, ref index);
             int count = Core.Communication.ObjectSerializer.DeserializeInt32(data, ref index);
-            // When the count is zero the existing entries are kept and not cleared.
+            // Cleared even with a count of zero, so the entries match the data read.
+            this._transmitterRayData.Clear();
             if (count > 0)
             {
-                this._transmitterRayData.Clear();
                 for (int idx = 0; idx < count; idx++)
                 {
                     BundlingRayData tranData = new BundlingRayData();
@@ -255,10 +255,10 @@ namespace Ralronix.MetrologyData.StatusData
            this._scale = Core.Communication.ObjectSerializer.DeserializeDouble(data, ref index);
            this._measurementID = Core.Communication.ObjectSerializer.DeserializeInt32(data, ref index);
             int count = Core.Communication.ObjectSerializer.DeserializeInt32(data, ref index);
-            // With a count of zero the existing detector list is left in place.
+            // Cleared even with a count of zero, so the detectors match the data read.
+            this._detectorData.Clear();
             if (count > 0)
             {
-                this._detectorData.Clear();
                 for (int idx = 0; idx < count; idx++)
                 {
                     BundingDetectorData detData = new BundingDetectorData();

@@ -100,12 +100,10 @@ namespace Ralronix.MetrologyData.StatusData
         {
             int count = ObjectSerializer.DeserializeInt32(data, ref index);
 
-            // With a count of zero the existing pairs are kept rather than cleared. No pair bytes
-            // follow in that case, so the read position stays correct.
+            // Cleared even with a count of zero, so the pairs match the data read.
+            _transmitterPairs.Clear();
             if (count > 0)
             {
-                _transmitterPairs.Clear();
-
                 for (int i = 0; i < count; i++)
                 {
                     // The placeholder name is expected to be replaced by the deserialized data.

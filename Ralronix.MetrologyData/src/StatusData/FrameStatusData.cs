@@ -142,12 +142,10 @@ namespace Ralronix.MetrologyData.StatusData
 
             int listCount = ObjectSerializer.DeserializeInt32(data, ref index);
 
-            // With a count of 0 the old rays are not cleared, so a record sent with no rays keeps
-            // the previous ray list here.
+            // Cleared even with a count of zero, so the rays match the data read.
+            _detectorTransmitterRays.Clear();
             if (listCount > 0)
             {
-                _detectorTransmitterRays.Clear();
-
                 for (int i = 0; i < listCount; i++)
                 {
                     // The placeholder names are overwritten by ray.Deserialize.

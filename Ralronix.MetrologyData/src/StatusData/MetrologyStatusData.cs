@@ -177,12 +177,11 @@ namespace Ralronix.MetrologyData.StatusData
 		public void Deserialize(byte[] data, ref int index)
 		{
 			int count = ObjectSerializer.DeserializeInt32(data, ref index);
-            // A count of zero leaves the current contents untouched, so a table that was empty
-            // when sent does not empty the receiver's table. The same holds for every section
-            // below.
+            // Each list and table is cleared even with a count of zero, so a table that was empty
+            // when sent empties the receiver's table too. The same holds for every section below.
+            _activeAgents.Clear();
             if (count > 0)
             {
-                _activeAgents.Clear();
                 for (int i = 0; i < count; i++)
                 {
                     int val = ObjectSerializer.DeserializeInt32(data, ref index);
@@ -194,9 +193,9 @@ namespace Ralronix.MetrologyData.StatusData
 			_stableMonuments = ObjectSerializer.DeserializeInt32(data, ref index);
 
 			count = ObjectSerializer.DeserializeInt32(data, ref index);
+            _frameTable.Clear();
             if (count > 0)
             {
-                _frameTable.Clear();
                 for (int i = 0; i < count; i++)
                 {
 					IFrameStatusData val = new FrameStatusData("Default");
@@ -209,9 +208,9 @@ namespace Ralronix.MetrologyData.StatusData
             }
 
 			count = ObjectSerializer.DeserializeInt32(data, ref index);
+			_transmitterTable.Clear();
 			if (count > 0)
 			{
-				_transmitterTable.Clear();
 				for (int i = 0; i < count; i++)
 				{
 					ITransmitterStatusData val = new TransmitterStatusData("Default");
@@ -221,9 +220,9 @@ namespace Ralronix.MetrologyData.StatusData
 			}
 
 				count = ObjectSerializer.DeserializeInt32(data, ref index);
+                _detectorTable.Clear();
                 if (count > 0)
                 {
-                    _detectorTable.Clear();
                     for (int i = 0; i < count; i++)
                     {
                         IDetectorStatusData val = new DetectorStatusData("Default");
@@ -233,9 +232,9 @@ namespace Ralronix.MetrologyData.StatusData
                	 }
 
 				count = ObjectSerializer.DeserializeInt32(data, ref index);
+                _monumentTable.Clear();
                 if (count > 0)
                 {
-                    _monumentTable.Clear();
                     for (int i = 0; i < count; i++)
                     {
                         IMonumentStatusData val = new MonumentStatusData("Default");
@@ -245,9 +244,9 @@ namespace Ralronix.MetrologyData.StatusData
                	}
 
 				count = ObjectSerializer.DeserializeInt32(data, ref index);
+				_pceTable.Clear();
 				if (count > 0)
 				{
-					_pceTable.Clear();
 					for (int i = 0; i < count; i++)
 					{
 						IPCEStatusData val = new PCEStatusData();
@@ -259,9 +258,9 @@ namespace Ralronix.MetrologyData.StatusData
                 }
 
 				count = ObjectSerializer.DeserializeInt32(data, ref index);
+                _watchAgentTable.Clear();
                 if (count > 0)
                 {
-                    _watchAgentTable.Clear();
                     for (int i = 0; i < count; i++)
                     {
                         IWatchAgentStatusData val = new WatchAgentStatusData();

@@ -96,11 +96,10 @@ namespace Ralronix.MetrologyData.StatusData
         public new void Deserialize(byte[] data, ref int index)
         {
             int nPairs =ObjectSerializer.DeserializeInt32(data, ref index); 
-            // With a count of zero the current list is not cleared, so pairs already held remain
-            // after reading an empty list.
+            // Cleared even with a count of zero, so the pairs match the data read.
+            _transmitterPairs.Clear();
             if (nPairs > 0)
             {
-                _transmitterPairs.Clear();
                 for(int i=0; i< nPairs; i++)
                 {
                     TransmitterPair pair = new TransmitterPair("Default");

@@ -101,11 +101,10 @@ namespace Ralronix.MetrologyData.StatusData
             _error = Core.Communication.ObjectSerializer.DeserializeDouble(data, ref index);
             _calibrated = Core.Communication.ObjectSerializer.DeserializeBoolean(data, ref index);
             int count = Core.Communication.ObjectSerializer.DeserializeInt32(data, ref index);
-            // With a count of zero the old monument list is kept, not cleared, so a status that
-            // had monuments still has them after reading an empty list.
+            // Cleared even with a count of zero, so the monuments match the data read.
+            this._monuments.Clear();
             if(count > 0)
             {
-                this._monuments.Clear();
                 for(int idx = 0; idx < count; idx++)
                 {
                     // The placeholder name is replaced by whatever Deserialize reads.

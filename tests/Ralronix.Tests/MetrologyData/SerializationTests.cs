@@ -70,6 +70,45 @@ namespace Ralronix.Tests.MetrologyData
             Assert.Equal(FrameStableStatus.UnBuildable, read.Frames["Probe1"].Status);
         }
 
+        [Fact]
+        public void StatusReadFromEmptyListsKeepsNoneOfItsOldEntries()
+        {
+            // Each holder holds an entry in every list, then reads what a new one with none wrote.
+            MetrologyStatusData status = new MetrologyStatusData();
+            status.ActiveWatchAgents.Add(3);
+            status.Frames["F"] = new FrameStatusData("F");
+            status.Transmitters["T"] = new TransmitterStatusData("T");
+            status.Detectors["D"] = new DetectorStatusData("D");
+            status.Monuments["M"] = new MonumentStatusData("M");
+            status.PCEs["P"] = new PCEStatusData();
+            status.WatchAgents[7] = new WatchAgentStatusData(7);
+            DetectorStatusData detector = new DetectorStatusData("D");
+            detector.TransmitterPairs.Add(new TransmitterPair("T1-T2"));
+            MonumentStatusData monument = new MonumentStatusData("M");
+            monument.TransmitterPairs.Add(new TransmitterPair("T1-T2"));
+            TransmitterStatusData transmitter = new TransmitterStatusData("T");
+            transmitter.Monuments.Add(monument);
+            FrameStatusData frame = new FrameStatusData("F");
+            frame.DetectorTransmitterRays.Add(new RayStatusData("D", "T"));
+            BundlingFrameData bundlingFrame = new BundlingFrameData("F");
+            bundlingFrame.ReferenceList.Add(new BundlingReferenceData());
+            BundledTransmitterData bundled = new BundledTransmitterData("T");
+            bundled.PairList.Add(new BundledTransmitterPairData("T1", "T2"));
+            BundlingReferenceData reference = new BundlingReferenceData();
+            reference.BundleDetectorData.Add(new BundingDetectorData("D"));
+            BundingDetectorData bundlingDetector = new BundingDetectorData("D");
+            bundlingDetector.TransmitterRayData["T"] = new BundlingRayData("T");
+            FrameHealthMessage health = new FrameHealthMessage("F", new Dictionary<string, IDetectorHealth> { { "D", new DetectorHealthMessage() } }, FrameStableStatus.Stable);
+
+            foreach (object holder in new object[] { status, detector, monument, transmitter, frame, bundlingFrame, bundled, reference, bundlingDetector, health })
+            {
+                byte[] empty = Write(Blank(holder.GetType()));
+                object[] args = { empty, 0 };
+                holder.GetType().GetMethod("Deserialize", new[] { typeof(byte[]), typeof(int).MakeByRefType() }).Invoke(holder, args);
+                Assert.Equal(empty, Write(holder));
+            }
+        }
+
         static byte[] Write(object instance)
         {
             return (byte[])instance.GetType().GetMethod("Serialize", Type.EmptyTypes).Invoke(instance, null);
