@@ -147,16 +147,17 @@ namespace Ralronix.IST.iGPS.PublicInterface
             data.AddRange(ObjectSerializer.Serialize(this.frames.Count));
             
             // Each frame is cast to FrameHealthMessage; other IFrameHealth implementations throw
-            // InvalidCastException here. The same holds for each list below and its message class.
+            // InvalidCastException here. The same holds for each list below and its message class,
+            // but for the transmitters, which are written in their TransmitterHealthMessage form.
             foreach (FrameHealthMessage frame in this.frames)
             {
                 data.AddRange(frame.Serialize());
             }
             
             data.AddRange(ObjectSerializer.Serialize(this.transmitters.Count));
-            foreach (TransmitterHealthMessage transmitter in this.transmitters)
+            foreach (ITransmitterHealth transmitter in this.transmitters)
             {
-                data.AddRange(transmitter.Serialize());
+                data.AddRange(TransmitterHealthMessage.FromHealth(transmitter).Serialize());
             }
 
             data.AddRange(ObjectSerializer.Serialize(this.pces.Count));

@@ -78,6 +78,26 @@ namespace Ralronix.IST.iGPS.PublicInterface
             get { return detectors.ConvertAll<IDetectorHealth>(delegate(DetectorHealthMessage msg) { return msg; }).AsReadOnly(); }
         }
 
+        /// <summary>
+        /// The message form of a transmitter's health: the instance itself when it is a message,
+        /// else a message copied from its members, so that any implementation can be serialized.
+        /// </summary>
+        internal static TransmitterHealthMessage FromHealth(ITransmitterHealth health)
+        {
+            if (health is TransmitterHealthMessage)
+                return (TransmitterHealthMessage)health;
+
+            List<DetectorHealthMessage> detectors = new List<DetectorHealthMessage>();
+            foreach (IDetectorHealth d in health.Detectors)
+            {
+                Dictionary<string, double> errors = new Dictionary<string, double>();
+                foreach (string tname in d.VisibleTransmitters)
+                    errors.Add(tname, d.GetTransmitterError(tname));
+                detectors.Add(new DetectorHealthMessage(d.Name, errors));
+            }
+            return new TransmitterHealthMessage(health.Name, health.Position, health.Error, health.VisibleMonuments, detectors);
+        }
+
         public byte[] Serialize()
         {
             List<byte> buffer = new List<byte>();

@@ -21,9 +21,8 @@ namespace Ralronix.IST.iGPS.PublicInterface
         /// </summary>
         public TransmittersHealthMessage()
         {
-            // The list holds the interface type, but Serialize casts every element to
-            // TransmitterHealthMessage. Any other ITransmitterHealth implementation throws
-            // InvalidCastException there.
+            // The list holds the interface type; Serialize writes every element in its
+            // TransmitterHealthMessage form.
             transmitters = new List<ITransmitterHealth>();
         }
 
@@ -49,9 +48,8 @@ namespace Ralronix.IST.iGPS.PublicInterface
         {
             List<byte> buffer = new List<byte>();
             buffer.AddRange(ObjectSerializer.Serialize(transmitters.Count));
-            // The foreach casts each element to TransmitterHealthMessage.
-            foreach (TransmitterHealthMessage t in transmitters)
-                buffer.AddRange(t.Serialize());
+            foreach (ITransmitterHealth t in transmitters)
+                buffer.AddRange(TransmitterHealthMessage.FromHealth(t).Serialize());
 
             return buffer.ToArray();
         }

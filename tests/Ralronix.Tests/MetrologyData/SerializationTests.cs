@@ -109,6 +109,29 @@ namespace Ralronix.Tests.MetrologyData
             }
         }
 
+        [Fact]
+        public void TransmittersOfAnotherHealthClassAreWrittenAsTheirMessages()
+        {
+            TransmitterHealthMessage message = new TransmitterHealthMessage("T1", new Position3D(1, 2, 3, 4, 5, 6), 0.5, new[] { "M1" },
+                new[] { new DetectorHealthMessage("D1", new Dictionary<string, double> { { "T1", 0.25 } }) });
+            ITransmitterHealth[] other = { new TransmitterView(message) };
+
+            Assert.Equal(new TransmittersHealthMessage(new[] { message }).Serialize(), new TransmittersHealthMessage(other).Serialize());
+            Assert.Equal(new GpsNetworkHealthMessage(0, 0, 0, new int[0], new IFrameHealth[0], new[] { message }, new IPceHealth[0], new IDetectorHealth[0], new IMonumentHealth[0]).Serialize(),
+                new GpsNetworkHealthMessage(0, 0, 0, new int[0], new IFrameHealth[0], other, new IPceHealth[0], new IDetectorHealth[0], new IMonumentHealth[0]).Serialize());
+        }
+
+        class TransmitterView : ITransmitterHealth
+        {
+            readonly ITransmitterHealth inner;
+            public TransmitterView(ITransmitterHealth inner) { this.inner = inner; }
+            public string Name => inner.Name;
+            public Position3D Position => inner.Position;
+            public double Error => inner.Error;
+            public System.Collections.ObjectModel.ReadOnlyCollection<string> VisibleMonuments => inner.VisibleMonuments;
+            public System.Collections.ObjectModel.ReadOnlyCollection<IDetectorHealth> Detectors => inner.Detectors;
+        }
+
         static byte[] Write(object instance)
         {
             return (byte[])instance.GetType().GetMethod("Serialize", Type.EmptyTypes).Invoke(instance, null);
