@@ -70,6 +70,68 @@ namespace Ralronix.Tests.MetrologyData
             Assert.Equal(FrameStableStatus.UnBuildable, read.Frames["Probe1"].Status);
         }
 
+        [Fact]
+        public void StatusReadFromEmptyListsKeepsNoneOfItsOldEntries()
+        {
+            // Each holder holds an entry in every list, then reads what a new one with none wrote.
+            MetrologyStatusData status = new MetrologyStatusData();
+            status.ActiveWatchAgents.Add(3);
+            status.Frames["F"] = new FrameStatusData("F");
+            status.Transmitters["T"] = new TransmitterStatusData("T");
+            status.Detectors["D"] = new DetectorStatusData("D");
+            status.Monuments["M"] = new MonumentStatusData("M");
+            status.PCEs["P"] = new PCEStatusData();
+            status.WatchAgents[7] = new WatchAgentStatusData(7);
+            DetectorStatusData detector = new DetectorStatusData("D");
+            detector.TransmitterPairs.Add(new TransmitterPair("T1-T2"));
+            MonumentStatusData monument = new MonumentStatusData("M");
+            monument.TransmitterPairs.Add(new TransmitterPair("T1-T2"));
+            TransmitterStatusData transmitter = new TransmitterStatusData("T");
+            transmitter.Monuments.Add(monument);
+            FrameStatusData frame = new FrameStatusData("F");
+            frame.DetectorTransmitterRays.Add(new RayStatusData("D", "T"));
+            BundlingFrameData bundlingFrame = new BundlingFrameData("F");
+            bundlingFrame.ReferenceList.Add(new BundlingReferenceData());
+            BundledTransmitterData bundled = new BundledTransmitterData("T");
+            bundled.PairList.Add(new BundledTransmitterPairData("T1", "T2"));
+            BundlingReferenceData reference = new BundlingReferenceData();
+            reference.BundleDetectorData.Add(new BundingDetectorData("D"));
+            BundingDetectorData bundlingDetector = new BundingDetectorData("D");
+            bundlingDetector.TransmitterRayData["T"] = new BundlingRayData("T");
+            FrameHealthMessage health = new FrameHealthMessage("F", new Dictionary<string, IDetectorHealth> { { "D", new DetectorHealthMessage() } }, FrameStableStatus.Stable);
+
+            foreach (object holder in new object[] { status, detector, monument, transmitter, frame, bundlingFrame, bundled, reference, bundlingDetector, health })
+            {
+                byte[] empty = Write(Blank(holder.GetType()));
+                object[] args = { empty, 0 };
+                holder.GetType().GetMethod("Deserialize", new[] { typeof(byte[]), typeof(int).MakeByRefType() }).Invoke(holder, args);
+                Assert.Equal(empty, Write(holder));
+            }
+        }
+
+        [Fact]
+        public void TransmittersOfAnotherHealthClassAreWrittenAsTheirMessages()
+        {
+            TransmitterHealthMessage message = new TransmitterHealthMessage("T1", new Position3D(1, 2, 3, 4, 5, 6), 0.5, new[] { "M1" },
+                new[] { new DetectorHealthMessage("D1", new Dictionary<string, double> { { "T1", 0.25 } }) });
+            ITransmitterHealth[] other = { new TransmitterView(message) };
+
+            Assert.Equal(new TransmittersHealthMessage(new[] { message }).Serialize(), new TransmittersHealthMessage(other).Serialize());
+            Assert.Equal(new GpsNetworkHealthMessage(0, 0, 0, new int[0], new IFrameHealth[0], new[] { message }, new IPceHealth[0], new IDetectorHealth[0], new IMonumentHealth[0]).Serialize(),
+                new GpsNetworkHealthMessage(0, 0, 0, new int[0], new IFrameHealth[0], other, new IPceHealth[0], new IDetectorHealth[0], new IMonumentHealth[0]).Serialize());
+        }
+
+        class TransmitterView : ITransmitterHealth
+        {
+            readonly ITransmitterHealth inner;
+            public TransmitterView(ITransmitterHealth inner) { this.inner = inner; }
+            public string Name => inner.Name;
+            public Position3D Position => inner.Position;
+            public double Error => inner.Error;
+            public System.Collections.ObjectModel.ReadOnlyCollection<string> VisibleMonuments => inner.VisibleMonuments;
+            public System.Collections.ObjectModel.ReadOnlyCollection<IDetectorHealth> Detectors => inner.Detectors;
+        }
+
         static byte[] Write(object instance)
         {
             return (byte[])instance.GetType().GetMethod("Serialize", Type.EmptyTypes).Invoke(instance, null);
