@@ -539,6 +539,7 @@ namespace Ralronix.Core.Communication
                         // Reached only when zero bytes were received.
                         tcpLog.Info(string.Format("Client ID {0} has been removed due to totalBytesReceived < 0.", state.ClientId.ToString()));
                     }
+                    client.Close();
 
                     if (this.ClientDisconnectedEvent != null) { this.ClientDisconnectedEvent(this, state.ClientId); }
                 }
@@ -555,6 +556,7 @@ namespace Ralronix.Core.Communication
                     connectedClients.Remove(state.ClientId);
                     tcpLog.Info(string.Format("Client ID {0} has been removed due to Exception {1}.", state.ClientId.ToString(), e.Message));
                 }
+                client.Close();
 
                 if (this.ClientDisconnectedEvent != null) { this.ClientDisconnectedEvent(this, state.ClientId); }
             }

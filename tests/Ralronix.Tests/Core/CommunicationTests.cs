@@ -124,6 +124,31 @@ namespace Ralronix.Tests.Core
             }
         }
 
+        [Fact]
+        public void Server_closes_the_socket_of_a_client_that_ends_the_connection()
+        {
+            var server = new TcpServer(IPAddress.Loopback, 0);
+            int disconnected = 0;
+            server.ClientDisconnectedEvent += (s, id) => disconnected++;
+            server.Start();
+            try
+            {
+                using (var raw = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                {
+                    raw.Connect(server.LocalEndPoint);
+                    raw.Shutdown(SocketShutdown.Send);
+                    Assert.True(WaitFor(() => disconnected == 1));
+                    // The server's close is the end of data on this side.
+                    raw.ReceiveTimeout = 3000;
+                    Assert.Equal(0, raw.Receive(new byte[1]));
+                }
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
         static int FreeUdpPort()
         {
             using (var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
