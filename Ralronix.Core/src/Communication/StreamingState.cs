@@ -36,6 +36,7 @@ namespace Ralronix.Core.Communication
         public const int BufferSize = 8192;
         byte[] buffer;
         StreamMessage message;
+        Socket socket;
 
         public ReceiveDataState()
         {
@@ -53,6 +54,15 @@ namespace Ralronix.Core.Communication
         public byte[] Buffer
         {
             get { return buffer; }
+        }
+
+        /// <summary>
+        /// The socket the read was started on (TcpConnection's side).
+        /// </summary>
+        public Socket Socket
+        {
+            get { return socket; }
+            set { socket = value; }
         }
     }
 

@@ -135,6 +135,7 @@ namespace Ralronix.Core.Communication
             socket.Connect(serverEndPoint);
 
             ReceiveDataState state = new ReceiveDataState();
+            state.Socket = socket;
 
             // The receive size of 8192 matches the buffer sizes in SetupSocket; each completed
             // read re-arms the receive from ReceiveCallback.
@@ -278,17 +279,19 @@ namespace Ralronix.Core.Communication
         /// <param name="ar">The async result delegate.</param>
         protected virtual void ReceiveCallback(IAsyncResult ar)
         {
-            // A null socket means Disconnect ran, so the receive loop ends without re-arming.
-            if (socket == null)
+            ReceiveDataState state = (ReceiveDataState)ar.AsyncState;
+            Socket receiving = state.Socket;
+
+            // A socket other than the current one means Disconnect (or a later Connect) dropped the
+            // socket this read was started on, so its receive loop ends without re-arming.
+            if (socket != receiving)
             {
                 return;
             }
 
-            ReceiveDataState state = (ReceiveDataState)ar.AsyncState;
-
             try
             {
-                int bytesRead = socket.EndReceive(ar);
+                int bytesRead = receiving.EndReceive(ar);
 
                 // A zero-byte read means the peer closed. The loop then stops and raises
                 // ConnectionLostEvent.
@@ -327,9 +330,10 @@ namespace Ralronix.Core.Communication
                     if (state.Message.Completed)
                     {
                         state = new ReceiveDataState();
+                        state.Socket = receiving;
                     }
 
-                    socket.BeginReceive(
+                    receiving.BeginReceive(
                         state.Buffer,
                         0,
                         ReceiveDataState.BufferSize,

@@ -149,6 +149,38 @@ namespace Ralronix.Tests.Core
             }
         }
 
+        [Fact]
+        public void Connect_again_drops_the_old_socket_without_a_lost_event()
+        {
+            var server = new TcpServer(IPAddress.Loopback, 0);
+            var connected = new List<uint>();
+            server.ClientConnectedEvent += (s, id) => { lock (connected) connected.Add(id); };
+            server.Start();
+            var client = new TcpConnection();
+            var atClient = new List<string>();
+            Exception lost = null;
+            client.MessageReceivedEvent += (s, m) => { lock (atClient) atClient.Add(Text(m)); };
+            client.ConnectionLostEvent += (s, ex) => lost = ex;
+            try
+            {
+                for (int i = 1; i <= 20; i++)
+                {
+                    client.Connect(server.LocalEndPoint);
+                    Assert.True(WaitFor(() => connected.Count == i));
+                }
+                server.Send(connected[19], Msg(5, "after reconnect"));
+                Assert.True(WaitFor(() => atClient.Count == 1));
+                Thread.Sleep(300);
+                Assert.Null(lost);
+                Assert.Equal(new[] { "5:after reconnect" }, atClient);
+            }
+            finally
+            {
+                client.Disconnect();
+                server.Stop();
+            }
+        }
+
         static int FreeUdpPort()
         {
             using (var probe = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
