@@ -134,6 +134,9 @@ namespace BrivaBex
 
         PortData _lastReceivedData;
 
+        // Text mode: the start of a line whose CR LF has not arrived yet.
+        string _partialLine = "";
+
         readonly object _dataLock = new object();
         
         SerialPort _serialPort;
@@ -272,6 +275,7 @@ namespace BrivaBex
             {
                 // Begin communications
                 _serialPort.Open();
+                _partialLine = "";
 
                 // These are applied only when the port is actually opened, so changing them while
                 // it is open has no effect until it is reopened.
@@ -395,9 +399,9 @@ namespace BrivaBex
 
             if (DataMode == DataMode.Text)
             {
-                // Text mode keeps reading until the accumulated text ends with CR LF. If that
-                // terminator never arrives, this loop only ends when ReadExisting throws.
-                string fullData = "";
+                // Text mode hands over the accumulated text once it ends with CR LF; a line whose
+                // end has not arrived yet is kept, and the next read goes on with it.
+                string fullData = _partialLine;
                 int bytes = _serialPort.BytesToRead;
                 if (bytes > 0)
                 {
@@ -405,10 +409,14 @@ namespace BrivaBex
                     {
                         fullData += _serialPort.ReadExisting();
 
-                    } while (!fullData.EndsWith("\r\n"));
+                    } while (!fullData.EndsWith("\r\n") && _serialPort.BytesToRead > 0);
 
+                    _partialLine = fullData.EndsWith("\r\n") ? "" : fullData;
                     // For example, "12.5,3.0\r\n" is stored as "12.5,3.0".
-                    portData = new PortData(fullData.TrimEnd('\r', '\n'));
+                    if (_partialLine.Length == 0)
+                    {
+                        portData = new PortData(fullData.TrimEnd('\r', '\n'));
+                    }
                 }
             }
             else
