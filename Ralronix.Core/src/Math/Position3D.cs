@@ -126,8 +126,7 @@ namespace Ralronix.Core.Math
                 string[] components = value.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                 if (components.Length == 6)
                 {
-                    // Invariant culture expects '.' as the decimal point, but ToString formats
-                    // with the current culture, so the two can disagree.
+                    // Invariant culture, as Coord3D.ToString writes the numbers.
                     p.X = double.Parse(components[0], CultureInfo.InvariantCulture);
                     p.Y = double.Parse(components[1], CultureInfo.InvariantCulture);
                     p.Z = double.Parse(components[2], CultureInfo.InvariantCulture);
