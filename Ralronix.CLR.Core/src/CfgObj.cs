@@ -142,9 +142,10 @@ namespace Ralronix.CLR.Core
 					strCurSec = line.Substring(1, line.Length - 2);
 				else
 				{
-					// Entry lines must contain a space between the name and the value; with no
-					// space IndexOf returns -1 and Substring throws.
+					// A space ends the name; a line with no space is a name with an empty value.
 					int ind = line.IndexOf(' ');
+					if (ind < 0)
+						ind = line.Length;
 					string lhs = line.Substring(0, ind);
 					string rhs = line.Substring(ind);
 					rhs = rhs.Trim();

@@ -230,7 +230,8 @@ namespace Ralronix.Tests.ClrCore
             lin.ErrorNorm = 7;
             lin.WaveformFilter = "hann";
             CfgLinearization lin2 = new CfgLinearization(1, 0, 0);
-            Assert.True(lin2.FromString(lin.ToString()), lin2.ParsingError);
+            // A name with no value (a line without a space) does not stop the load.
+            Assert.True(lin2.FromString("Reviewed\n" + lin.ToString()), lin2.ParsingError);
             Assert.Equal(7, lin2.ErrorNorm);
             Assert.Equal("hann", lin2.WaveformFilter);
             Assert.Equal("7", lin2["Linearization", "ErrorNorm"]);
