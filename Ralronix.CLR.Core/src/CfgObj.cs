@@ -151,9 +151,10 @@ namespace Ralronix.CLR.Core
 					rhs = rhs.Trim();
 					string comments = "";
 					// Text after "//" becomes the comment; without "//", anything after the first
-					// space in the trimmed value is treated as comment instead, so values cannot
-					// contain spaces.
-					int commentStart = rhs.IndexOf("//", 0);
+					// space that ends the value is treated as comment instead. A quoted string keeps
+					// its spaces and "//", and array items keep the ", " that ToString joins them with.
+					int valueEnd = rhs.StartsWith("\"") ? rhs.IndexOf('\"', 1) + 1 : 0;
+					int commentStart = rhs.IndexOf("//", valueEnd);
 					if (commentStart >= 0)
 					{
 						comments = rhs.Substring(commentStart);
@@ -161,7 +162,9 @@ namespace Ralronix.CLR.Core
 					}
 					else
 					{
-						commentStart = rhs.IndexOf(" ",0);
+						commentStart = rhs.IndexOf(" ", valueEnd);
+						while ((commentStart > 0) && (rhs[commentStart - 1] == ','))
+							commentStart = rhs.IndexOf(" ", commentStart + 1);
 						if (commentStart >= 0)
 						{
 							comments = rhs.Substring(commentStart);
@@ -348,8 +351,8 @@ namespace Ralronix.CLR.Core
 			for (int i = 0; i < rVal.Length; i++)
 			{
 				strVals.Append(rVal[i].ToString(strFormat, System.Globalization.CultureInfo.InvariantCulture));
-				// Array items are joined with ", ", so the written value contains spaces; the
-				// reader treats text after the first space as comment.
+				// Array items are joined with ", "; the reader keeps a space after a comma in the
+				// value.
 				if (i < rVal.Length - 1)
 					strVals.Append(", ");
 			}

@@ -238,6 +238,23 @@ namespace Ralronix.Tests.ClrCore
             Assert.Equal("", lin2["Linearization", "NoSuchEntry"]);
         }
 
+        class PlainCfg : CfgObj
+        {
+            public PlainCfg() : base("plain", ConfigType.CFG_GAP, 6, 0, 0) { }
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 1, "")]
+            public string Title { get; set; } = "";
+        }
+
+        // A config object's own properties, written without comment, read back as written.
+        [Fact]
+        public void ConfigObject_Properties_Read_Back_As_Written()
+        {
+            PlainCfg cfg = new PlainCfg { Title = "left wing" };
+            PlainCfg back = new PlainCfg();
+            Assert.True(back.FromString(cfg.ToString()), back.ParsingError);
+            Assert.Equal("left wing", back.Title);
+        }
+
         // Job 4: display units, formatting and change events.
         [Fact]
         public void DisplayFormat_Converts_Formats_And_Notifies()
