@@ -243,12 +243,18 @@ namespace Ralronix.CLR.Core
 			//Parse the entry and set it in us:
 			//Get the type and parse to it.
 			Type myType = theEntry.PropType;
-			// Only string, float, int and bool properties are read back; entries of other types
-			// that ToString writes, such as double or arrays, are matched but left unchanged.
+			// Every type that ToString writes is read back; array items are split at the commas
+			// it joins them with.
 			if (myType == typeof(String))
 				theEntry.SetValue(this, ParseString(strValue));
 			else if (myType == typeof(float))
 				theEntry.SetValue(this, ParseFloat(strValue));
+			else if (myType == typeof(double))
+				theEntry.SetValue(this, ParseDouble(strValue));
+			else if (myType == typeof(double[]))
+				theEntry.SetValue(this, Array.ConvertAll(strValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), ParseDouble));
+			else if (myType == typeof(int[]))
+				theEntry.SetValue(this, Array.ConvertAll(strValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), ParseInt));
 			else if (myType == typeof(int))
 				theEntry.SetValue(this, ParseInt(strValue));
 			else if (myType == typeof(bool))
@@ -440,6 +446,16 @@ namespace Ralronix.CLR.Core
 		private float ParseFloat(string str)
 		{
 			return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// For double values, parses from string format, in the invariant culture ToString writes.
+		/// </summary>
+		/// <param name="str">String to parse.</param>
+		/// <returns>Double value of string.</returns>
+		private double ParseDouble(string str)
+		{
+			return double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

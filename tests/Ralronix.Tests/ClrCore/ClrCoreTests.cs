@@ -243,16 +243,25 @@ namespace Ralronix.Tests.ClrCore
             public PlainCfg() : base("plain", ConfigType.CFG_GAP, 6, 0, 0) { }
             [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 1, "")]
             public string Title { get; set; } = "";
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 2, "R")]
+            public double Gain { get; set; }
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 3, "R")]
+            public double[] Steps { get; set; } = new double[0];
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 4, "")]
+            public int[] Ids { get; set; } = new int[0];
         }
 
         // A config object's own properties, written without comment, read back as written.
         [Fact]
         public void ConfigObject_Properties_Read_Back_As_Written()
         {
-            PlainCfg cfg = new PlainCfg { Title = "left wing" };
+            PlainCfg cfg = new PlainCfg { Title = "left wing", Gain = 0.1, Steps = new[] { 1.5, -2.25 }, Ids = new[] { 3, 4 } };
             PlainCfg back = new PlainCfg();
             Assert.True(back.FromString(cfg.ToString()), back.ParsingError);
             Assert.Equal("left wing", back.Title);
+            Assert.Equal(0.1, back.Gain);
+            Assert.Equal(new[] { 1.5, -2.25 }, back.Steps);
+            Assert.Equal(new[] { 3, 4 }, back.Ids);
         }
 
         // Job 4: display units, formatting and change events.
