@@ -912,8 +912,8 @@ namespace Ralronix.CLR.Core
         /// <summary>
         /// Writes one " name: value" line per coefficient in a fixed order. ReadEmbParamFile reads
         /// the lines by position, not by name, so both methods must keep the same order. Loaded is
-        /// not written. Any exception is swallowed, and the caller gets no signal that the file was
-        /// not written.
+        /// not written. Any exception is passed on, so the caller learns that the file was not
+        /// written.
         /// </summary>
         public void WriteEmbParamFile(string strFileName)
         {
@@ -1157,6 +1157,7 @@ namespace Ralronix.CLR.Core
 
             catch (System.Exception e)
             {
+                throw;
             }
         }
 

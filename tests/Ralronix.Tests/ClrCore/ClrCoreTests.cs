@@ -161,6 +161,7 @@ namespace Ralronix.Tests.ClrCore
             read.ReadEmbParamFile(path);
             SameMapper(map, read);
             Assert.Equal(Xml(map.XmlSerialize), Xml(read.XmlSerialize));
+            Assert.ThrowsAny<Exception>(() => map.WriteEmbParamFile(Path.Combine(_tmp, "missing", "emb.txt")));
 
             foreach (bool front in new[] { true, false })
             {
