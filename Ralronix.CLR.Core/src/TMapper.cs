@@ -1165,8 +1165,9 @@ namespace Ralronix.CLR.Core
 
         /// <summary>
         /// Reads the file line by line in the order WriteEmbParamFile uses, and ignores the name
-        /// before the colon. If a line is missing or unparsable, the exception is swallowed. Fields
-        /// read before that point keep their new values, and the rest keep their old ones.
+        /// before the colon. If a line is missing or unparsable, the exception is passed on to the
+        /// caller. Fields read before that point keep their new values, and the rest keep their
+        /// old ones.
         /// </summary>
         public void ReadEmbParamFile(string strFileName)
         {
@@ -1553,6 +1554,7 @@ namespace Ralronix.CLR.Core
 
             catch (System.Exception e)
             {
+                throw;
             }
         }
 

@@ -162,6 +162,8 @@ namespace Ralronix.Tests.ClrCore
             SameMapper(map, read);
             Assert.Equal(Xml(map.XmlSerialize), Xml(read.XmlSerialize));
             Assert.ThrowsAny<Exception>(() => map.WriteEmbParamFile(Path.Combine(_tmp, "missing", "emb.txt")));
+            File.WriteAllText(path, " a1: 0.5\n");
+            Assert.ThrowsAny<Exception>(() => new TMapper().ReadEmbParamFile(path));
 
             foreach (bool front in new[] { true, false })
             {
