@@ -1686,6 +1686,8 @@ namespace Ralronix.CLR.Core
         /// <summary>
         /// The reader must be positioned on the ClrTMapper start element. Any other node throws
         /// before any field changes.
+        /// A missing coefficient attribute, other than the optional seventh-to-ninth order terms,
+        /// throws too.
         /// </summary>
         public void XmlDeserialize(XmlReader xr)
         {
@@ -1703,43 +1705,43 @@ namespace Ralronix.CLR.Core
             xr.MoveToAttribute("Version");
             int nVer = Int32.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1");
+            if (!xr.MoveToAttribute("dA1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a1");
+            if (!xr.MoveToAttribute("dA1_a1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b1");
+            if (!xr.MoveToAttribute("dA1_b1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a2");
+            if (!xr.MoveToAttribute("dA1_a2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b2");
+            if (!xr.MoveToAttribute("dA1_b2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a3");
+            if (!xr.MoveToAttribute("dA1_a3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b3");
+            if (!xr.MoveToAttribute("dA1_b3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a4");
+            if (!xr.MoveToAttribute("dA1_a4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b4");
+            if (!xr.MoveToAttribute("dA1_b4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a5");
+            if (!xr.MoveToAttribute("dA1_a5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b5");
+            if (!xr.MoveToAttribute("dA1_b5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a6");
+            if (!xr.MoveToAttribute("dA1_a6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b6");
+            if (!xr.MoveToAttribute("dA1_b6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             // The seventh-to-ninth order attributes are optional and become 0.0 when absent. This
@@ -1757,19 +1759,19 @@ namespace Ralronix.CLR.Core
             dA1_b9 = xr.MoveToAttribute("dA1_b9") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
 
-            xr.MoveToAttribute("dA2");
+            if (!xr.MoveToAttribute("dA2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA2_a3");
+            if (!xr.MoveToAttribute("dA2_a3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA2_a3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA2_b3");
+            if (!xr.MoveToAttribute("dA2_b3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA2_b3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA2_a5");
+            if (!xr.MoveToAttribute("dA2_a5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA2_a5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA2_b5");
+            if (!xr.MoveToAttribute("dA2_b5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA2_b5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             dA2_a7 = xr.MoveToAttribute("dA2_a7") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
@@ -1780,43 +1782,43 @@ namespace Ralronix.CLR.Core
 
             dA2_b9 = xr.MoveToAttribute("dA2_b9") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
-            xr.MoveToAttribute("dA3");
+            if (!xr.MoveToAttribute("dA3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a1");
+            if (!xr.MoveToAttribute("dA3_a1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b1");
+            if (!xr.MoveToAttribute("dA3_b1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a2");
+            if (!xr.MoveToAttribute("dA3_a2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b2");
+            if (!xr.MoveToAttribute("dA3_b2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b2= Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a3");
+            if (!xr.MoveToAttribute("dA3_a3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b3");
+            if (!xr.MoveToAttribute("dA3_b3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a4");
+            if (!xr.MoveToAttribute("dA3_a4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b4");
+            if (!xr.MoveToAttribute("dA3_b4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a5");
+            if (!xr.MoveToAttribute("dA3_a5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b5");
+            if (!xr.MoveToAttribute("dA3_b5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a6");
+            if (!xr.MoveToAttribute("dA3_a6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b6");
+            if (!xr.MoveToAttribute("dA3_b6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             dA3_a7 = xr.MoveToAttribute("dA3_a7") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
@@ -1832,64 +1834,64 @@ namespace Ralronix.CLR.Core
             dA3_b9 = xr.MoveToAttribute("dA3_b9") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
 
-            xr.MoveToAttribute("dAx");
+            if (!xr.MoveToAttribute("dAx")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAx = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAy");
+            if (!xr.MoveToAttribute("dAy")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAy = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dD1");
+            if (!xr.MoveToAttribute("dD1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dD2");
+            if (!xr.MoveToAttribute("dD2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dD2_a1");
+            if (!xr.MoveToAttribute("dD2_a1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD2_a1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dD2_b1");
+            if (!xr.MoveToAttribute("dD2_b1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD2_b1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dX0");
+            if (!xr.MoveToAttribute("dX0")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dX0 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dY0");
+            if (!xr.MoveToAttribute("dY0")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dY0 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_AzC");
+            if (!xr.MoveToAttribute("dAz_AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_AzS");
+            if (!xr.MoveToAttribute("dAz_AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_2AzC");
+            if (!xr.MoveToAttribute("dAz_2AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_2AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_2AzS");
+            if (!xr.MoveToAttribute("dAz_2AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_2AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_3AzC");
+            if (!xr.MoveToAttribute("dAz_3AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_3AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_3AzS");
+            if (!xr.MoveToAttribute("dAz_3AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_3AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_4AzC");
+            if (!xr.MoveToAttribute("dAz_4AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_4AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_4AzS");
+            if (!xr.MoveToAttribute("dAz_4AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_4AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_5AzC");
+            if (!xr.MoveToAttribute("dAz_5AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_5AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_5AzS");
+            if (!xr.MoveToAttribute("dAz_5AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_5AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_6AzC");
+            if (!xr.MoveToAttribute("dAz_6AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_6AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_6AzS");
+            if (!xr.MoveToAttribute("dAz_6AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_6AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             dAz_7AzC = xr.MoveToAttribute("dAz_7AzC") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
@@ -1905,103 +1907,103 @@ namespace Ralronix.CLR.Core
             dAz_9AzS = xr.MoveToAttribute("dAz_9AzS") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
 
-            xr.MoveToAttribute("dEl_2AzC");
+            if (!xr.MoveToAttribute("dEl_2AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_2AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_2AzS");
+            if (!xr.MoveToAttribute("dEl_2AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_2AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_4AzC");
+            if (!xr.MoveToAttribute("dEl_4AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_4AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_4AzS");
+            if (!xr.MoveToAttribute("dEl_4AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_4AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_6AzC");
+            if (!xr.MoveToAttribute("dEl_6AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_6AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_6AzS");
+            if (!xr.MoveToAttribute("dEl_6AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_6AzS = Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
             dEl_8AzC = xr.MoveToAttribute("dEl_8AzC") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
             dEl_8AzS = xr.MoveToAttribute("dEl_8AzS") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
-            xr.MoveToAttribute("dEl_ElS");
+            if (!xr.MoveToAttribute("dEl_ElS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_ElS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dB_plus");
+            if (!xr.MoveToAttribute("dB_plus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dB_plus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA_plus");
+            if (!xr.MoveToAttribute("dA_plus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA_plus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
-            xr.MoveToAttribute("dD_plus");
+            if (!xr.MoveToAttribute("dD_plus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD_plus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dB_minus");
+            if (!xr.MoveToAttribute("dB_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dB_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA_minus");
+            if (!xr.MoveToAttribute("dA_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dC_minus");
+            if (!xr.MoveToAttribute("dC_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dC_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dD_minus");
+            if (!xr.MoveToAttribute("dD_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dTc");
+            if (!xr.MoveToAttribute("dTc")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dTc = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAy_s");
+            if (!xr.MoveToAttribute("dAy_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAy_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAx_s");
+            if (!xr.MoveToAttribute("dAx_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAx_s = Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dD2_s");
+            if (!xr.MoveToAttribute("dD2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dD2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_AzC_s");
+            if (!xr.MoveToAttribute("dAz_AzC_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_AzC_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dAz_AzS_s");
+            if (!xr.MoveToAttribute("dAz_AzS_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dAz_AzS_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_ElC_s");
+            if (!xr.MoveToAttribute("dEl_ElC_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_ElC_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_ElS_s");
+            if (!xr.MoveToAttribute("dEl_ElS_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_ElS_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_ElC");
+            if (!xr.MoveToAttribute("dEl_ElC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_ElC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_b2_s");
+            if (!xr.MoveToAttribute("dA3_b2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_b2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_a2_s");
+            if (!xr.MoveToAttribute("dA3_a2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_a2_s = Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_2AzC_s");
+            if (!xr.MoveToAttribute("dEl_2AzC_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_2AzC_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dEl_2AzS_s");
+            if (!xr.MoveToAttribute("dEl_2AzS_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dEl_2AzS_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA3_s");
+            if (!xr.MoveToAttribute("dA3_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA3_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA2_s");
+            if (!xr.MoveToAttribute("dA2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_b2_s");
+            if (!xr.MoveToAttribute("dA1_b2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_b2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_a2_s");
+            if (!xr.MoveToAttribute("dA1_a2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_a2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            xr.MoveToAttribute("dA1_s");
+            if (!xr.MoveToAttribute("dA1_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
             dA1_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
             // Moves the reader past the attributes to the next node, so the caller can continue
             // from there.

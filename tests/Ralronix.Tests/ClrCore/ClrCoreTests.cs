@@ -164,6 +164,12 @@ namespace Ralronix.Tests.ClrCore
             Assert.ThrowsAny<Exception>(() => map.WriteEmbParamFile(Path.Combine(_tmp, "missing", "emb.txt")));
             File.WriteAllText(path, " a1: 0.5\n");
             Assert.ThrowsAny<Exception>(() => new TMapper().ReadEmbParamFile(path));
+            // In XML, a coefficient attribute left out is an error, not another coefficient's value.
+            string xml = Xml(map.XmlSerialize);
+            TMapper fromXml = new TMapper();
+            fromXml.XmlDeserialize(Reader(xml));
+            SameMapper(map, fromXml);
+            Assert.ThrowsAny<Exception>(() => new TMapper().XmlDeserialize(Reader(xml.Replace(" dA2=", " xA2="))));
 
             foreach (bool front in new[] { true, false })
             {
