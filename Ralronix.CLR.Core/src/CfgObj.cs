@@ -142,17 +142,19 @@ namespace Ralronix.CLR.Core
 					strCurSec = line.Substring(1, line.Length - 2);
 				else
 				{
-					// Entry lines must contain a space between the name and the value; with no
-					// space IndexOf returns -1 and Substring throws.
+					// A space ends the name; a line with no space is a name with an empty value.
 					int ind = line.IndexOf(' ');
+					if (ind < 0)
+						ind = line.Length;
 					string lhs = line.Substring(0, ind);
 					string rhs = line.Substring(ind);
 					rhs = rhs.Trim();
 					string comments = "";
 					// Text after "//" becomes the comment; without "//", anything after the first
-					// space in the trimmed value is treated as comment instead, so values cannot
-					// contain spaces.
-					int commentStart = rhs.IndexOf("//", 0);
+					// space that ends the value is treated as comment instead. A quoted string keeps
+					// its spaces and "//", and array items keep the ", " that ToString joins them with.
+					int valueEnd = rhs.StartsWith("\"") ? rhs.IndexOf('\"', 1) + 1 : 0;
+					int commentStart = rhs.IndexOf("//", valueEnd);
 					if (commentStart >= 0)
 					{
 						comments = rhs.Substring(commentStart);
@@ -160,7 +162,9 @@ namespace Ralronix.CLR.Core
 					}
 					else
 					{
-						commentStart = rhs.IndexOf(" ",0);
+						commentStart = rhs.IndexOf(" ", valueEnd);
+						while ((commentStart > 0) && (rhs[commentStart - 1] == ','))
+							commentStart = rhs.IndexOf(" ", commentStart + 1);
 						if (commentStart >= 0)
 						{
 							comments = rhs.Substring(commentStart);
@@ -239,12 +243,18 @@ namespace Ralronix.CLR.Core
 			//Parse the entry and set it in us:
 			//Get the type and parse to it.
 			Type myType = theEntry.PropType;
-			// Only string, float, int and bool properties are read back; entries of other types
-			// that ToString writes, such as double or arrays, are matched but left unchanged.
+			// Every type that ToString writes is read back; array items are split at the commas
+			// it joins them with.
 			if (myType == typeof(String))
 				theEntry.SetValue(this, ParseString(strValue));
 			else if (myType == typeof(float))
 				theEntry.SetValue(this, ParseFloat(strValue));
+			else if (myType == typeof(double))
+				theEntry.SetValue(this, ParseDouble(strValue));
+			else if (myType == typeof(double[]))
+				theEntry.SetValue(this, Array.ConvertAll(strValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), ParseDouble));
+			else if (myType == typeof(int[]))
+				theEntry.SetValue(this, Array.ConvertAll(strValue.Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), ParseInt));
 			else if (myType == typeof(int))
 				theEntry.SetValue(this, ParseInt(strValue));
 			else if (myType == typeof(bool))
@@ -347,8 +357,8 @@ namespace Ralronix.CLR.Core
 			for (int i = 0; i < rVal.Length; i++)
 			{
 				strVals.Append(rVal[i].ToString(strFormat, System.Globalization.CultureInfo.InvariantCulture));
-				// Array items are joined with ", ", so the written value contains spaces; the
-				// reader treats text after the first space as comment.
+				// Array items are joined with ", "; the reader keeps a space after a comma in the
+				// value.
 				if (i < rVal.Length - 1)
 					strVals.Append(", ");
 			}
@@ -436,6 +446,16 @@ namespace Ralronix.CLR.Core
 		private float ParseFloat(string str)
 		{
 			return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// For double values, parses from string format, in the invariant culture ToString writes.
+		/// </summary>
+		/// <param name="str">String to parse.</param>
+		/// <returns>Double value of string.</returns>
+		private double ParseDouble(string str)
+		{
+			return double.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>

@@ -161,6 +161,15 @@ namespace Ralronix.Tests.ClrCore
             read.ReadEmbParamFile(path);
             SameMapper(map, read);
             Assert.Equal(Xml(map.XmlSerialize), Xml(read.XmlSerialize));
+            Assert.ThrowsAny<Exception>(() => map.WriteEmbParamFile(Path.Combine(_tmp, "missing", "emb.txt")));
+            File.WriteAllText(path, " a1: 0.5\n");
+            Assert.ThrowsAny<Exception>(() => new TMapper().ReadEmbParamFile(path));
+            // In XML, a coefficient attribute left out is an error, not another coefficient's value.
+            string xml = Xml(map.XmlSerialize);
+            TMapper fromXml = new TMapper();
+            fromXml.XmlDeserialize(Reader(xml));
+            SameMapper(map, fromXml);
+            Assert.ThrowsAny<Exception>(() => new TMapper().XmlDeserialize(Reader(xml.Replace(" dA2=", " xA2="))));
 
             foreach (bool front in new[] { true, false })
             {
@@ -230,11 +239,38 @@ namespace Ralronix.Tests.ClrCore
             lin.ErrorNorm = 7;
             lin.WaveformFilter = "hann";
             CfgLinearization lin2 = new CfgLinearization(1, 0, 0);
-            Assert.True(lin2.FromString(lin.ToString()), lin2.ParsingError);
+            // A name with no value (a line without a space) does not stop the load.
+            Assert.True(lin2.FromString("Reviewed\n" + lin.ToString()), lin2.ParsingError);
             Assert.Equal(7, lin2.ErrorNorm);
             Assert.Equal("hann", lin2.WaveformFilter);
             Assert.Equal("7", lin2["Linearization", "ErrorNorm"]);
             Assert.Equal("", lin2["Linearization", "NoSuchEntry"]);
+        }
+
+        class PlainCfg : CfgObj
+        {
+            public PlainCfg() : base("plain", ConfigType.CFG_GAP, 6, 0, 0) { }
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 1, "")]
+            public string Title { get; set; } = "";
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 2, "R")]
+            public double Gain { get; set; }
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 3, "R")]
+            public double[] Steps { get; set; } = new double[0];
+            [System.ComponentModel.Category("Scan"), ClrCfgFile(1, 4, "")]
+            public int[] Ids { get; set; } = new int[0];
+        }
+
+        // A config object's own properties, written without comment, read back as written.
+        [Fact]
+        public void ConfigObject_Properties_Read_Back_As_Written()
+        {
+            PlainCfg cfg = new PlainCfg { Title = "left wing", Gain = 0.1, Steps = new[] { 1.5, -2.25 }, Ids = new[] { 3, 4 } };
+            PlainCfg back = new PlainCfg();
+            Assert.True(back.FromString(cfg.ToString()), back.ParsingError);
+            Assert.Equal("left wing", back.Title);
+            Assert.Equal(0.1, back.Gain);
+            Assert.Equal(new[] { 1.5, -2.25 }, back.Steps);
+            Assert.Equal(new[] { 3, 4 }, back.Ids);
         }
 
         // Job 4: display units, formatting and change events.
