@@ -1684,6 +1684,18 @@ namespace Ralronix.CLR.Core
         }
 
         /// <summary>
+        /// Moves the reader to a coefficient attribute that must be present; a missing one throws,
+        /// so no field takes the value of the attribute read before it.
+        /// </summary>
+        private static void MoveToRequiredAttribute(XmlReader xr, string strName)
+        {
+            if (!xr.MoveToAttribute(strName))
+            {
+                throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            }
+        }
+
+        /// <summary>
         /// The reader must be positioned on the ClrTMapper start element. Any other node throws
         /// before any field changes.
         /// A missing coefficient attribute, other than the optional seventh-to-ninth order terms,
@@ -1705,43 +1717,43 @@ namespace Ralronix.CLR.Core
             xr.MoveToAttribute("Version");
             int nVer = Int32.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1");
             dA1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a1");
             dA1_a1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b1");
             dA1_b1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a2");
             dA1_a2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b2");
             dA1_b2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a3");
             dA1_a3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b3");
             dA1_b3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a4");
             dA1_a4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b4");
             dA1_b4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a5");
             dA1_a5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b5");
             dA1_b5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a6");
             dA1_a6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b6");
             dA1_b6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             // The seventh-to-ninth order attributes are optional and become 0.0 when absent. This
@@ -1759,19 +1771,19 @@ namespace Ralronix.CLR.Core
             dA1_b9 = xr.MoveToAttribute("dA1_b9") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
 
-            if (!xr.MoveToAttribute("dA2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA2");
             dA2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA2_a3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA2_a3");
             dA2_a3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA2_b3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA2_b3");
             dA2_b3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA2_a5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA2_a5");
             dA2_a5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA2_b5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA2_b5");
             dA2_b5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             dA2_a7 = xr.MoveToAttribute("dA2_a7") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
@@ -1782,43 +1794,43 @@ namespace Ralronix.CLR.Core
 
             dA2_b9 = xr.MoveToAttribute("dA2_b9") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
-            if (!xr.MoveToAttribute("dA3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3");
             dA3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a1");
             dA3_a1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b1");
             dA3_b1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a2");
             dA3_a2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b2");
             dA3_b2= Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a3");
             dA3_a3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b3")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b3");
             dA3_b3 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a4");
             dA3_a4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b4")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b4");
             dA3_b4 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a5");
             dA3_a5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b5")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b5");
             dA3_b5 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a6");
             dA3_a6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b6")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b6");
             dA3_b6 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             dA3_a7 = xr.MoveToAttribute("dA3_a7") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
@@ -1834,64 +1846,64 @@ namespace Ralronix.CLR.Core
             dA3_b9 = xr.MoveToAttribute("dA3_b9") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
 
-            if (!xr.MoveToAttribute("dAx")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAx");
             dAx = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAy")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAy");
             dAy = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dD1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD1");
             dD1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dD2")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD2");
             dD2 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dD2_a1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD2_a1");
             dD2_a1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dD2_b1")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD2_b1");
             dD2_b1 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dX0")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dX0");
             dX0 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dY0")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dY0");
             dY0 = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_AzC");
             dAz_AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_AzS");
             dAz_AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_2AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_2AzC");
             dAz_2AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_2AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_2AzS");
             dAz_2AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_3AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_3AzC");
             dAz_3AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_3AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_3AzS");
             dAz_3AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_4AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_4AzC");
             dAz_4AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_4AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_4AzS");
             dAz_4AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_5AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_5AzC");
             dAz_5AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_5AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_5AzS");
             dAz_5AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_6AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_6AzC");
             dAz_6AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_6AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_6AzS");
             dAz_6AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
             dAz_7AzC = xr.MoveToAttribute("dAz_7AzC") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
@@ -1907,103 +1919,103 @@ namespace Ralronix.CLR.Core
             dAz_9AzS = xr.MoveToAttribute("dAz_9AzS") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
 
-            if (!xr.MoveToAttribute("dEl_2AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_2AzC");
             dEl_2AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_2AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_2AzS");
             dEl_2AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_4AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_4AzC");
             dEl_4AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_4AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_4AzS");
             dEl_4AzS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_6AzC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_6AzC");
             dEl_6AzC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_6AzS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_6AzS");
             dEl_6AzS = Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
             dEl_8AzC = xr.MoveToAttribute("dEl_8AzC") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
             dEl_8AzS = xr.MoveToAttribute("dEl_8AzS") ? Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture) : 0.0;
 
-            if (!xr.MoveToAttribute("dEl_ElS")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_ElS");
             dEl_ElS = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dB_plus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dB_plus");
             dB_plus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA_plus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA_plus");
             dA_plus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
-            if (!xr.MoveToAttribute("dD_plus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD_plus");
             dD_plus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dB_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dB_minus");
             dB_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA_minus");
             dA_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dC_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dC_minus");
             dC_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dD_minus")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD_minus");
             dD_minus = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dTc")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dTc");
             dTc = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAy_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAy_s");
             dAy_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAx_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAx_s");
             dAx_s = Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dD2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dD2_s");
             dD2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_AzC_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_AzC_s");
             dAz_AzC_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dAz_AzS_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dAz_AzS_s");
             dAz_AzS_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_ElC_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_ElC_s");
             dEl_ElC_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_ElS_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_ElS_s");
             dEl_ElS_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_ElC")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_ElC");
             dEl_ElC = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_b2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_b2_s");
             dA3_b2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_a2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_a2_s");
             dA3_a2_s = Double.Parse(xr.Value, System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_2AzC_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_2AzC_s");
             dEl_2AzC_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dEl_2AzS_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dEl_2AzS_s");
             dEl_2AzS_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA3_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA3_s");
             dA3_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA2_s");
             dA2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_b2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_b2_s");
             dA1_b2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_a2_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_a2_s");
             dA1_a2_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
 
-            if (!xr.MoveToAttribute("dA1_s")) throw new System.Exception("Invalid XML Encountered in ClrTMapper");
+            MoveToRequiredAttribute(xr, "dA1_s");
             dA1_s = Double.Parse(xr.Value,System.Globalization.CultureInfo.InvariantCulture);
             // Moves the reader past the attributes to the next node, so the caller can continue
             // from there.
