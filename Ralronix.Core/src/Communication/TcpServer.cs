@@ -146,11 +146,11 @@ namespace Ralronix.Core.Communication
         // 获取当前已连接客户端列表.
         public uint[] GetConnectedClientsIds()
         {
-            uint[] clients = new uint[connectedClients.Count];
-            // The array is sized before taking the lock, so a client added in between makes CopyTo
-            // throw.
+            uint[] clients;
+            // The array is sized under the lock, so a client added meanwhile cannot make CopyTo throw.
             lock (connectedClients)
             {
+                clients = new uint[connectedClients.Count];
                 connectedClients.Keys.CopyTo(clients, 0);
             }
             return clients;
@@ -212,8 +212,17 @@ namespace Ralronix.Core.Communication
                     {
                         client = connectedClients[key];
 
-                        client.Shutdown(SocketShutdown.Both);
-                        client.Disconnect(false);
+                        try
+                        {
+                            client.Shutdown(SocketShutdown.Both);
+                            client.Disconnect(false);
+                        }
+                        catch (SocketException e)
+                        {
+                            // A peer that has already dropped the connection fails the shutdown; its
+                            // socket is still closed and the other clients are still shut down.
+                            Console.Error.WriteLine("Stop exception: " + e);
+                        }
                         client.Close();
 
                         // Raised inside the lock; a handler that calls back into this server's
@@ -233,8 +242,8 @@ namespace Ralronix.Core.Communication
             catch (Exception e)
             {
                 Console.Error.WriteLine("Stop exception: " + e);
-                // Any failure while shutting clients down leaves the server marked as listening,
-                // so Stop can be called again.
+                // Any other failure while shutting clients down leaves the server marked as
+                // listening, so Stop can be called again.
                 listening = true;
             }
         }
@@ -478,7 +487,14 @@ namespace Ralronix.Core.Communication
             ServerReceiveDataState state = (ServerReceiveDataState)ar.AsyncState;
 
             // 获取已连接客户列表.
-            Socket client = this.connectedClients[state.ClientId];
+            // Read under the lock that accept and disconnect write under; the entry is gone when
+            // Stop cleared the list after the check above.
+            Socket client;
+            lock (connectedClients)
+            {
+                if (!this.connectedClients.TryGetValue(state.ClientId, out client))
+                    return;
+            }
 
             try
             {
